@@ -1,0 +1,28 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityScript;
+using UnityScript.Lang;
+using Boo.Lang;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[Serializable]
+public class ArtificialHorizon : MonoBehaviour
+{
+	public ArtificialHorizon()
+	{
+	}
+
+	/// <summary>
+	/// Resetting the world rotation each frame keeps the horizon level whatever the parent ship
+	/// does.
+	/// </summary>
+	public virtual void Update()
+	{
+		transform.rotation = Quaternion.identity;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityScript;
+using UnityScript.Lang;
+using Boo.Lang;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[Serializable]
+public class BackButton : MonoBehaviour
+{
+	public int levelToLoad;
+
+	public BackButton()
+	{
+		levelToLoad = -1;
+	}
+
+	public virtual void Update()
+	{
+		if (Input.GetKey(KeyCode.Escape))
+		{
+			// Any negative levelToLoad, the default -1, quits instead of loading a scene.
+			if (levelToLoad > -1)
+			{
+				SceneManager.LoadScene(levelToLoad);
+			}
+			else
+			{
+				Application.Quit();
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class EnableLightOnStart : MonoBehaviour {
+	
+	virtual public void Start () {
+	
+		GetComponent<Light>().enabled = true;
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+[Serializable]
+public class HideMeshOnStart : MonoBehaviour {
+	public HideMeshOnStart()
+	{
+	}
+
+	public virtual void Awake()
+	{
+		// Hides the mesh from the first frame if a renderer exists.
+		if((bool) GetComponent<Renderer>()){
+			GetComponent<Renderer>().enabled = false;
+		}
+	}
+}

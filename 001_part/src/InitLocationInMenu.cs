@@ -1,0 +1,12 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+[Serializable]
+public class InitLocationInMenu : MonoBehaviour {
+	public virtual void Awake()
+	{
+		// Sets the start location id used by LocationsManager while in the menu.
+		LocationsManager.startLocation = 101;
+	}
+}

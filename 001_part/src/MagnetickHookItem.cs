@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public struct MagnetickHookItem {
+	/// <summary>
+	/// The captured object with its elapsed time, type and phase.
+	/// </summary>
+	public Transform captured;
+	public float time;
+	public CollectibleType type;
+	public int phase;
+}

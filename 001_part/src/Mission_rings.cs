@@ -1,0 +1,62 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang.Runtime;
+using UnityScript;
+using UnityScript.Lang;
+using Boo.Lang;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Ring course that shows its console text once the player reaches location 108.
+/// </summary>
+[Serializable]
+public class Mission_rings : MonoBehaviour
+{
+	public int location;
+
+	public Transform start;
+
+	public GameObject rings;
+
+	public Mission_rings()
+	{
+		location = 108;
+	}
+
+	public virtual void Awake()
+	{
+		Debug.Log("Mission1 ustawiam lokacje " + location);
+		// Set in Awake so it is in place before any Start reads it.
+		LocationsManager.startLocation = location;
+	}
+
+	public virtual void Start()
+	{
+		StartCoroutine(Flow());
+	}
+
+	public virtual IEnumerator Flow()
+	{
+		// Polls every 0.1 seconds until the player is in this mission's location.
+		while (Player.GetLocation() != location)
+		{
+			yield return new WaitForSeconds(0.1f);
+		}
+		Navigation.Disable();
+		ShipConsole.Show("tQ1_1");
+		while (true)
+		{
+			if (!ShipConsole.IsVisible())
+			{
+				break;
+			}
+			yield return null;
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

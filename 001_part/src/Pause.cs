@@ -1,0 +1,16 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Pause : MonoBehaviour
+{
+	
+	public virtual void  Update ()
+	{
+		// P toggles between stopped and normal speed; any non-zero time scale counts as running.
+		if (Input.GetKeyDown (KeyCode.P))
+			if ((Time.timeScale > 0))
+				Time.timeScale = (float)0; else
+				Time.timeScale = (float)1;
+	}
+
+}

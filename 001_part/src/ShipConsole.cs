@@ -1,0 +1,312 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class ShipConsole : MonoBehaviour
+{
+	public Material picture;
+
+	public GameObject bkg;
+
+	public Transform buttonsPivot;
+
+	public GameObject buttonClose;
+
+	public GameObject[] buttonNext;
+
+	public GameObject buttonYes;
+
+	public GameObject buttonNo;
+
+	private int nextIndex;
+
+	public TextMesh text;
+
+	public TextMesh textName;
+
+	[NonSerialized]
+	public static ShipConsole instance;
+
+	[NonSerialized]
+	private static bool question;
+
+	[NonSerialized]
+	public static bool yes;
+
+	public int maxLines = 10;
+
+	private string[] lines;
+
+	private int lineToShow;
+
+	private AudioSource audios;
+
+	private string dialogID = string.Empty;
+
+	private int clipNum;
+
+	private bool playingVO;
+
+	[NonSerialized]
+	private static bool voAutoPlay = true;
+
+	public virtual void Awake()
+	{
+		// Only the most recently awakened console is reachable through the static methods.
+		instance = this;
+		audios = (AudioSource)GetComponent(typeof(AudioSource));
+		CloseConsole();
+	}
+
+	public virtual void CloseConsoleNow()
+	{
+		// The close sound plays only if the console was showing, so the close in Awake stays
+		// silent.
+		if (instance.gameObject.activeSelf)
+		{
+			MUI_Sound.Play(2);
+		}
+		Voice.toggleVoice = false;
+		MusicManager.volumeMul = 1f;
+		gameObject.SetActive(false);
+	}
+
+	public static void CloseConsole()
+	{
+		instance.CloseConsoleNow();
+	}
+
+	public static void Show(string s)
+	{
+		question = false;
+		// Music is lowered to 30% while open; CloseConsoleNow restores it to full.
+		MusicManager.volumeMul = 0.3f;
+		Voice.toggleVoice = true;
+		instance.gameObject.SetActive(true);
+		instance.SetTextInternal(s);
+		MUI_Sound.Play(1);
+	}
+
+	public static void ShowYesNo(string s)
+	{
+		question = true;
+		Voice.toggleVoice = true;
+		MusicManager.volumeMul = 0.3f;
+		instance.gameObject.SetActive(true);
+		instance.SetTextInternal(s);
+		MUI_Sound.Play(1);
+	}
+
+	public static bool IsVisible()
+	{
+		object result;
+		if ((bool)instance)
+		{
+			result = (object)instance.gameObject.activeSelf;
+		}
+		else
+		{
+			result = false;
+		}
+		return (bool)result;
+	}
+
+	public static void SetVOAuto(bool val)
+	{
+		voAutoPlay = val;
+	}
+
+	private void SetTextInternal(string t)
+	{
+		ShipConsole shipConsole = this;
+		buttonClose.SetActive(false);
+		buttonYes.SetActive(false);
+		buttonNo.SetActive(false);
+		GameObject[] array = buttonNext;
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i].SetActive(false);
+		}
+		clipNum = 0;
+		char[] trimChars = new char[2] { ' ', '\r' };
+		// The untranslated key, trimmed of spaces and '\r', names the voice clip folder prefix.
+		dialogID = t.TrimEnd(trimChars);
+		t = Trl.Get(t);
+		text.text = t;
+		Transform parent = text.transform.parent;
+		// Line breaking runs with the text detached and unrotated, then the original parent and
+		// rotation are restored.
+		text.transform.parent = null;
+		Quaternion rotation = text.transform.rotation;
+		text.transform.rotation = Quaternion.identity;
+		text.gameObject.SendMessage("BreakNow");
+		text.transform.rotation = rotation;
+		text.transform.parent = parent;
+		t = text.text;
+		lines = t.Split('\n');
+		lineToShow = 0;
+		shipConsole.ShowLines();
+		if (!Player.VR && Player.lookBehind)
+		{
+			Player.gameObj.SendMessage("LookForward");
+		}
+	}
+
+	private void ShowName(string t)
+	{
+		char[] trimChars = new char[2] { ' ', '\r' };
+		// '#' becomes 't' so the speaker line maps to a name key and a portrait under Heads/, with
+		// DEFAULT when none exists.
+		string text = t.Replace('#', 't');
+		text = text.TrimEnd(trimChars);
+		textName.text = Trl.Get(text);
+		Texture texture = Resources.Load("Heads/" + text) as Texture;
+		if (texture == null)
+		{
+			texture = Resources.Load("Heads/DEFAULT") as Texture;
+		}
+		picture.SetTexture("_MainTex", texture);
+	}
+
+	private void ShowLines()
+	{
+		ShipConsole shipConsole = this;
+		playingVO = false;
+		string shown = string.Empty;
+		// A line starting with '#' names the speaker; it sets name and portrait, may start a voice
+		// clip, and is never shown as text.
+		if (lines[lineToShow].Length > 0 && lines[lineToShow][0] == '#')
+		{
+			shipConsole.ShowName(lines[lineToShow]);
+			char[] trimChars = new char[2] { ' ', '\r' };
+			lines[lineToShow] = lines[lineToShow].TrimEnd(trimChars);
+			// At source volume 0.05 or below no clip is loaded, so clipNum stays put and
+			// auto-advance never fires.
+			if (!(audios.volume <= 0.05f))
+			{
+				// Clip index is zero-padded to two digits: clip 3 of dialog "X" for speaker line
+				// "#A" loads "_VO/X_03_#A".
+				string text2 = ((clipNum >= 10) ? (string.Empty + clipNum) : ("0" + clipNum));
+				string path = "_VO/" + dialogID + "_" + text2 + "_" + lines[lineToShow];
+				AudioClip audioClip = Resources.Load(path) as AudioClip;
+				if (audioClip != null)
+				{
+					audios.clip = audioClip;
+					audios.Play();
+					playingVO = true;
+					clipNum++;
+				}
+			}
+			lineToShow++;
+		}
+		bool flag = true;
+		int num = lineToShow;
+		while (num < lines.Length && flag && num < lineToShow + maxLines)
+		{
+			if (lines[num].Length > 0 && lines[num][0] == '#')
+			{
+				flag = false;
+				// A '#' line cuts the page: moving lineToShow back by maxLines cancels the later
+				// += so the next page starts at that speaker line.
+				lineToShow = num - maxLines;
+			}
+			else
+			{
+				if (num != lineToShow)
+				{
+					shown += "\n";
+				}
+				shown += lines[num];
+			}
+			num++;
+		}
+		lineToShow += maxLines;
+		text.text = shown;
+		// Height is measured unparented and unrotated so the renderer bounds give the text's own
+		// height; the background and buttons are then sized from it.
+		Transform parent = text.transform.parent;
+		Quaternion rotation = text.transform.rotation;
+		text.transform.parent = null;
+		text.transform.rotation = Quaternion.identity;
+		float y = ((Renderer)(object)text.GetComponent(typeof(Renderer))).bounds.size.y;
+		text.transform.rotation = rotation;
+		text.transform.parent = parent;
+		float num2 = 0.45f;
+		float y2 = y + num2;
+		bkg.transform.localScale = new Vector3(bkg.transform.localScale.x, y2, bkg.transform.localScale.z);
+		Vector3 localPosition = bkg.transform.localPosition;
+		localPosition.y = text.transform.localPosition.y - y / 2f - num2 / 5f;
+		bkg.transform.localPosition = localPosition;
+		Vector3 localPosition2 = buttonsPivot.localPosition;
+		localPosition2.y = text.transform.localPosition.y - y - num2 / 2.2f;
+		buttonsPivot.localPosition = localPosition2;
+		bkg.SendMessage("Calculate");
+		// Next buttons are used in rotation, so the button just pressed is hidden and a different
+		// one shown for the following page.
+		buttonNext[nextIndex].SetActive(false);
+		nextIndex = (nextIndex + 1) % buttonNext.Length;
+		// Requires at least two lines left to offer Next; a single leftover line ends the dialog
+		// with Close or Yes/No.
+		if (lineToShow < lines.Length - 1)
+		{
+			buttonNext[nextIndex].SetActive(true);
+		}
+		else if (question)
+		{
+			buttonYes.SetActive(true);
+			buttonNo.SetActive(true);
+		}
+		else
+		{
+			buttonClose.SetActive(true);
+		}
+	}
+
+	public virtual void Update()
+	{
+		// When a voice clip ends, the console moves on by itself: next page if one is offered,
+		// otherwise close; Yes/No pages stay open.
+		if (voAutoPlay && playingVO && !audios.isPlaying)
+		{
+			playingVO = false;
+			if (buttonNext[nextIndex].activeSelf)
+			{
+				Next();
+			}
+			else if (buttonClose.activeSelf)
+			{
+				CloseConsoleNow();
+			}
+		}
+	}
+
+	public virtual void CloseYes()
+	{
+		yes = true;
+		CloseConsoleNow();
+	}
+
+	public virtual void CloseNo()
+	{
+		yes = false;
+		CloseConsoleNow();
+	}
+
+	public virtual void Next()
+	{
+		ShipConsole shipConsole = this;
+		if (lineToShow < lines.Length - 1)
+		{
+			shipConsole.ShowLines();
+		}
+		else
+		{
+			CloseConsoleNow();
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+/// <summary>
+/// Toggles the engines object; it must be assigned or these calls throw.
+/// </summary>
+[Serializable]
+public class ey : MonoBehaviour {
+	public GameObject engines;
+
+	public virtual void HideEngines()
+	{
+		engines.SetActive(false);
+	}
+
+	public virtual void ShowEngines()
+	{
+		engines.SetActive(true);
+	}
+}
