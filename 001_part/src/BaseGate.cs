@@ -39,7 +39,7 @@ public class BaseGate : MonoBehaviour {
 			startY = blastDoor.position.y;
 		}
 
-		Radar.Add(gameObject,15,(friendly?eParty.friendly:eParty.enemy));
+		Radar.Add(gameObject,15,(friendly?eParty.friend:eParty.enemy));
 	}
 
 	public void OnDisable(){

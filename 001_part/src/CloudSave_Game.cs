@@ -180,17 +180,17 @@ public class CloudSave_Game : CloudSave_GameInterface
 		if (save1 == save2)
         {
 			// same or empty
-            return CloudSave_GameInterface.CompareSaveResult.LocalAndCloudsEqual;
+            return CloudSave_GameInterface.CompareSaveResult.SAME;
         }
 
         if (save1.Length == 0)
         {
-            return CloudSave_GameInterface.CompareSaveResult.CloudIsBetter;
+            return CloudSave_GameInterface.CompareSaveResult.OUT_OF_DATE;
         }
 
         if (save2.Length == 0)
         {
-            return CloudSave_GameInterface.CompareSaveResult.LocalIsBetter;
+            return CloudSave_GameInterface.CompareSaveResult.UP_TO_DATE;
         }
 
 		return Profile.CompareSave (save1, save2);

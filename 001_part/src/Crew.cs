@@ -173,11 +173,11 @@ public class Crew
 		if (!jsonCrew1 || !jsonCrew2)
 		{
 			if (!jsonCrew1 && !jsonCrew2)
-				result = CloudSave_GameInterface.CompareSaveResult.Equal;
+				result = CloudSave_GameInterface.CompareSaveResult.SAME;
 			else if (jsonCrew1)
-				result = CloudSave_GameInterface.CompareSaveResult.FirstNewer;
+				result = CloudSave_GameInterface.CompareSaveResult.UP_TO_DATE;
 			else
-				result = CloudSave_GameInterface.CompareSaveResult.SecondNewer;
+				result = CloudSave_GameInterface.CompareSaveResult.OUT_OF_DATE;
 		}
 		else
 		{
@@ -187,11 +187,11 @@ public class Crew
 			jsonCrew2.GetField(ref points2, "points");
 			
        		if (points1 > points2)
-				result = CloudSave_GameInterface.CompareSaveResult.FirstNewer;
+				result = CloudSave_GameInterface.CompareSaveResult.UP_TO_DATE;
 			else if (points2 > points1)
-				result = CloudSave_GameInterface.CompareSaveResult.SecondNewer;
+				result = CloudSave_GameInterface.CompareSaveResult.OUT_OF_DATE;
 			else
-				result = CloudSave_GameInterface.CompareSaveResult.Equal;
+				result = CloudSave_GameInterface.CompareSaveResult.SAME;
 		}
 		
 		return result;

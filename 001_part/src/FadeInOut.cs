@@ -15,6 +15,28 @@ public class FadeInOut : MonoBehaviour
 	bool isActive = false;
 	bool fadeIn = false;
 	float constVal = -1.0f;
+	[System.NonSerialized]
+	static FadeInOut instance;
+
+	/// <summary>
+	/// The full-screen fade that menus, loading and missions call: one object that outlives
+	/// scene loads, made on first use.
+	/// </summary>
+	static FadeInOut Shared () {
+		if (!instance) {
+			instance = new GameObject("FadeInOut").AddComponent<FadeInOut>();
+			DontDestroyOnLoad(instance.gameObject);
+		}
+		return instance;
+	}
+
+	public static void In (float dur) {
+		Shared().FadeIn(dur);
+	}
+
+	public static void Out (float dur) {
+		Shared().FadeOut(dur);
+	}
 
 	public void Start () {
 		theTexture = new Texture2D(1,1);

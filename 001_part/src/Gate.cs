@@ -9,7 +9,7 @@ public class Gate : MonoBehaviour
     /// </summary>
     public virtual void OnEnable()
     {
-        Radar.Add(gameObject, RadarItem.gate, eParty.all);
+        Radar.Add(gameObject, (int)RadarType.portal, eParty.all);
     }
 
     public virtual void OnDisable()

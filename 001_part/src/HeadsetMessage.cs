@@ -25,7 +25,7 @@ public class HeadsetMessage : MonoBehaviour
 		yield return new WaitForSeconds(5f);
 	
 		
-		MUI_Fade.Out(0.5f);
+		FadeInOut.Out(0.5f);
 		// This waits just under the 0.5 s fade, so the scene switch happens as the screen reaches
 		// black.
 		yield return new WaitForSeconds(0.49f);

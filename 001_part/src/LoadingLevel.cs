@@ -67,7 +67,7 @@ public class LoadingLevel : MonoBehaviour
 			UnityEngine.SceneManagement.SceneManager.LoadScene(levelToLoad);
 			
 			if ( fadeIn > 0f )
-				MUI_Fade.In(fadeIn);
+				FadeInOut.In(fadeIn);
 			
 			// In the sync path the callback runs right after LoadScene is requested, and it is
 			// cleared so it runs only once.
@@ -113,7 +113,7 @@ public class LoadingLevel : MonoBehaviour
 		// When the loading scene is destroyed the new scene is in place, so the fade-in and the
 		// callback run here, and only for async loads.
 		if ( loadAsync && fadeIn > 0f )
-			MUI_Fade.In(fadeIn);
+			FadeInOut.In(fadeIn);
 		
 		if (callbackLoaded != null) {
 			callbackLoaded.Call (new object[]{});

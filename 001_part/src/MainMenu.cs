@@ -198,7 +198,7 @@ public class MainMenu : MonoBehaviour
 		// This sets the flag that makes HeadsetMessage go on to the game instead of back to the
 		// menu.
 		PlayerPrefs.SetInt("HeadsetMessage", 1);
-		MUI_Fade.Out(0.5f);
+		FadeInOut.Out(0.5f);
 		yield return new WaitForSeconds(0.49f);
 		// Both start entry points also check login and loading, so a double press starts only one
 		// load.
@@ -218,7 +218,7 @@ public class MainMenu : MonoBehaviour
 		loading = true;
 		
 		MUI_data.Save();
-		MUI_Fade.Out(1f);
+		FadeInOut.Out(1f);
 		// The quit happens just before the 1 s fade ends.
 		yield return new WaitForSeconds(0.99f);
 		Application.Quit();
@@ -238,7 +238,7 @@ public class MainMenu : MonoBehaviour
 		
 		loading = true;
 	
-		MUI_Fade.Out(0.5f);
+		FadeInOut.Out(0.5f);
 		yield return new WaitForSeconds(0.49f);
 		LoadingLevel.LoadLevel(CloudSave_Config.cloudSaveSceneName, false, 0.5f);
 	}
@@ -312,7 +312,7 @@ public class MainMenu : MonoBehaviour
 
 		// FindObjectsOfTypeAll also returns inactive objects, so hidden screens get retranslated
 		// too.
-		ki[] trans = Resources.FindObjectsOfTypeAll<ki>();
+		Subtitle[] trans = Resources.FindObjectsOfTypeAll<Subtitle>();
 		Debug.Log("Set Language " + lan + "  tran len: " + trans.Length);
 		foreach (var translateText in trans) translateText.Translate();
 

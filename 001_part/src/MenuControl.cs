@@ -34,7 +34,7 @@ public class MenuControl : MonoBehaviour {
 			StartCoroutine( _self.DisplayNextMission() );
 		}
 		
-		MUI_Fade.In(0.5f);
+		FadeInOut.In(0.5f);
 	}
 	
 	/// <summary>
@@ -99,7 +99,7 @@ public class MenuControl : MonoBehaviour {
 		
 		exiting = true;
 		PlayerPrefs.SetInt("HeadsetMessage",0);
-		MUI_Fade.Out(0.5f);
+		FadeInOut.Out(0.5f);
 		
 		if (Player.VR) {
 			LoadingLevel.LoadLevel(LoadingLevel.levelHeadsetScreen, false, 0.5f);

@@ -20,7 +20,7 @@ public class MissionAborter : MonoBehaviour {
 		Profile.currentMissionIndex = -1;
 		
 		// The fade lasts one second, and the wait matches it before the scene changes.
-		Fade.Out(1); yield return new WaitForSeconds(1);
+		FadeInOut.Out(1); yield return new WaitForSeconds(1);
 		
 		UnityEngine.SceneManagement.SceneManager.LoadScene( "sceneLoader" );
 	}

@@ -227,7 +227,7 @@ public class Mission_10 : MonoBehaviour
 				while (ShipConsole.IsVisible())
 					yield return new WaitForSeconds(0.3f);
 
-				Fade.Out(1);
+				FadeInOut.Out(1);
 				yield return new WaitForSeconds(1);
 				SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 				break;
@@ -240,7 +240,7 @@ public class Mission_10 : MonoBehaviour
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
 
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

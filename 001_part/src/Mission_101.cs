@@ -109,7 +109,7 @@ public class Mission_101 : MonoBehaviour
 
 	public virtual IEnumerator TheEnd()
 	{
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

@@ -249,7 +249,7 @@ public class Mission_11 : MonoBehaviour
 		// changes a second later.
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

@@ -227,7 +227,7 @@ public class Mission_14 : MonoBehaviour
 	{
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		// This wait matches the one-second fade, so the scene loads only after the screen is dark.
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);

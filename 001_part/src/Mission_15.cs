@@ -232,7 +232,7 @@ public class Mission_15 : MonoBehaviour {
 		// finishes.
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

@@ -101,7 +101,7 @@ public class Mission_16 : MonoBehaviour {
 	public virtual IEnumerator TheEnd() {
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

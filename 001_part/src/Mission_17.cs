@@ -293,7 +293,7 @@ public class Mission_17 : MonoBehaviour {
 				{
 					yield return new WaitForSeconds(0.3f);
 				}
-				Fade.Out(1);
+				FadeInOut.Out(1);
 				yield return new WaitForSeconds(1);
 				SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 				break;
@@ -306,7 +306,7 @@ public class Mission_17 : MonoBehaviour {
 	{
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

@@ -180,7 +180,7 @@ public class Mission_18 : MonoBehaviour {
 			if(transporter.ship == null){
 				ShipConsole.Show ("tM18_FAIL");
 				while (ShipConsole.IsVisible ()) yield return new WaitForSeconds(0.3f);
-				Fade.Out (1);
+				FadeInOut.Out(1);
 				yield return new WaitForSeconds(1);
 				SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 				break;
@@ -275,7 +275,7 @@ public class Mission_18 : MonoBehaviour {
 	public virtual IEnumerator TheEnd(){
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

@@ -197,7 +197,7 @@ public class Mission_2 : MonoBehaviour
 	{
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1f);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

@@ -216,7 +216,7 @@ public class Mission_3 : MonoBehaviour
 				{
 					yield return new WaitForSeconds(0.3f);
 				}
-				Fade.Out(1);
+				FadeInOut.Out(1);
 				yield return new WaitForSeconds(1f);
 				UnityEngine.SceneManagement.SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 				// Break ends the check after the scene load is requested, so no further status
@@ -240,7 +240,7 @@ public class Mission_3 : MonoBehaviour
 	{
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1f);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

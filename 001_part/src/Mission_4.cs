@@ -181,7 +181,7 @@ public class Mission_4 : MonoBehaviour
         Component[] cannons = this.achilles.ship.GetComponentsInChildren(typeof(CannonAI));
         int i = 0;
         Component[] components = cannons;
-        int length = ((Array)components).Length;
+        int length = ((System.Array)components).Length;
         while (i < length)
         {
             Component component = components[i];
@@ -295,7 +295,7 @@ public class Mission_4 : MonoBehaviour
         // the progress is stored before this scene unloads.
         MissionSelect.ActivateNextMission();
         Profile.Save();
-        Fade.Out(1f);
+        FadeInOut.Out(1f);
         yield return (object)new WaitForSeconds(1f);
         SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
     }

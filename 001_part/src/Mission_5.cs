@@ -176,7 +176,7 @@ public class Mission_5 : MonoBehaviour
 			{
 				ShipConsole.Show("tM5_CFail");
 				while (ShipConsole.IsVisible()) yield return new WaitForSeconds(0.3f);
-				Fade.Out(1);
+				FadeInOut.Out(1);
 				yield return new WaitForSeconds(1);
 				SceneManager.LoadScene(Player.levelToLoadOnDeath);
 				yield break;
@@ -245,7 +245,7 @@ public class Mission_5 : MonoBehaviour
 	{
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

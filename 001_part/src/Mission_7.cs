@@ -167,7 +167,7 @@ public class Mission_7 : MonoBehaviour
 			{
 				yield return new WaitForSeconds(0.3f);
 			}
-			Fade.Out(1);
+			FadeInOut.Out(1);
 			yield return new WaitForSeconds(1f);
 			SceneManager.LoadScene(Player.levelToLoadOnDeath);
 		}
@@ -288,7 +288,7 @@ public class Mission_7 : MonoBehaviour
 	{
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1f);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

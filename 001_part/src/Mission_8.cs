@@ -325,7 +325,7 @@ public class Mission_8 : MonoBehaviour
         //exit level
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1f);
+		FadeInOut.Out(1f);
 		yield return new WaitForSeconds(1f);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 

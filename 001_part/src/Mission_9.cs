@@ -491,7 +491,7 @@ public class Mission_9 : MonoBehaviour
 		// The next mission is unlocked before the profile save so the unlock is stored.
 		MissionSelect.ActivateNextMission();
 		Profile.Save();
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}

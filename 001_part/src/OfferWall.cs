@@ -386,7 +386,7 @@ public class OfferWall : MonoBehaviour {
 			CheckAppInstalled checkInstallation = (CheckAppInstalled) checkerObj.AddComponent(typeof(CheckAppInstalled));
 			checkInstallation.bundleID = offerItems[n].bundleID;
 			checkInstallation.customParam = offerItems[n].id;
-			checkInstallation.resultCallback = OnCheckAppInstalledResult;
+			checkInstallation.resultCallback = new CallableCheckResult(OnCheckAppInstalledResult);
 		}
 	}
 	
@@ -462,6 +462,22 @@ public class OfferWall : MonoBehaviour {
 		Debug.Log("Texture " + GameConfig.instance.serverUrl + "/" + offer.iconFile + " downloaded");
 		offer.iconTexture = www.texture;
 		textureCache.Add(new OfferTextureCache(offer.iconFile, offer.iconTexture));
+	}
+
+	private class CallableCheckResult : Boo.Lang.ICallable
+	{
+		private Action<CheckAppInstalled> action;
+
+		public CallableCheckResult(Action<CheckAppInstalled> action)
+		{
+			this.action = action;
+		}
+
+		public object Call(object[] args)
+		{
+			action((CheckAppInstalled)args[0]);
+			return null;
+		}
 	}
 
 }

@@ -49,7 +49,7 @@ public class PlayerDestroyed : MonoBehaviour
   // case it sat beneath it.
   pilot.parent = transform;
 		shipPivot.SetActive(false);
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		
 		yield return new WaitForSeconds(1);
 		

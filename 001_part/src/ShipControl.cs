@@ -76,7 +76,7 @@ public class ShipControl : MonoBehaviour
         axis_H = MUI_data.GetAxis(eSettingsAxes.Axis2);
         axis_Barrel = MUI_data.GetAxis(eSettingsAxes.Axis3);
 
-        inverseV = MUI_data.Get(eSettingsCheck.InverseV) ? -1f : 1f;
+        inverseV = MUI_data.Get(eSettingsCheck.inverseV) ? -1f : 1f;
     }
 
 

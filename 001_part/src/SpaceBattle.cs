@@ -345,7 +345,7 @@ public class SpaceBattle : MonoBehaviour {
 	}
 	
 	public IEnumerator TheEnd() {
-		Fade.Out(1);
+		FadeInOut.Out(1);
 		yield return new WaitForSeconds((float)1);
 		SceneManager.LoadScene( LoadingLevel.levelBackFromMission );
 	}

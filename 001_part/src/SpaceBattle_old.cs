@@ -162,7 +162,7 @@ void  CalculateEnemyPower (){
 }
 
 public virtual IEnumerator  TheEnd (){
-	Fade.Out ( 1 );
+	FadeInOut.Out( 1 );
 	yield return new WaitForSeconds ( 1 );
 	UnityEngine.SceneManagement.SceneManager.LoadScene ( LoadingLevel.levelBackFromMission );
 }

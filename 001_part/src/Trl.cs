@@ -235,8 +235,8 @@ public partial class Trl : MonoBehaviour {
         Trl.SetLanguage(lan,false,true);
 
         //all scene UI localization elements
-        LocalizedText[] objs = (LocalizedText[])Resources.FindObjectsOfTypeAll(typeof(LocalizedText));
-        foreach(LocalizedText obj in objs)
+        Subtitle[] objs = (Subtitle[])Resources.FindObjectsOfTypeAll(typeof(Subtitle));
+        foreach(Subtitle obj in objs)
             obj.Translate();
     }
 

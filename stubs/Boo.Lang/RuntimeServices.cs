@@ -1,0 +1,37 @@
+// Stand-in for the Boo runtime of UnityScript (absent here): the operators that compiled UnityScript calls.
+using System;
+using System.Globalization;
+
+namespace Boo.Lang.Runtime
+{
+	public static class RuntimeServices
+	{
+		// UnityScript's + with a string on either side joins the texts; a null side adds nothing.
+		// Values are written with the invariant culture, so 1.5f gives "1.5".
+
+		public static string op_Addition(string left, string right) => left + right;
+		public static string op_Addition(string left, object right) => left + Text(right);
+		public static string op_Addition(object left, string right) => Text(left) + right;
+
+		/// <summary>
+		/// UnityScript's truth of a value: null and destroyed Unity objects are false, a bool is itself,
+		/// a number is true when non-zero (NaN is false), a string when non-empty; anything else is true.
+		/// </summary>
+		public static bool ToBool(object value)
+		{
+			switch (value)
+			{
+				case null: return false;
+				case UnityEngine.Object unityObject: return (bool)unityObject;
+				case bool b: return b;
+				case string s: return s.Length != 0;
+				case IConvertible c when c.GetTypeCode() >= TypeCode.SByte && c.GetTypeCode() <= TypeCode.Decimal:
+					double d = c.ToDouble(CultureInfo.InvariantCulture);
+					return d != 0 && !double.IsNaN(d);
+				default: return true;
+			}
+		}
+
+		static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
+	}
+}
