@@ -1,0 +1,147 @@
+// The menu scenes: main menu, headset screen and the pilot menu (StartGame).
+using UnityEngine;
+
+static partial class Scenes
+{
+	/// <summary>The menus' sound object (MUI_Sound), its clips in the order of MUI_Sound.Sound.</summary>
+	static void MenuSounds()
+	{
+		GameObject sounds = Make.Obj("MUI_Sound");
+		sounds.AddComponent<AudioSource>();
+		sounds.AddComponent<MUI_Sound>().clips = new[] { Make.Clip("click"), Make.Clip("open"), Make.Clip("close"), Make.Clip("accept") };
+	}
+
+	static Camera MainCamera()
+	{
+		var camera = Make.Add<Camera>("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0f, 0f, -10f);
+		return camera;
+	}
+
+	static GameObject Button(string name, GameObject parent, string key, bool active = true)
+	{
+		GameObject button = Make.Obj(name, parent, active);
+		Make.Label("Text", button, key);
+		return button;
+	}
+
+	static void MainMenuScene()
+	{
+		MenuSounds();
+		var menu = Make.Add<MainMenu>("MainMenu");
+		GameObject camera = Make.Obj("MUI_Camera");
+
+		menu.mainScreen = Make.Obj("MainScreen", camera);
+		GameObject center = Make.Obj("Anchor Center", menu.mainScreen);
+		Make.Text("Cloud_Status_Text", center);
+		foreach (string key in new[] { "tStart", "tStartVR", "tLanguage", "tCreditsButton", "tCloud", "tDeleteSave", "tExit" })
+			Button(key.Substring(1), center, key);
+		menu.versionText = Make.Text("Version", center);
+		menu.versionInfo = Make.Text("VersionInfo", center);
+		menu.specialVersionInfo = Make.Text("SpecialVersionInfo", center);
+		menu.updateAvailableInfo = Make.Text("UpdateAvailable", center);
+		menu.switchGoogleAnalytics = Make.Add<CloudSave_Checkbox>("GoogleAnalytics", center);
+		menu.trialOnlyObjects = new GameObject[0];
+
+		GameObject languages = Make.Obj("LanguageScreen", camera);
+		menu.langButtonArea = Make.Obj("Area", languages);
+		menu.langButtonArea.AddComponent<MeshFilter>().mesh = new Mesh { name = "area", bounds = new Bounds(Vector3.zero, new Vector3(6f, 6f, 0f)) };
+		menu.langButtonArea.AddComponent<MeshRenderer>();
+		menu.langButtonPrefab = Make.Obj("LanguageButton", languages);
+		var call = menu.langButtonPrefab.AddComponent<MUI_click_CallFunction_str>();
+		call.target = menu.gameObject;
+		call.function = "SetLanguage";
+		Make.Text("Text", menu.langButtonPrefab);
+		menu.langButtonBack = Button("Back", languages, "tBack");
+
+		menu.newLanguageChangeScreen = Make.Obj("NewLanguageScreen", camera, false);
+		menu.newLanguageChangeText = Make.Text("Text", menu.newLanguageChangeScreen);
+		Button("Yes", menu.newLanguageChangeScreen, "tYes");
+		Button("No", menu.newLanguageChangeScreen, "tNo");
+
+		menu.creditsAnchor = Make.Obj("Credits", camera);
+		menu.creditsBkg = Make.Obj("Background", menu.creditsAnchor);
+		menu.creditsText = Make.Text("Text", menu.creditsAnchor);
+
+		menu.messageBoxWindow = Make.Obj("MessageBox", camera, false);
+		menu.messageBoxHideWindows = new[] { menu.mainScreen };
+		menu.messageBoxText = Make.Text("Text", menu.messageBoxWindow);
+		menu.messageBoxButtonYes = Button("Yes", menu.messageBoxWindow, "tYes");
+		menu.messageBoxButtonNo = Button("No", menu.messageBoxWindow, "tNo");
+		menu.messageBoxButtonClose = Button("Close", menu.messageBoxWindow, "tClose");
+		menu.messageBoxButtonYesReversed = Button("YesReversed", menu.messageBoxWindow, "tYes");
+		menu.messageBoxButtonNoReversed = Button("NoReversed", menu.messageBoxWindow, "tNo");
+
+		Make.Obj("CloudConflictMessage", camera, false);
+	}
+
+	static void Headset()
+	{
+		var headset = Make.Add<HeadsetMessage>("HeadsetMessage");
+		headset.scene2D = Make.Obj("Scene2D", headset.gameObject);
+		Make.Label("Text", headset.scene2D, "tPutOnHeadset");
+		headset.scene3D = Make.Obj("Scene3D", headset.gameObject);
+		Make.Label("Text", headset.scene3D, "tMainMenu");
+		GameObject head = Make.Obj("Head");
+		headset.horizontalAngle = head.AddComponent<HorizontalAngle>();
+		headset.horizontalAngle.headRotation = head.transform;
+	}
+
+	static void StartGame()
+	{
+		MenuSounds();
+		MainCamera();
+		GameObject menu = Make.Obj("Menu");
+		var control = menu.AddComponent<MenuControl>();
+		menu.AddComponent<Profile>();
+		menu.AddComponent<MissionSelect>();
+
+		control.modesControl = Make.Add<ModesControl>("Modes", menu);
+		GameObject choose = Make.Obj("Choose", control.modesControl.gameObject, false);
+		Button("Story", choose, "tMissions");
+		Button("SpaceBattle", choose, "tSpaceBattle");
+		Button("Exit", choose, "tMainMenu");
+		GameObject story = Make.Obj("Story", control.modesControl.gameObject, false);
+		var builder = story.AddComponent<MissionSelectBuilder>();
+		builder.positions = Make.Obj("Positions", story).transform;
+		for (int i = 0; i < 16; i++) Make.Obj("P" + i, builder.positions.gameObject).transform.localPosition = new Vector3(i % 4, -(i / 4), 0f);
+		builder.prefab = MissionItemPrefab(story);
+		GameObject battle = Make.Obj("SpaceBattle", control.modesControl.gameObject, false);
+		Button("Start", battle, "tStartMission");
+		control.modesControl.modes = new[] { choose, story, battle };
+
+		var briefing = Make.Add<Briefing>("Briefing", menu);
+		control.briefing = briefing.gameObject;
+		briefing.text = Make.Text("Text", briefing.gameObject);
+		briefing.checkpointText = Make.Text("Checkpoint", briefing.gameObject);
+		briefing.buttonClose = Button("Close", briefing.gameObject, "tClose");
+		briefing.buttonNext = new[] { Button("Next1", briefing.gameObject, "tNext"), Button("Next2", briefing.gameObject, "tNext") };
+		briefing.buttonPrev = new[] { Button("Previous1", briefing.gameObject, "tPrevious"), Button("Previous2", briefing.gameObject, "tPrevious") };
+		var start = Button("Start", briefing.gameObject, "tStartMission").AddComponent<UI_Button>();
+		start.loadScene = true;
+		start.sceneNum = System.Array.IndexOf(Engine.sceneNames, "space");
+
+		control.trialScreen = Make.Obj("Trial", menu);
+		Make.Label("Text", control.trialScreen, "tTrialInfo");
+		control.firsttimeScreen = Make.Obj("FirstTime", menu, false);
+		Make.Label("Text", control.firsttimeScreen, "tTrialInfo");
+	}
+
+	/// <summary>One sphere of the missions list: its number and its title.</summary>
+	static GameObject MissionItemPrefab(GameObject parent)
+	{
+		GameObject item = Make.Obj("MissionItem", parent, false);
+		var mission = item.AddComponent<MissionItem>();
+		mission.visibleSphere = Make.Obj("Sphere", item);
+		mission.textNumber = Make.Text("Number", item);
+		mission.textTitle = Make.Text("Title", item);
+		mission.textTitle.gameObject.AddComponent<Subtitle>();
+		var path = item.AddComponent<LinePath>();
+		path.lineStart = Make.Obj("LineStart", item);
+		path.lineStart.AddComponent<LineRenderer>();
+		path.lineEnd = Make.Obj("LineEnd", item);
+		path.lineJoint = Make.Obj("LineJoint", item).transform;
+		return item;
+	}
+}

@@ -1,0 +1,83 @@
+// The start: does the engine's part and no more. It builds each scene's objects when the game
+// loads that scene (Scenes.cs), runs the stand-in's frame loop, and reads the player's commands on
+// standard input, one a line:
+//   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | show | prefs | quit
+// Saved data goes to the folder of --data DIR or of the GAME_DATA environment variable.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		int at = Array.IndexOf(args, "--data");
+		string data = at >= 0 && at + 1 < args.Length ? args[at + 1]
+			: Environment.GetEnvironmentVariable("GAME_DATA")
+			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "spacegame");
+		Directory.CreateDirectory(data);
+
+		Engine.Reset(Path.GetFullPath(data));
+		Scenes.Install();
+		Engine.LoadFirstScene(LoadingLevel.levelStart);
+
+		string line;
+		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
+		{
+			try { Run(line.Trim()); }
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine("? " + line + "  (" + e.Message + ")");
+			}
+		}
+		PlayerPrefs.Save();
+		return 0;
+	}
+
+	static void Run(string line)
+	{
+		if (line.Length == 0 || line.StartsWith("#")) return;
+		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (w[0])
+		{
+			case "wait": Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
+			case "frames": Engine.Frames(int.Parse(w[1])); break;
+			case "send":
+				GameObject target = GameObject.Find(w[1]);
+				if (target == null) Console.WriteLine("? no active object " + w[1]);
+				else if (w.Length > 3) target.SendMessage(w[2], Argument(string.Join(" ", w.Skip(3))));
+				else target.SendMessage(w[2]);
+				break;
+			case "key": Engine.SetKey(Enum.Parse<KeyCode>(w[1]), w.Length < 3 || w[2] != "0"); break;
+			case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+			case "show": Show(); break;
+			case "prefs":
+				foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key, StringComparer.Ordinal)) Console.WriteLine(p.Key + " = " + p.Value);
+				break;
+			case "quit": Engine.quitRequested = true; break;
+			default: Console.WriteLine("? " + line); break;
+		}
+	}
+
+	/// <summary>An int, a float ("1.5" or "2f"), true/false, else the text itself.</summary>
+	static object Argument(string text)
+	{
+		if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
+		if (float.TryParse(text.TrimEnd('f'), NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+		if (bool.TryParse(text, out bool b)) return b;
+		return text;
+	}
+
+	/// <summary>The screen: the scene's name and the text of every active TextMesh, by path.</summary>
+	static void Show()
+	{
+		Console.WriteLine("[" + SceneManager.GetActiveScene().name + "]");
+		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)).Cast<TextMesh>())
+			if (t.text.Length > 0) Console.WriteLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+}
