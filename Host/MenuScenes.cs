@@ -42,6 +42,8 @@ static partial class Scenes
 		menu.specialVersionInfo = Make.Text("SpecialVersionInfo", center);
 		menu.updateAvailableInfo = Make.Text("UpdateAvailable", center);
 		menu.switchGoogleAnalytics = Make.Add<CloudSave_Checkbox>("GoogleAnalytics", center);
+		menu.switchGoogleAnalytics.target = menu.gameObject;
+		menu.switchGoogleAnalytics.function = "OnSwitchGoogleAnalytics";
 		menu.trialOnlyObjects = new GameObject[0];
 
 		GameObject languages = Make.Obj("LanguageScreen", camera);
@@ -74,6 +76,7 @@ static partial class Scenes
 		menu.messageBoxButtonNoReversed = Button("NoReversed", menu.messageBoxWindow, "tNo");
 
 		Make.Obj("CloudConflictMessage", camera, false);
+		OfferWallObjects(menu, camera);
 	}
 
 	static void Headset()
@@ -126,6 +129,7 @@ static partial class Scenes
 		Make.Label("Text", control.trialScreen, "tTrialInfo");
 		control.firsttimeScreen = Make.Obj("FirstTime", menu, false);
 		Make.Label("Text", control.firsttimeScreen, "tTrialInfo");
+		PilotMenuExtras(menu, control);
 	}
 
 	/// <summary>One sphere of the missions list: its number and its title.</summary>

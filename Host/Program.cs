@@ -2,7 +2,9 @@
 // loads that scene (Scenes.cs), runs the stand-in's frame loop, and reads the player's commands on
 // standard input, one a line:
 //   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | show | prefs | quit
-// Saved data goes to the folder of --data DIR or of the GAME_DATA environment variable.
+// (a PATH with spaces goes in double quotes). Saved data goes to the folder of --data DIR or of the
+// GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
+// GAME_SERVER the folder that stands for the game's server.
 using System;
 using System.Globalization;
 using System.IO;
@@ -21,6 +23,9 @@ static class Program
 		Directory.CreateDirectory(data);
 
 		Engine.Reset(Path.GetFullPath(data));
+		// The device's language, as the engine reads it from the system.
+		string language = Environment.GetEnvironmentVariable("GAME_LANGUAGE");
+		if (language != null) Application.systemLanguage = Enum.Parse<SystemLanguage>(language);
 		Scenes.Install();
 		Engine.LoadFirstScene(LoadingLevel.levelStart);
 
@@ -40,7 +45,7 @@ static class Program
 	static void Run(string line)
 	{
 		if (line.Length == 0 || line.StartsWith("#")) return;
-		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string[] w = Words(line);
 		switch (w[0])
 		{
 			case "wait": Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
@@ -55,11 +60,18 @@ static class Program
 			case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 			case "show": Show(); break;
 			case "prefs":
-				foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key, StringComparer.Ordinal)) Console.WriteLine(p.Key + " = " + p.Value);
+				foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key, StringComparer.Ordinal)) Console.WriteLine(p.Key + " = " + p.Value.Replace("\n", "\\n"));
 				break;
 			case "quit": Engine.quitRequested = true; break;
 			default: Console.WriteLine("? " + line); break;
 		}
+	}
+
+	/// <summary>The words of a command; a path with spaces goes in double quotes.</summary>
+	static string[] Words(string line)
+	{
+		return System.Text.RegularExpressions.Regex.Matches(line, "\"([^\"]*)\"|(\\S+)")
+			.Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToArray();
 	}
 
 	/// <summary>An int, a float ("1.5" or "2f"), true/false, else the text itself.</summary>
