@@ -78,10 +78,10 @@ public class Crew
 		bool isAtLeastOneEmpty = false;
 		for (var i=0; i < memberList.Length; i++) 
 		{
-			// The digit at index 10 of a name like "army_Recruit3" is the slot; slot 3 maps to
-			// member index 2. Names shorter than 11 characters throw.
+			// The digit at index 12 of a name like "army_Recruit3" is the slot; slot 3 maps to
+			// member index 2. Names shorter than 13 characters throw.
 			var indx = 0;				//"army_RecruitX"
-			if (int.TryParse(memberList[i].transform.name.Substring(10,1), out indx))
+			if (int.TryParse(memberList[i].transform.name.Substring(12,1), out indx))
 			{
 				CrewMember addingMember = GetMemberByIndex(indx - 1);
 				if (addingMember == null)

@@ -65,6 +65,8 @@ public class PilotVoiceManager : MonoBehaviour
 	public virtual void  Awake ()
 	{
 		instance = this;
+		// A line cut off by a scene load never cleared the flag, which belongs to all managers.
+		busy = false;
 	}
 	
 	

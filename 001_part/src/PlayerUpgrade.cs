@@ -149,13 +149,14 @@ public class PlayerUpgrade
 
     /// <summary>
     /// The result is maxMission minus the sum of the given levels. For example, 7 with levels
-    /// summing to 4 gives "3". Clear then zeroes the array that upgrades now refers to.
+    /// summing to 4 gives "3". The player's own levels are put back afterwards.
     /// </summary>
     public static string GetSavePreview(int maxMission, int[] upgradeFlags)
     {
+        var own = upgrades;
         upgrades = upgradeFlags;
         var count = maxMission - CountUsedUpgrades();
-        Clear();
+        upgrades = own;
         return String.Empty + count;
     }
 

@@ -69,7 +69,9 @@ public class Profile : MonoBehaviour
     public static void ClearSaveData()
     {
         currentMissionIndex = 0;
+        maxMission = 0;
         crew = new Crew();
+        Crew.upgradePoints = 0;
         PlayerUpgrade.Clear();
         MissionCheckpoint.Clear();
 
@@ -112,6 +114,7 @@ public class Profile : MonoBehaviour
     		int cp = -1;
     		save.GetField(ref cp, "cp");
     		MissionCheckpoint.Load(cp);
+    		GetCrew().Load(save.GetField("crew"));
         }   	
 		// INTENTIONALLY SET CURRENT MISSION TO MAX MISSION
         currentMissionIndex = maxMission - 1;
@@ -148,6 +151,7 @@ public class Profile : MonoBehaviour
 		save.AddField("upgrade_points", PlayerUpgrade.GetSave());
 		int cp = MissionCheckpoint.GetSave();
 		save.AddField("cp", cp);
+		save.AddField("crew", GetCrew().GetSave());
 
 		return save.Print();
 	}
@@ -157,6 +161,8 @@ public class Profile : MonoBehaviour
 	    if(!initialized)
 	        return;
 	        
+		Crew.upgradePoints += Crew.pointsToAdd;
+		Crew.pointsToAdd = 0;
 		string str = GetSaveString(false);
 		Debug.Log(str);
 		StoreGameSave(str);	
