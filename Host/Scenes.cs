@@ -29,6 +29,8 @@ static partial class Scenes
 		Engine.NameLayer(9, "EnemyShip");
 		Engine.NameLayer(10, "SpaceStation");
 		Engine.NameLayer(11, "Universe");
+		// A mission's flow reads the ship that its spawners make on their Start.
+		Engine.SetExecutionOrder(typeof(Spawner), -100);
 		Prefabs.Register();
 		SceneManager.sceneLoaded += (scene, mode) => builders[scene.name]();
 	}

@@ -55,6 +55,12 @@ namespace UnityEngine
             Encapsulate(bounds.max);
         }
 
+        public bool Intersects(Bounds b)
+        {
+            Vector3 a0 = min, a1 = max, b0 = b.min, b1 = b.max;
+            return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
+        }
+
         // Boundary points count as inside.
         public bool Contains(Vector3 point)
         {

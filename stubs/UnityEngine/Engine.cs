@@ -38,12 +38,13 @@ namespace UnityEngine
         static string pendingScene;
         static AsyncOperation pendingOp;
         static float fixedTimeDone;
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         /// <summary>Forgets every object, resource, coroutine, input and time, and reads the preferences of <paramref name="folder"/>.</summary>
         public static void Reset(string folder)
         {
             liveObjects.Clear(); assetObjects.Clear(); resourceBuilders.Clear(); resources.Clear();
-            toWake.Clear(); coroutines.Clear(); toDestroy.Clear(); errors.Clear();
+            toWake.Clear(); coroutines.Clear(); toDestroy.Clear(); errors.Clear(); touching.Clear();
             deferDepth = 0; pendingScene = null; pendingOp = null; quitRequested = false; buildingAsset = false;
             SceneManager.Reset();
             Time.Reset(); fixedTimeDone = 0f;
@@ -65,6 +66,10 @@ namespace UnityEngine
             resources[path] = o;
             return o;
         }
+
+        /// <summary>The project's script execution order (a project setting): lower runs first; 0 by default.</summary>
+        public static void SetExecutionOrder(Type script, int order) { executionOrder[script] = order; }
+        static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
 
         /// <summary>Names one of the project's own layers (the engine keeps them in the project settings).</summary>
         public static void NameLayer(int layer, string name) { LayerMask.layerNames[layer] = name; }
@@ -100,6 +105,7 @@ namespace UnityEngine
                 Time.deltaTime = Time.fixedDeltaTime;
                 CallAll("FixedUpdate");
                 foreach (Rigidbody body in LiveObjectsOfType(typeof(Rigidbody), false).Cast<Rigidbody>().ToList()) body.Step(Time.fixedDeltaTime);
+                Triggers();
             }
             Time.deltaTime = frameDelta;
 
@@ -123,6 +129,27 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sends OnTriggerEnter, both ways, to each pair of enabled colliders that came to overlap since the last
+        /// step, where one is a trigger and one has a Rigidbody (the engine's trigger rule, with the stand-in's box bounds).</summary>
+        static void Triggers()
+        {
+            var colliders = LiveObjectsOfType(typeof(Collider), false).Cast<Collider>().Where(c => c.enabled).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if ((a.isTrigger || b.isTrigger) && (a.attachedRigidbody || b.attachedRigidbody) && a.bounds.Intersects(b.bounds)) now.Add((a, b));
+                }
+            foreach (var (a, b) in now.Where(p => !touching.Contains(p)).ToList())
+            {
+                if (a && b && a.gameObject.activeInHierarchy) a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+                if (a && b && b.gameObject.activeInHierarchy) b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+            }
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+
         // ---- objects and their life
         internal static void Register(GameObject go) { (go.isAsset ? assetObjects : liveObjects).Add(go); }
 
@@ -143,7 +170,7 @@ namespace UnityEngine
             {
                 if (--deferDepth == 0)
                 {
-                    var list = toWake.ToList();
+                    var list = toWake.OrderBy(Order).ToList();
                     toWake.Clear();
                     foreach (Component c in list) Wake(c);
                 }
@@ -194,12 +221,13 @@ namespace UnityEngine
                 }
         }
 
+        /// <summary>The live behaviours, in the script execution order of the project, then in creation order.</summary>
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            foreach (GameObject go in liveObjects.ToList())
-                foreach (Component c in go.components.ToList())
-                    if (c is MonoBehaviour mb) yield return mb;
+            return liveObjects.ToList().SelectMany(go => go.components.OfType<MonoBehaviour>()).OrderBy(Order).ToList();
         }
+
+        static int Order(Component c) { return executionOrder.TryGetValue(c.GetType(), out int order) ? order : 0; }
 
         static bool Running(MonoBehaviour mb) { return !mb.destroyed && mb.awoken && mb.enabled && mb.owner.activeInHierarchy; }
 

@@ -1,6 +1,7 @@
-// Stand-in for the engine's physics (the engine is absent here): plain. A Rigidbody's velocity
-// moves its transform each fixed step; raycasts find nothing; no collision or trigger callbacks
-// happen by themselves (a caller may send them).
+// Stand-in for the engine's physics (the engine is absent here): plain. A Rigidbody's velocity,
+// slowed by its drag, moves its transform each fixed step; raycasts find nothing; a collider that
+// comes to overlap a trigger collider (one of the two with a Rigidbody) gets OnTriggerEnter, both
+// ways, as in the engine; no collision callbacks happen by themselves (a caller may send them).
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -17,6 +18,7 @@ namespace UnityEngine
         internal void Step(float dt)
         {
             if (isKinematic) return;
+            velocity *= Mathf.Clamp01(1f - drag * dt);
             transform.position += velocity * dt;
             if (angularVelocity != Vector3.zero)
                 transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * Mathf.Rad2Deg * dt, angularVelocity) * transform.rotation;
@@ -28,6 +30,10 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        public Rigidbody attachedRigidbody
+        {
+            get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r) return r; } return null; }
+        }
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             Bounds b = bounds;
