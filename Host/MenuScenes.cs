@@ -77,6 +77,8 @@ static partial class Scenes
 
 		Make.Obj("CloudConflictMessage", camera, false);
 		OfferWallObjects(menu, camera);
+		ScreenKeyboard(menu, camera);
+		MenuHelpers(menu, camera);
 	}
 
 	static void Headset()
@@ -111,16 +113,19 @@ static partial class Scenes
 		for (int i = 0; i < 16; i++) Make.Obj("P" + i, builder.positions.gameObject).transform.localPosition = new Vector3(i % 4, -(i / 4), 0f);
 		builder.prefab = MissionItemPrefab(story);
 		GameObject battle = Make.Obj("SpaceBattle", control.modesControl.gameObject, false);
-		Button("Start", battle, "tStartMission");
+		var battleStart = Button("Start", battle, "tStartMission").AddComponent<UI_Button>();
+		battleStart.loadScene = true;
+		battleStart.sceneNum = System.Array.IndexOf(Engine.sceneNames, LoadingLevel.levelSpaceBattle);
 		control.modesControl.modes = new[] { choose, story, battle };
 
 		var briefing = Make.Add<Briefing>("Briefing", menu);
 		control.briefing = briefing.gameObject;
 		briefing.text = Make.Text("Text", briefing.gameObject);
 		briefing.checkpointText = Make.Text("Checkpoint", briefing.gameObject);
-		briefing.buttonClose = Button("Close", briefing.gameObject, "tClose");
-		briefing.buttonNext = new[] { Button("Next1", briefing.gameObject, "tNext"), Button("Next2", briefing.gameObject, "tNext") };
-		briefing.buttonPrev = new[] { Button("Previous1", briefing.gameObject, "tPrevious"), Button("Previous2", briefing.gameObject, "tPrevious") };
+		GameObject b = briefing.gameObject;
+		briefing.buttonClose = ConsoleButton("Close", b, b, "CloseNow", "tClose");
+		briefing.buttonNext = new[] { ConsoleButton("Next1", b, b, "Next", "tNext"), ConsoleButton("Next2", b, b, "Next", "tNext") };
+		briefing.buttonPrev = new[] { ConsoleButton("Previous1", b, b, "Previous", "tPrevious"), ConsoleButton("Previous2", b, b, "Previous", "tPrevious") };
 		var start = Button("Start", briefing.gameObject, "tStartMission").AddComponent<UI_Button>();
 		start.loadScene = true;
 		start.sceneNum = System.Array.IndexOf(Engine.sceneNames, "space");

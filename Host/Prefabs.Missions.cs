@@ -52,6 +52,9 @@ static partial class Prefabs
 		Add("Missions/Mission101", Mission101);
 		Add("Missions/Mission999", Mission999);
 		Add("Drops/Rockets", () => Drop("Rockets", CollectibleType.Rockets));
+		Add("Ships/AllyFighter", () => AllyFighter());
+		Add("Ships/Cruiser", () => Cruiser());
+		Add("Ships/PortalShip", () => PortalShip());
 		Add("Drops/PowerCell", () => Drop("PowerCell", CollectibleType.powerCell));
 	}
 
@@ -80,7 +83,9 @@ static partial class Prefabs
 
 	/// <summary>
 	/// A friendly base with its dock: the three cubes (dock, inside, outside) are sized by their
-	/// scale and lie along the dock's forward, which points out of the base.
+	/// scale and lie along the dock's forward, which points out of the base; the blast door at the
+	/// mouth, shut, with the interior hidden behind it; the shield charger over the dock, its
+	/// reach the charger's scale, its beam off.
 	/// </summary>
 	static BaseGate Base(GameObject parent, Vector3 dockPosition, Quaternion rotation, bool dockable)
 	{
@@ -88,10 +93,14 @@ static partial class Prefabs
 		go.transform.position = dockPosition;
 		var gate = go.AddComponent<BaseGate>();
 		gate.dockable = dockable;
-		gate.baseInterior = Make.Obj("Interior", go);
+		gate.baseInterior = Make.Obj("Interior", go, false);
+		gate.blastDoor = Make.Obj("BlastDoor", go).transform;
+		gate.blastDoor.localPosition = new Vector3(0f, 0f, 80f);
 		gate.dockCube = Cube("DockCube", go, Vector3.zero, 40f);
 		gate.insideBaseCube = Cube("InsideCube", go, new Vector3(0f, 0f, 40f), 80f);
 		gate.outsideBaseCube = Cube("OutsideCube", go, new Vector3(0f, 0f, 100f), 200f);
+		var charger = Cube("ShieldCharger", go, Vector3.zero, 40f).gameObject.AddComponent<ShieldCharger>();
+		charger.beam = Make.Obj("Beam", charger.gameObject, false);
 		go.transform.rotation = rotation;
 		return gate;
 	}
@@ -194,10 +203,48 @@ static partial class Prefabs
 		var cannon = ai.cannon = go.AddComponent<Cannon>();
 		cannon.missile = Get("Missiles/Green");
 		cannon.barrel = new[] { Make.Obj("Barrel", go).transform };
-		cannon.barrel[0].localPosition = new Vector3(0f, 0f, 1f);
+		cannon.barrel[0].localPosition = new Vector3(0f, 0f, 10f);
 		go.AddComponent<ScreenQuad>();
 		go.AddComponent<CrewMemberBehaviour>().memberID = memberID;
 		return ai;
+	}
+
+	/// <summary>A spawner of a ship of the player's side.</summary>
+	static Spawner Ally(Spawner spawner)
+	{
+		spawner.assignParty = eParty.friend;
+		return spawner;
+	}
+
+	/// <summary>A fighter of the player's side, for the squadrons that fly with the player.</summary>
+	static GameObject AllyFighter()
+	{
+		GameObject go = Ship("AllyFighter", hullType.Fighter, RadarType.fighter, 50, 40f, 10f);
+		go.GetComponent<Party>().party = eParty.friend;
+		return go;
+	}
+
+	/// <summary>An enemy cruiser with its charged plasma cannon (Mission_8 has it fire at the portal ship).</summary>
+	static GameObject Cruiser()
+	{
+		GameObject go = Ship("Cruiser", hullType.Destroyer, RadarType.destroyer, 2000, 10f, 120f);
+		var plasma = go.AddComponent<PlasmaCannon>();
+		plasma.cannon = go.GetComponent<ShipAI>().cannon;
+		plasma.chargeEffect = Make.Obj("Charge", go);
+		plasma.chargeEffect.SetActive(false);
+		return go;
+	}
+
+	/// <summary>The enemy's portal ship: a corvette that carries a portal.</summary>
+	static GameObject PortalShip()
+	{
+		GameObject go = Ship("PortalShip", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
+		go.GetComponent<ShipEngine>().hold = true;
+		go.AddComponent<AudioSource>();
+		var portal = go.AddComponent<Portal>();
+		portal.auraObject = Make.Obj("Aura", go);
+		portal.tunnelPrefab = Get("Effects/PortalTunnel");
+		return go;
 	}
 
 	static GameObject[] Objects(GameObject parent, string name, int count)
@@ -258,7 +305,7 @@ static partial class Prefabs
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
 		Base(m.loc1, Vector3.zero, Quaternion.identity, false);
-		m.rosynant = Spawner(m.loc2, "Rosynant", new Vector3(0f, 0f, -1500f), "Ships/Corvette");
+		m.rosynant = Ally(Spawner(m.loc2, "Rosynant", new Vector3(0f, 0f, -1500f), "Ships/Corvette"));
 		m.rockets = Get("Drops/Rockets");
 		m.squadron = new[] { Squadron(m.loc2, new Vector3(500f, 0f, 500f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(500f, 0f, 500f), "Ships/Fighter", 3, 1f) };
 		return go;
@@ -273,12 +320,12 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
 		Base(m.loc1, Vector3.zero, Quaternion.identity, false);
-		m.rosynant = Spawner(m.loc1, "Rosynant", new Vector3(100f, 0f, 100f), "Ships/Corvette");
+		m.rosynant = Ally(Spawner(m.loc1, "Rosynant", new Vector3(100f, 0f, 100f), "Ships/Corvette"));
 		m.magazineA = Holder(m.loc1, "MagazineA", new Vector3(-500f, 0f, 300f));
 		m.magazineB = Holder(m.loc1, "MagazineB", new Vector3(0f, 0f, 600f));
 		m.magazineC = Holder(m.loc1, "MagazineC", new Vector3(500f, 0f, 300f));
-		m.sTransporterAB = Spawner(m.loc1, "TransporterAB", new Vector3(-400f, 0f, 300f), "Ships/Transporter");
-		m.sTransporterBC = Spawner(m.loc1, "TransporterBC", new Vector3(400f, 0f, 300f), "Ships/Transporter");
+		m.sTransporterAB = Ally(Spawner(m.loc1, "TransporterAB", new Vector3(-400f, 0f, 300f), "Ships/Transporter"));
+		m.sTransporterBC = Ally(Spawner(m.loc1, "TransporterBC", new Vector3(400f, 0f, 300f), "Ships/Transporter"));
 		m.pathAB = Path(m.loc1, "PathAB", new Vector3(-500f, 0f, 400f), new Vector3(0f, 0f, 500f));
 		m.pathBC = Path(m.loc1, "PathBC", new Vector3(0f, 0f, 500f), new Vector3(500f, 0f, 400f));
 		m.achilles = Spawner(m.loc2, "Achilles", new Vector3(0f, 0f, 0f), "Ships/Destroyer");
@@ -286,7 +333,7 @@ static partial class Prefabs
 		m.briseis.gameObject.SetActive(false);
 		m.frigate = Spawner(m.loc2, "Frigate", new Vector3(-800f, 0f, 800f), "Ships/Corvette");
 		m.frigate.gameObject.SetActive(false);
-		m.transporter = Spawner(m.loc2, "Transporter", new Vector3(0f, 0f, 300f), "Ships/Transporter");
+		m.transporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(0f, 0f, 300f), "Ships/Transporter"));
 		m.transporter.gameObject.SetActive(false);
 		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
 		m.achillesCargo = Holder(m.loc2, "AchillesCargo", new Vector3(0f, -50f, 0f));
@@ -305,11 +352,11 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.enforcer = Spawner(m.loc2, "Enforcer", new Vector3(100f, 0f, 0f), "Ships/Corvette");
+		m.enforcer = Ally(Spawner(m.loc2, "Enforcer", new Vector3(100f, 0f, 0f), "Ships/Corvette"));
 		m.enforcer.gameObject.SetActive(false);
-		m.transporter = Spawner(m.loc2, "Transporter", new Vector3(-100f, 0f, 0f), "Ships/Transporter");
+		m.transporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(-100f, 0f, 0f), "Ships/Transporter"));
 		m.transporter.gameObject.SetActive(false);
-		m.convoy = new[] { Spawner(m.loc2, "Convoy1", new Vector3(0f, 0f, 200f), "Ships/Transporter"), Spawner(m.loc2, "Convoy2", new Vector3(0f, 0f, 400f), "Ships/Transporter") };
+		m.convoy = new[] { Ally(Spawner(m.loc2, "Convoy1", new Vector3(0f, 0f, 200f), "Ships/Transporter")), Ally(Spawner(m.loc2, "Convoy2", new Vector3(0f, 0f, 400f), "Ships/Transporter")) };
 		m.squadron = new GameObject[4].Select((_, i) => Squadron(m.loc2, new Vector3(600f, 0f, 300f * i), "Ships/Fighter", 2, 1f)).ToArray();
 		m.dropCell = Get("Drops/PowerCell");
 		m.dropRockets = Get("Drops/Rockets");
@@ -353,9 +400,9 @@ static partial class Prefabs
 		m.location = new[] { 101 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.friendSquadron = new[] { Squadron(m.loc1, new Vector3(-300f, 0f, 0f), "Ships/Fighter", 2, 1f) };
+		m.friendSquadron = new[] { Squadron(m.loc1, new Vector3(-300f, 0f, 0f), "Ships/AllyFighter", 2, 1f) };
 		foreach (Squadron s in m.friendSquadron) s.hold = true;
-		m.corvette = Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 200f), "Ships/Corvette");
+		m.corvette = Ally(Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 200f), "Ships/Corvette"));
 		m.enemySquadron = new[] { Squadron(m.loc1, new Vector3(800f, 0f, 800f), "Ships/Fighter", 2, 1f), Squadron(m.loc1, new Vector3(-800f, 0f, 800f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.enemySquadron) s.hold = true;
 		m.rocketSpawnPoint = Point(m.loc1, "RocketSpawnPoint", new Vector3(0f, -50f, 200f));
@@ -366,27 +413,32 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The gate: the battle at the portal of 102 (loc2: the cruiser, both squadrons and the portal
+	/// ship), then the gate with its beams and activation points in hub 100 (loc3).
+	/// </summary>
 	static GameObject Mission8()
 	{
 		GameObject go = new GameObject("Mission8");
 		var m = go.AddComponent<Mission_8>();
-		m.location = new[] { 101, 102, 200 };
+		m.location = new[] { 101, 102, 100 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.beams = Objects(m.loc2, "Beam", 3);
-		m.beamPoint = Point(m.loc2, "BeamPoint", new Vector3(0f, 0f, 500f));
-		m.activationPoint = new[] { Point(m.loc2, "Activation0", new Vector3(-300f, 0f, 500f)), Point(m.loc2, "Activation1", new Vector3(0f, 300f, 500f)), Point(m.loc2, "Activation2", new Vector3(300f, 0f, 500f)) };
-		m.gateObjective = Objects(m.loc2, "GateObjective", 3);
+		m.spawnerCruiser = Spawner(m.loc2, "Cruiser", new Vector3(0f, 0f, -800f), "Ships/Cruiser");
+		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(600f, 0f, -1200f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, -1200f), "Ships/Fighter", 2, 1f) };
+		m.sqAlly = Squadron(m.loc2, new Vector3(0f, 0f, -2300f), "Ships/AllyFighter", 2, 1f);
+		m.portal300 = Spawner(m.loc2, "Portal300", new Vector3(0f, 0f, -400f), "Ships/PortalShip");
+		m.beams = Objects(m.loc3, "Beam", 3);
+		m.beamPoint = Point(m.loc3, "BeamPoint", new Vector3(0f, 0f, -1500f));
+		m.beamPoint.gameObject.AddComponent<ScreenQuad>().enabled = false;
+		m.activationPoint = new[] { Point(m.loc3, "Activation0", new Vector3(-300f, 0f, -1500f)), Point(m.loc3, "Activation1", new Vector3(0f, 300f, -1500f)), Point(m.loc3, "Activation2", new Vector3(300f, 0f, -1500f)) };
+		m.gateObjective = Objects(m.loc3, "GateObjective", 3);
 		foreach (GameObject o in m.gateObjective) o.AddComponent<ScreenQuad>().enabled = false;
-		m.portal301 = MissionPortal(m.loc2, "Portal301", new Vector3(0f, 0f, 500f));
-		m.guards = new[] { Spawner(m.loc2, "Guard", new Vector3(0f, 100f, 400f), "Ships/Fighter") };
-		m.guardPath = Path(m.loc2, "GuardPath", new Vector3(-200f, 100f, 400f), new Vector3(200f, 100f, 400f));
-		m.spawnerCruiser = Spawner(m.loc3, "Cruiser", new Vector3(0f, 0f, 800f), "Ships/Destroyer");
-		m.sqEnemy = new[] { Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(-600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
-		m.sqAlly = Squadron(m.loc3, new Vector3(0f, 0f, -300f), "Ships/Fighter", 2, 1f);
-		m.portal300 = Spawner(m.loc3, "Portal300", new Vector3(0f, 0f, 1200f), "Ships/Corvette");
+		m.portal301 = MissionPortal(m.loc3, "Portal301", new Vector3(0f, 0f, -1500f));
+		m.guards = new[] { Spawner(m.loc3, "Guard", new Vector3(0f, 100f, -1600f), "Ships/Fighter") };
+		m.guardPath = Path(m.loc3, "GuardPath", new Vector3(-200f, 100f, -1600f), new Vector3(200f, 100f, -1600f));
 		return go;
 	}
 
@@ -403,7 +455,11 @@ static partial class Prefabs
 		m.beams = Objects(m.loc2, "Beam", 2);
 		m.enemyStation = Make.Obj("EnemyStation", m.loc2);
 		m.portal301 = MissionPortal(m.loc2, "Portal301", new Vector3(0f, 0f, 800f));
-		m.allyBase = Make.Obj("AllyBase", m.loc1);
+		m.allyBase = Ship("AllyBase", hullType.Destroyer, RadarType.destroyer, 5000, 10f, 200f);
+		m.allyBase.GetComponent<Party>().party = eParty.friend;
+		m.allyBase.GetComponent<ShipEngine>().hold = true;
+		m.allyBase.transform.parent = m.loc1.transform;
+		m.allyBase.transform.position = new Vector3(-400f, 0f, 0f);
 		var shield = m.shield = Make.Add<ShieldSphere>("ShieldSphere", m.loc3);
 		shield.shield = Make.Obj("Shield", shield.gameObject);
 		shield.shieldPivot = Make.Obj("Pivot", shield.gameObject).transform;
@@ -413,12 +469,12 @@ static partial class Prefabs
 		m.rocketPrefab = Get("Drops/Rockets");
 		m.baseSFXstart = Make.Add<AudioSource>("BaseSound", m.loc1);
 		m.baseJumpPosition = Point(m.loc3, "BaseJumpPosition", new Vector3(0f, 0f, 500f));
-		m.allies = Squadron(m.loc1, new Vector3(-300f, 0f, 300f), "Ships/Fighter", 2, 1f);
+		m.allies = Squadron(m.loc1, new Vector3(-300f, 0f, 300f), "Ships/AllyFighter", 2, 1f);
 		m.enemySquadron = Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
 		m.spySquadron = Squadron(m.loc1, new Vector3(600f, 0f, 600f), "Ships/Fighter", 1, 1f);
 		foreach (Squadron s in new[] { m.allies, m.enemySquadron, m.spySquadron }) s.hold = true;
 		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, 0f, 1500f), "Ships/Destroyer");
-		m.sTransporter = Spawner(m.loc3, "Transporter", new Vector3(200f, 0f, 0f), "Ships/Transporter");
+		m.sTransporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(200f, 0f, 0f), "Ships/Transporter"));
 		m.sFrigate = Spawner(m.loc2, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
 		m.crewMember1 = CrewShip(m.loc1, "CrewMember1", 1, new Vector3(-50f, 0f, 50f));
 		m.crewMember2 = CrewShip(m.loc1, "CrewMember2", 2, new Vector3(50f, 0f, 50f));
@@ -439,7 +495,7 @@ static partial class Prefabs
 		m.crewMember1.gameObject.SetActive(false);
 		m.crewMember2.gameObject.SetActive(false);
 		m.shotSfx = Make.Add<AudioSource>("ShotSound", m.loc1);
-		m.gravitorFriend = Spawner(m.loc2, "GravitorFriend", new Vector3(0f, 0f, 500f), "Ships/Corvette");
+		m.gravitorFriend = Ally(Spawner(m.loc2, "GravitorFriend", new Vector3(0f, 0f, 500f), "Ships/Corvette"));
 		m.gravitor = Spawner(m.loc3, "Gravitor", new Vector3(0f, 0f, 800f), "Ships/Corvette");
 		m.frigate = Spawner(m.loc3, "Frigate", new Vector3(500f, 0f, 800f), "Ships/Corvette");
 		m.sqEnemy = Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
@@ -451,17 +507,19 @@ static partial class Prefabs
 	{
 		GameObject go = new GameObject("Mission11");
 		var m = go.AddComponent<Mission_11>();
-		m.location = new[] { 101, 102, 103 };
+		m.location = new[] { 102, 200, 201 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.enforcer = Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette");
-		m.transporter = Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter");
-		m.sFrigate = Spawner(m.loc3, "Frigate", new Vector3(0f, 0f, 1000f), "Ships/Corvette");
+		m.enforcer = Ally(Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
+		m.transporter = Ally(Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
+		m.sFrigate = Spawner(m.loc1, "Frigate", new Vector3(0f, 0f, 600f), "Ships/Corvette");
+		m.sFrigate.gameObject.SetActive(false);
 		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
 		m.enforcerPosition = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, 100f));
 		m.brotherhood = Point(m.loc3, "Brotherhood", new Vector3(0f, 0f, 1500f));
+		Base(m.loc3, m.brotherhood.position, Quaternion.Euler(0f, 180f, 0f), true);
 		return go;
 	}
 
@@ -483,35 +541,48 @@ static partial class Prefabs
 		m.portal301 = MissionPortal(m.loc1, "Portal301", new Vector3(0f, 0f, 800f));
 		m.guards = new[] { Spawner(m.loc1, "Guard", new Vector3(0f, 100f, 700f), "Ships/Fighter") };
 		m.guardPath = Path(m.loc1, "GuardPath", new Vector3(-200f, 100f, 700f), new Vector3(200f, 100f, 700f));
-		m.corvette = Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 100f), "Ships/Corvette");
+		m.corvette = Ally(Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 100f), "Ships/Corvette"));
 		m.shieldPrefab = Get("Drops/PowerCell");
 		m.rocketPrefab = Get("Drops/Rockets");
 		m.corvettePosition = Point(m.loc2, "CorvettePosition", new Vector3(0f, 0f, 300f));
 		return go;
 	}
 
+	/// <summary>
+	/// The first flight: the dock of location 101 faces -x, so the pilot's turn of a little more than
+	/// 90 degrees to the right points the ship at the jump to 102 (+z on the map), where the generator
+	/// lies ahead of the arriving ship. The checkpoint there faces 104, the squadron's location; the
+	/// pieces of 104 lie on the line of the jump from 102, whose ship arrives 2000 back along it.
+	/// </summary>
 	static GameObject Mission15()
 	{
 		GameObject go = new GameObject("Mission15");
 		var m = go.AddComponent<Mission_15>();
-		m.location = new[] { 101, 102, 103 };
+		m.location = new[] { 101, 102, 104 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.loc4 = Make.Obj("Loc4", go);
-		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		Base(m.loc1, Vector3.zero, Quaternion.identity, false);
+		Quaternion outOfDock = Quaternion.Euler(0f, -90f, 0f);
+		m.start = StartPoint(m.loc1, Vector3.zero, outOfDock);
+		Base(m.loc1, Vector3.zero, outOfDock, false);
+		Vector3 to104 = new Vector3(1f, 0f, -1f).normalized;
 		m.checkpoint = Point(go, "Checkpoint", new Vector3(0f, 0f, -500f));
-		m.generator = Satellite(m.loc2, new Vector3(0f, 0f, 500f));
+		m.checkpoint.rotation = Quaternion.LookRotation(to104);
+		m.generator = Satellite(m.loc2, new Vector3(0f, 0f, -1400f));
 		m.generator.name = "Generator";
-		m.squadron = Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
-		m.transporter = Make.Obj("Transporter", m.loc3);
+		m.squadron = Squadron(m.loc3, to104 * -1200f + new Vector3(0f, 100f, 0f), "Ships/Fighter", 2, 1f);
+		m.transporter = Transporter();
+		m.transporter.transform.parent = m.loc3.transform;
+		m.transporter.transform.position = to104 * -1300f;
 		m.corvetteDocked = Make.Obj("CorvetteDocked", m.loc3);
 		m.corvetteFly = Ship("CorvetteFly", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
+		m.corvetteFly.GetComponent<Party>().party = eParty.friend;
 		m.corvetteFly.transform.parent = m.loc3.transform;
+		m.corvetteFly.transform.position = to104 * -1300f + new Vector3(200f, 0f, 0f);
 		m.corvetteFly.SetActive(false);
-		m.escort = Spawner(m.loc3, "Escort", new Vector3(0f, 0f, 300f), "Ships/Destroyer");
-		m.tPath = Path(m.loc3, "EscortPath", new Vector3(0f, 0f, 800f), new Vector3(0f, 0f, 2000f));
+		m.escort = Spawner(m.loc3, "Escort", to104 * -1500f + new Vector3(-200f, 0f, 0f), "Ships/Destroyer");
+		m.tPath = Path(m.loc3, "EscortPath", to104 * -1000f, to104 * 500f);
 		return go;
 	}
 
@@ -523,13 +594,15 @@ static partial class Prefabs
 		m.loc1 = Make.Obj("Loc1", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
 		Base(m.loc1, Vector3.zero, Quaternion.identity, false);
-		m.magazineA = Holder(m.loc1, "MagazineA", new Vector3(-500f, 0f, 300f));
-		m.magazineB = Holder(m.loc1, "MagazineB", new Vector3(0f, 0f, 600f));
-		m.magazineC = Holder(m.loc1, "MagazineC", new Vector3(500f, 0f, 300f));
-		m.sTransporterAB = Spawner(m.loc1, "TransporterAB", new Vector3(-400f, 0f, 300f), "Ships/Transporter");
-		m.sTransporterBC = Spawner(m.loc1, "TransporterBC", new Vector3(400f, 0f, 300f), "Ships/Transporter");
-		m.pathAB = Path(m.loc1, "PathAB", new Vector3(-500f, 0f, 400f), new Vector3(0f, 0f, 500f));
-		m.pathBC = Path(m.loc1, "PathBC", new Vector3(0f, 0f, 500f), new Vector3(500f, 0f, 400f));
+		// The cargo runs left of the line from the dock, where the three objectives lie.
+		m.magazineA = Holder(m.loc1, "MagazineA", new Vector3(-900f, 0f, 300f));
+		m.magazineB = Holder(m.loc1, "MagazineB", new Vector3(-600f, 0f, 700f));
+		m.magazineC = Holder(m.loc1, "MagazineC", new Vector3(-300f, 0f, 1100f));
+		m.sTransporterAB = Ally(Spawner(m.loc1, "TransporterAB", new Vector3(-850f, 0f, 300f), "Ships/Transporter"));
+		m.sTransporterBC = Ally(Spawner(m.loc1, "TransporterBC", new Vector3(-550f, 0f, 700f), "Ships/Transporter"));
+		m.pathAB = Path(m.loc1, "PathAB", new Vector3(-850f, 0f, 400f), new Vector3(-650f, 0f, 650f));
+		m.pathBC = Path(m.loc1, "PathBC", new Vector3(-550f, 0f, 800f), new Vector3(-350f, 0f, 1050f));
+		for (int i = 0; i < 3; i++) Satellite(m.loc1, new Vector3(0f, 0f, 300f + 300f * i));
 		return go;
 	}
 
@@ -543,9 +616,9 @@ static partial class Prefabs
 		m.holder = Holder(m.loc1, "Pods", new Vector3(0f, 0f, 500f));
 		m.endHolder = Holder(m.loc1, "EndHolder", new Vector3(0f, 0f, -500f));
 		m.cannons = new[] { Spawner(m.loc1, "Cannon", new Vector3(200f, 0f, 600f), "Ships/Fighter") };
-		m.t1 = Spawner(m.loc1, "Transporter", new Vector3(0f, 0f, -300f), "Ships/Transporter");
+		m.t1 = Ally(Spawner(m.loc1, "Transporter", new Vector3(0f, 0f, -300f), "Ships/Transporter"));
 		m.tPath = Path(m.loc1, "TransporterPath", new Vector3(0f, 0f, 400f), new Vector3(0f, 0f, -400f));
-		m.enemySquadron = Squadron(m.loc1, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
+		m.enemySquadron = Squadron(m.loc1, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 2f);
 		m.sqCorvette = Squadron(m.loc1, new Vector3(-600f, 0f, 600f), "Ships/Corvette", 1, 1f);
 		m.frigate = Squadron(m.loc1, new Vector3(0f, 0f, 1500f), "Ships/Corvette", 1, 1f);
 		foreach (Squadron s in new[] { m.enemySquadron, m.sqCorvette, m.frigate }) s.hold = true;
@@ -562,8 +635,8 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.transporter = Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter");
-		m.enforcer = Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette");
+		m.transporter = Ally(Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
+		m.enforcer = Ally(Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
 		m.tPos = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
 		m.eSquadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.eSquadron) s.hold = true;

@@ -92,24 +92,24 @@ static partial class Prefabs
 	{
 		GameObject go = Piece("Cargo_" + type);
 		go.tag = "Cargo";
-		go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Cargo_" + type, bounds = new Bounds(Vector3.zero, new Vector3(6f, 6f, 10f + type)) };
-		go.AddComponent<Collider>();
+		var mesh = new Mesh { name = "Cargo_" + type, bounds = new Bounds(Vector3.zero, new Vector3(6f, 6f, 10f + type)) };
+		go.AddComponent<MeshFilter>().sharedMesh = mesh;
+		go.AddComponent<MeshCollider>().sharedMesh = mesh;
 		go.AddComponent<Cargo>().type = type;
 		return go;
 	}
 
 	/// <summary>
 	/// An AI ship of the enemy party (a spawner or a mission may change it): hull, engine with its
-	/// front point and one engine mount, AI and a cannon. Its scale is its size, which the
-	/// stand-in's collider takes as its box.
+	/// front point and one engine mount, AI and a cannon whose barrel lies
+	/// clear of the hull's box however the ship turns. Its mesh collider's bounds are its size.
 	/// </summary>
 	static GameObject Ship(string name, hullType type, RadarType radar, int hp, float speed, float size)
 	{
 		GameObject go = Piece(name);
-		go.transform.localScale = Vector3.one * size;
 		go.layer = 9;
 		go.AddComponent<Rigidbody>().useGravity = false;
-		go.AddComponent<Collider>();
+		go.AddComponent<MeshCollider>().sharedMesh = new Mesh { name = name, bounds = new Bounds(Vector3.zero, Vector3.one * size) };
 		go.AddComponent<Party>().party = eParty.enemy;
 		var hull = go.AddComponent<Hull>();
 		hull.type = type;
@@ -121,14 +121,14 @@ static partial class Prefabs
 		var engine = go.AddComponent<ShipEngine>();
 		engine.speed = speed;
 		engine.frontCollidePoint = Make.Obj("Front", go).transform;
-		engine.frontCollidePoint.localPosition = new Vector3(0f, 0f, 0.5f);
+		engine.frontCollidePoint.localPosition = new Vector3(0f, 0f, size / 2f);
 		engine.engine = new[] { Make.Obj("EngineMount", go).transform };
 		engine.engineSFX = Make.Add<AudioSource>("EngineSound", go);
 		var ai = go.AddComponent<ShipAI>();
 		var cannon = Make.Add<Cannon>("Cannon", go);
 		cannon.missile = Get("Missiles/Green");
 		cannon.barrel = new[] { Make.Obj("Barrel", cannon.gameObject).transform };
-		cannon.barrel[0].localPosition = new Vector3(0f, 0f, 1f);
+		cannon.barrel[0].localPosition = new Vector3(0f, 0f, size);
 		cannon.accuracy = 0.9f;
 		cannon.myShip = go.GetComponent<Rigidbody>();
 		ai.cannon = cannon;
@@ -136,9 +136,11 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>A transporter with its cargo holder; it keeps to its orders and hunts no one.</summary>
 	static GameObject Transporter()
 	{
 		GameObject go = Ship("Transporter", hullType.Transporter, RadarType.transporter, 600, 15f, 30f);
+		go.GetComponent<ShipAI>().findTargets = false;
 		go.AddComponent<CargoHolder>();
 		return go;
 	}

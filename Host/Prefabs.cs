@@ -12,6 +12,8 @@ static partial class Prefabs
 	{
 		RegisterSpace();
 		RegisterMissions();
+		RegisterBattle();
+		RegisterHelpers();
 	}
 
 	static void Add(string path, Func<UnityEngine.Object> build) { Engine.AddResource(path, build); }

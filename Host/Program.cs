@@ -1,10 +1,11 @@
 // The start: does the engine's part and no more. It builds each scene's objects when the game
 // loads that scene (Scenes.cs), runs the stand-in's frame loop, and reads the player's commands on
 // standard input, one a line:
-//   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | show | prefs | quit
+//   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | joystick [NAME]
+//   | show | prefs | quit
 // (a PATH with spaces goes in double quotes). Saved data goes to the folder of --data DIR or of the
 // GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
-// GAME_SERVER the folder that stands for the game's server.
+// GAME_SERVER the folder that stands for the game's server; GAME_SEED fixes the random numbers.
 using System;
 using System.Globalization;
 using System.IO;
@@ -26,6 +27,9 @@ static class Program
 		// The device's language, as the engine reads it from the system.
 		string language = Environment.GetEnvironmentVariable("GAME_LANGUAGE");
 		if (language != null) Application.systemLanguage = Enum.Parse<SystemLanguage>(language);
+		// The engine seeds its random numbers anew each run; GAME_SEED makes a run repeat exactly.
+		string seed = Environment.GetEnvironmentVariable("GAME_SEED");
+		UnityEngine.Random.InitState(seed != null ? int.Parse(seed) : Environment.TickCount);
 		Scenes.Install();
 		Engine.LoadFirstScene(LoadingLevel.levelStart);
 
@@ -58,6 +62,7 @@ static class Program
 				break;
 			case "key": Engine.SetKey(Enum.Parse<KeyCode>(w[1]), w.Length < 3 || w[2] != "0"); break;
 			case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+			case "joystick": Engine.SetJoysticks(w.Skip(1).ToArray()); break;
 			case "show": Show(); break;
 			case "prefs":
 				foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key, StringComparer.Ordinal)) Console.WriteLine(p.Key + " = " + p.Value.Replace("\n", "\\n"));

@@ -14,10 +14,18 @@ static partial class Scenes
 		GameObject player = PlayerShip();
 		Cockpit(player.GetComponent<Player>());
 		Make.Add<MissionLoader>("MissionLoader");
+		SpaceHelpers(player);
 	}
 
 	static void SpaceBattleScene()
 	{
+		MenuSounds();
+		SpaceManagers();
+		LocationsMap();
+		GameObject player = PlayerShip();
+		Cockpit(player.GetComponent<Player>());
+		BattleObjects();
+		SpaceHelpers(player);
 	}
 
 	/// <summary>The managers that the scripts reach through their statics.</summary>
@@ -97,7 +105,7 @@ static partial class Scenes
 		var navigation = root.AddComponent<Navigation>();
 		root.AddComponent<Buttons>();
 
-		GameObject pivot = Make.Obj("Ship", root);
+		GameObject pivot = Make.Obj("shipPivot", root);
 		player.shipPivot = fly.ship = control.pShipPivot = navigation.shipPivot = pivot.transform;
 		control.shipRb = body;
 		ShipHull(pivot);
@@ -115,20 +123,38 @@ static partial class Scenes
 	{
 		var hull = pivot.AddComponent<Hull_Player>();
 		hull.soundObject = Make.Add<AudioSource>("HitSound", pivot);
+		// What the AI ships search for: a Hull that no weapon harms (Hull_Player keeps the points); the
+		// hull's box on the player's layer, which the player's own shots pass (Weapons).
+		pivot.AddComponent<Hull>().weaponIssue = Weapon.none;
+		pivot.layer = 8;
+		pivot.AddComponent<MeshCollider>().sharedMesh = new Mesh { name = "PlayerShip", bounds = new Bounds(Vector3.zero, new Vector3(8f, 4f, 12f)) };
 		pivot.AddComponent<FlashScreen>();
 		var shield = pivot.AddComponent<ShieldEffect>();
 		shield.shieldRenderer = Make.Add<MeshRenderer>("Shield", pivot);
+		// The energy routing, its two arrows (shield, engine) and their looks (even, favoured, weaker).
+		var energy = Make.Add<EnergySetup>("Energy", pivot);
+		energy.flyPlayer = pivot.transform.parent.GetComponent<FlyPlayer>();
+		energy.hullPlayer = hull;
+		energy.arrow = new Renderer[] { Make.Add<MeshRenderer>("ArrowShield", energy.gameObject), Make.Add<MeshRenderer>("ArrowEngine", energy.gameObject) };
+		energy.material = new[] { new Material("EnergyEven"), new Material("EnergyMore"), new Material("EnergyLess") };
 	}
 
-	/// <summary>The head: turned by the headset (the mouse stands in for it), it carries the two eye cameras.</summary>
+	/// <summary>
+	/// The head: turned by the headset (the mouse stands in for it, writing the yaw after
+	/// HorizontalAngle with its snap turns added), it carries the two eye cameras; the gaze menu
+	/// lies below it (VRScene.cs).
+	/// </summary>
 	static GameObject Head(GameObject pivot)
 	{
 		GameObject head = Make.Obj("Head", pivot);
+		head.AddComponent<HorizontalAngle>().headRotation = head.transform;
 		head.AddComponent<MouseFakeGyro>();
+		head.AddComponent<GyroDriftCompensator>().pHead = head.transform;
 		var cameras = head.AddComponent<VRCamera>();
 		cameras.pCameraL = Make.Add<Camera>("CameraL", head);
 		cameras.pCameraR = Make.Add<Camera>("CameraR", head);
 		cameras.pCameraR.tag = "MainCamera";
+		GazeMenu(pivot, cameras);
 		return head;
 	}
 
@@ -168,6 +194,16 @@ static partial class Scenes
 		player.cannonComponent = new[] { plasma, rockets, laser, laser2 };
 		player.weapon = new[] { plasma.gameObject, rockets.gameObject, laser.gameObject, laser2.gameObject };
 		control.guns = new[] { plasma.transform, laser.transform, laser2.transform };
+
+		// The project's collision matrix: the player's shots (Missile.SetParty puts a friend's on layer 10) pass its ship.
+		Physics.IgnoreLayerCollision(8, 10);
+		// The magnetic hook under the ship draws in the crates that it touches.
+		GameObject hook = Make.Add<MagneticHook>("MagneticHook", pivot).gameObject;
+		hook.layer = 8;
+		hook.transform.localPosition = new Vector3(0f, -12f, 0f);
+		var reach = hook.AddComponent<MeshCollider>();
+		reach.sharedMesh = new Mesh { name = "HookReach", bounds = new Bounds(Vector3.zero, Vector3.one * 16f) };
+		reach.isTrigger = true;
 	}
 
 	static Cannon PlayerCannon(string name, GameObject guns, string missile, int fireButton, Rigidbody body)
@@ -289,6 +325,7 @@ static partial class Scenes
 	static void TouchInput(GameObject cockpit)
 	{
 		var stick = Make.Add<VirtualJoystick>("VirtualJoystick", cockpit);
+		stick.transform.localPosition = Vector3.zero; // on the cockpit's plane, ahead of the eyes, where it measures the view
 		stick.borders = Make.Obj("Borders", stick.gameObject);
 		stick.stick = Make.Obj("Stick", stick.gameObject);
 		cockpit.AddComponent<InputAccelerometer>();

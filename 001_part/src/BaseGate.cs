@@ -61,7 +61,8 @@ public class BaseGate : MonoBehaviour {
 	}
 
 	public void Update(){
-		Position currentPosition = new Position();;
+		// Out of all three cubes the player is in open space.
+		Position currentPosition = Position.space;
 
 		// Above 0.7 the ship faces roughly along dockCube.forward (leaving); below -0.9 it faces
 		// against it (arriving to dock).

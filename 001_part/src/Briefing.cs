@@ -81,8 +81,8 @@ public class Briefing : MonoBehaviour {
 		buttonPrev[prevIndex].SetActive(false);
 		prevIndex = (prevIndex + 1) % buttonPrev.Length;
 
-		// Next appears only while lines remain beyond the final one; otherwise close is offered.
-		if(lineToShow < lines.Length - 1) {
+		// Next appears while lines remain; otherwise close is offered.
+		if(lineToShow < lines.Length) {
 			previouseLine = start;
 			buttonNext[nextIndex].SetActive(true);
 		} else {
@@ -94,7 +94,7 @@ public class Briefing : MonoBehaviour {
 	}
 
 	public void Next() {
-		if(lineToShow < lines.Length - 1) ShowLines();
+		if(lineToShow < lines.Length) ShowLines();
 		else CloseNow();
 	}
 

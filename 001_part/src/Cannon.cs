@@ -326,7 +326,7 @@ public virtual IEnumerator SingleShoot(GameObject target)
 		{
 			InitDamageInfo(m, 0, Weapon.rocketLauncher);
 			if(addRocketDistance > 0)
-				m.distance *= 1 + addRocketDistance/100;
+				m.distance = ((Missile)missile.GetComponent(typeof(Missile))).distance * (1 + addRocketDistance/100);
 			
 			if(isPlayer && ammo == 1)
 				Voice.Play("u Rockets out");

@@ -33,7 +33,7 @@ public class EnergySetup : MonoBehaviour {
 
 		string str = Trl.Get("tEnergyToShield") +"\n\n"+ Trl.GetFormat("tEnergyParam", "x" + (int)value, "60");
 
-		Message.Show(str, 3);
+		Message.Show(str, 3f);
 
 		Voice.Play("u Shield Module Activated");
 
@@ -51,7 +51,7 @@ public class EnergySetup : MonoBehaviour {
 
 		string str = Trl.Get("tEnergyToEngine") +"\n\n"+ Trl.GetFormat("tEnergyParam", "x" + (int)value, "115");
 
-		Message.Show(str, 3);
+		Message.Show(str, 3f);
 
 		Voice.Play("u Speed Module Activated");
 
@@ -69,7 +69,7 @@ public class EnergySetup : MonoBehaviour {
 
 		string str = Trl.Get("tEnergyEqual") +"\n\n"+ Trl.GetFormat("tEnergyParam", "x" + (int)value, "80");
 
-		Message.Show(str, 3);
+		Message.Show(str, 3f);
 
 	}
 }

@@ -170,8 +170,8 @@ public class FlyPlayer : MonoBehaviour {
 
 	public virtual void AxesChanged () {
 		//Vertical Axes height +
-		axis_V = MUI_data.GetAxis(eSettingsAxes.V);
-		axis_H = MUI_data.GetAxis(eSettingsAxes.H);
+		axis_V = MUI_data.GetAxis(eSettingsAxes.pitch);
+		axis_H = MUI_data.GetAxis(eSettingsAxes.yaw);
 		axis_Throttle = MUI_data.GetAxis(eSettingsAxes.Throttle);
 		inverseV = MUI_data.Get(eSettingsCheck.inverseV) ? -1 : 1;
 	}

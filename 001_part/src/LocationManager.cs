@@ -282,7 +282,7 @@ public class LocationsManager : MonoBehaviour {
 		// first cubemap pass.
 		yield return null;
 		
-		spaceBox.SendMessage("RenderCubemap", 0);
+		spaceBox.SendMessage("RenderCubemap", (object)0);
 		
 		yield return null;
 		
@@ -357,7 +357,7 @@ public class LocationsManager : MonoBehaviour {
 				// Sets one of the flags _T1 to _T4, cycling by index.
 				nebulas[idx].GetComponent<Renderer>().material.SetFloat("_T" + (1 + idx % 4), 1);
 				
-				Color col = Color.Lerp(sScr.nebulaColor1, sScr.nebulaColor2, Rnd.R(0, 1));
+				Color col = Color.Lerp(sScr.nebulaColor1, sScr.nebulaColor2, Rnd.R(0f, 1f));
 				// Alpha falls as distance rises but never drops below 0.3.
 				col.a = Mathf.Clamp(1 - dist, 0.3f, 1f);
 				nebulas[idx].GetComponent<Renderer>().material.SetColor("_Color", col);

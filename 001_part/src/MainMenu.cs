@@ -189,10 +189,6 @@ public class MainMenu : MonoBehaviour
 		if (loading)
 			yield break;
 
-		// VR mode is forced on here, so the choice made by OnStartGame is overwritten, and every
-		// start goes through the headset screen.
-		Player.SetVRMode(true);
-		
 		loading = true;
 		
 		// This sets the flag that makes HeadsetMessage go on to the game instead of back to the

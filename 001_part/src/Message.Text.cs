@@ -20,6 +20,8 @@ public partial class Message {
 
 	private void ShowText(string t){
 		if( gameObject.activeSelf ) {
+			// A text given while the message closes keeps it open (CloseWithAnimation reads showQueued).
+			if( busyHide ) showQueued = true;
 			AnimateTextChange(t);
 			return;
 		}

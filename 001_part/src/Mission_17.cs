@@ -98,7 +98,7 @@ public class Mission_17 : MonoBehaviour {
 
 		Message.Hide();
 		yield return new WaitForSeconds(1f);
-		Message.Show("tM17_2",4);
+		Message.Show("tM17_2",4f);
 		t1.gameObject.SetActive(true);
 		// One frame passes after activating the spawner before t1.ship is used.
 		yield return null;

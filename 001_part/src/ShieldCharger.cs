@@ -121,7 +121,7 @@ public class ShieldCharger : MonoBehaviour
 	        {
 	                if ( charging )
 	                {
-	                        Player.AddShield ( chargeValue );
+	                        Player.AddShield ( (int)chargeValue );
 	                        beam.SendMessage ( "SetOffset", ( - Player.Up ( ) * 2f ), SendMessageOptions.RequireReceiver );
 	                }
 	                yield return new WaitForSeconds ( 0.1f );

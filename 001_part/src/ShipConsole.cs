@@ -246,9 +246,8 @@ public class ShipConsole : MonoBehaviour
 		// one shown for the following page.
 		buttonNext[nextIndex].SetActive(false);
 		nextIndex = (nextIndex + 1) % buttonNext.Length;
-		// Requires at least two lines left to offer Next; a single leftover line ends the dialog
-		// with Close or Yes/No.
-		if (lineToShow < lines.Length - 1)
+		// Next is offered while lines are left; the last page ends the dialog with Close or Yes/No.
+		if (lineToShow < lines.Length)
 		{
 			buttonNext[nextIndex].SetActive(true);
 		}
@@ -296,7 +295,7 @@ public class ShipConsole : MonoBehaviour
 	public virtual void Next()
 	{
 		ShipConsole shipConsole = this;
-		if (lineToShow < lines.Length - 1)
+		if (lineToShow < lines.Length)
 		{
 			shipConsole.ShowLines();
 		}

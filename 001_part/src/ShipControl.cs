@@ -72,9 +72,9 @@ public class ShipControl : MonoBehaviour
 
     public virtual void AxesChanged()
     {
-        axis_V = MUI_data.GetAxis(eSettingsAxes.Axis1);
-        axis_H = MUI_data.GetAxis(eSettingsAxes.Axis2);
-        axis_Barrel = MUI_data.GetAxis(eSettingsAxes.Axis3);
+        axis_V = MUI_data.GetAxis(eSettingsAxes.pitch);
+        axis_H = MUI_data.GetAxis(eSettingsAxes.yaw);
+        axis_Barrel = MUI_data.GetAxis(eSettingsAxes.barrelRoll);
 
         inverseV = MUI_data.Get(eSettingsCheck.inverseV) ? -1f : 1f;
     }

@@ -24,6 +24,13 @@ public class ShipJumpOut : MonoBehaviour {
 	public virtual void Start() {
 		
 	}
+	/// <summary>
+	/// Most callers pass the constant 0f, which C# binds to SendMessage's SendMessageOptions
+	/// overload, so the message arrives without its argument: jump at once.
+	/// </summary>
+	public virtual IEnumerator JumpOut() {
+		return JumpOut(0);
+	}
 	public virtual IEnumerator  JumpOut(float waitSec) {
 		if( waitSec > 0)
 			yield return new WaitForSeconds(waitSec);

@@ -172,11 +172,11 @@ public class SpaceBattle : MonoBehaviour {
 					}
 
 				// Gives each cargo wrongCargo or wrongCargo+1 boxes until the total is used up.
-				// The last cargo can overshoot, and the objectives array is sized for exactly
-				// boxesToCollect.
+				// The last cargo takes only what is left, as the objectives array is sized for
+				// exactly boxesToCollect.
 				for( int k=0; k<nbrOfCargos; k++ ) {
 					if( boxesLeft > 0 ) {
-						int box = Rnd.R( wrongCargo, wrongCargo+2 );
+						int box = Mathf.Min( Rnd.R( wrongCargo, wrongCargo+2 ), boxesLeft );
 						boxesInCargos[k] = box;
 						boxesLeft -= box;
 					} else

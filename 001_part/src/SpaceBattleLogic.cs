@@ -212,7 +212,7 @@ public class SpaceBattleLogic : MonoBehaviour
 			switch (conditionsArray[i].type) {
 				case eSpaceBattleCondition.timePlaying:
 					if (pausedTime == 0) {
-						float t = -conditionsArray[i].conditionValue;
+						int t = (int)(conditionsArray[i].parsedParam * 60 - conditionsArray[i].conditionValue);
 						string time = (t / 60) + "m " + (t % 60) + "s";
 						msg += Trl.Get("tSB_SurviveTime") + " " + time + "\n";
 					}

@@ -76,9 +76,8 @@ public virtual GameObject  GetRandomShip (){
 		newArray[j] = i;
 		j++;
 	}
-	newArray = Rnd.Shuffle ( newArray );
 	// Only the first j indices hold alive ships, so the pick stays within them.
-	return ship[newArray[Rnd.R(0, j-1)]];
+	return ship[newArray[Rnd.R(0, j)]];
 }
 
 public virtual IEnumerator  Idle (){

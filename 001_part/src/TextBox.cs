@@ -69,8 +69,8 @@ void  ShowLines (){
 }
 
 public virtual void  Click (){
-	// The next page shows while lineToShow is below the last line index.
-	if ( lineToShow < ( lines.Length - 1 ) ) ShowLines (); else Hide ();
+	// The next page shows while lines are left.
+	if ( lineToShow < lines.Length ) ShowLines (); else Hide ();
 }
 
 public virtual void  Main () {}

@@ -4,14 +4,19 @@ using UnityEngine;
 /// A text field shown through a TextMesh (its own or the first one among its children). The
 /// screen keyboard types into its own field with AddScreenKeyboardInput; while the keyboard is
 /// open (SetKeyboardInputActive) the device's keys type into it too, and Return closes the
-/// keyboard as its ENTER key does. A field of another screen gets the keyboard's text back on
-/// ENTER (MUI_ScreenKeyboard.Show names that field).
+/// keyboard as its ENTER key does. A field of another screen opens the keyboard when clicked
+/// (MUI_ScreenKeyboard.Show names that field) and gets the keyboard's text back on ENTER.
 /// </summary>
 [System.Serializable]
 public class MUI_InputText : MonoBehaviour
 {
 	public TextMesh textMesh;
 	public bool passwordInput;
+	// A field of another screen: the keyboard that a click on it opens, its label there, and the
+	// screen that the keyboard hides while open.
+	public MUI_ScreenKeyboard screenKeyboard;
+	public string label;
+	public GameObject hideScreen;
 
 	protected string _text = string.Empty;
 	// The keyboard whose own field this is (a MUI_ScreenKeyboard), told of Return by message.
@@ -33,6 +38,16 @@ public class MUI_InputText : MonoBehaviour
 		if(!textMesh)
 			textMesh = GetComponentInChildren<TextMesh>();
 		UpdateText();
+	}
+
+	/// <summary>
+	/// The message that the menu input sends to the object clicked: the keyboard opens on this
+	/// field's text.
+	/// </summary>
+	public virtual void Click()
+	{
+		if(screenKeyboard)
+			screenKeyboard.Show(this, label, hideScreen);
 	}
 
 	/// <summary>

@@ -19,16 +19,11 @@ public enum eSettingsCheck
 /// </summary>
 public enum eSettingsAxes
 {
-	V,			// FlyPlayer: vertical steering (and throttle while R2 is held)
-	H,			// FlyPlayer: horizontal steering
-	Throttle,	// FlyPlayer: throttle, ignored when it is the same axis as V or H
-	Axis1,		// ShipControl: pitch
-	Axis2,		// ShipControl: yaw (roll while R2 is held)
-	Axis3,		// ShipControl: barrel roll, when the head does not roll the ship
-	pitch,
-	yaw,
-	roll,
-	barrelRoll
+	Throttle,	// FlyPlayer: throttle, ignored when it is the same axis as pitch or yaw
+	pitch,		// ShipControl: pitch; FlyPlayer: throttle while R2 is held
+	yaw,		// ShipControl: yaw (roll while R2 is held)
+	roll,		// Player: a roll axis apart from pitch and yaw makes the stick advanced
+	barrelRoll	// ShipControl: barrel roll, when the head does not roll the ship
 }
 
 /// <summary>
@@ -79,12 +74,7 @@ public class MUI_data
 	};
 	// Unity's default axes: a two-axis stick both turns and rolls, so no axis is left unset.
 	static protected string[] defaultAxes = new string[]{
-		"Vertical",		// V
-		"Horizontal",	// H
-		"Vertical",		// Throttle: same as V, so throttle comes from V while R2 is held
-		"Vertical",		// Axis1
-		"Horizontal",	// Axis2
-		"Horizontal",	// Axis3
+		"Vertical",		// Throttle: same as pitch, so throttle comes from pitch while R2 is held
 		"Vertical",		// pitch
 		"Horizontal",	// yaw
 		"Horizontal",	// roll

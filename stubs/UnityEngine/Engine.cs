@@ -40,15 +40,19 @@ namespace UnityEngine
         static float fixedTimeDone;
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        /// <summary>Forgets every object, resource, coroutine, input and time, and reads the preferences of <paramref name="folder"/>.</summary>
+        /// <summary>Forgets every object, resource, coroutine, input, time and the scene list, restarts the random numbers
+        /// from one seed, and reads the preferences of <paramref name="folder"/>.</summary>
         public static void Reset(string folder)
         {
             liveObjects.Clear(); assetObjects.Clear(); resourceBuilders.Clear(); resources.Clear();
             toWake.Clear(); coroutines.Clear(); toDestroy.Clear(); errors.Clear(); touching.Clear();
             deferDepth = 0; pendingScene = null; pendingOp = null; quitRequested = false; buildingAsset = false;
+            sceneNames = new string[0];
+            Random.InitState(0);
             SceneManager.Reset();
             Time.Reset(); fixedTimeDone = 0f;
             Input.Reset();
+            Physics.Reset();
             dataFolder = folder;
             PlayerPrefs.Load();
         }
@@ -80,6 +84,8 @@ namespace UnityEngine
         public static void SetMouse(Vector3 position, int button, bool held) { Input.mousePosition = position; Input.mouse[button] = held; }
         public static void SetTouches(params Touch[] touches) { Input.touches = touches; }
         public static void SetAcceleration(Vector3 acceleration) { Input.acceleration = acceleration; }
+        /// <summary>The gamepads attached, by name (none: detached).</summary>
+        public static void SetJoysticks(params string[] names) { Input.joysticks = names; }
 
         // ---- the loop
         /// <summary>Loads a scene at once (as the engine does with the first scene of the build).</summary>
@@ -130,7 +136,8 @@ namespace UnityEngine
         }
 
         /// <summary>Sends OnTriggerEnter, both ways, to each pair of enabled colliders that came to overlap since the last
-        /// step, where one is a trigger and one has a Rigidbody (the engine's trigger rule, with the stand-in's box bounds).</summary>
+        /// step, where one is a trigger and one has a Rigidbody and their layers meet (the engine's trigger rule, with the
+        /// stand-in's box bounds).</summary>
         static void Triggers()
         {
             var colliders = LiveObjectsOfType(typeof(Collider), false).Cast<Collider>().Where(c => c.enabled).ToList();
@@ -139,7 +146,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && (a.attachedRigidbody || b.attachedRigidbody) && a.bounds.Intersects(b.bounds)) now.Add((a, b));
+                    if ((a.isTrigger || b.isTrigger) && (a.attachedRigidbody || b.attachedRigidbody) && a.bounds.Intersects(b.bounds)
+                        && !Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) now.Add((a, b));
                 }
             foreach (var (a, b) in now.Where(p => !touching.Contains(p)).ToList())
             {
@@ -318,7 +326,7 @@ namespace UnityEngine
             {
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (engineType || Serialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+                    if ((engineType && !f.IsDefined(typeof(NonSerializedAttribute), false)) || Serialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
             }
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Input (the engine is absent here): keys, axes, mouse, touches and
-// acceleration as the driver sets them through Engine.
+// Stand-in for UnityEngine.Input (the engine is absent here): keys, axes, mouse, touches,
+// acceleration and the attached gamepads as the driver sets them through Engine.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +11,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static readonly bool[] mouse = new bool[3];
+        internal static string[] joysticks = new string[0];
 
         public static Vector3 mousePosition { get; internal set; }
         public static Vector3 acceleration { get; internal set; }
@@ -22,7 +23,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static bool GetMouseButton(int button) { return mouse[button]; }
         public static Touch GetTouch(int index) { return touches[index]; }
-        public static string[] GetJoystickNames() { return new string[0]; }
+        public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
 
         internal static void NewFrame()
         {
@@ -38,6 +39,7 @@ namespace UnityEngine
             for (int i = 0; i < mouse.Length; i++) mouse[i] = false;
             mousePosition = acceleration = Vector3.zero;
             touches = new Touch[0];
+            joysticks = new string[0];
         }
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for the engine's physics (the engine is absent here): plain. A Rigidbody's velocity,
-// slowed by its drag, moves its transform each fixed step; raycasts find nothing; a collider that
-// comes to overlap a trigger collider (one of the two with a Rigidbody) gets OnTriggerEnter, both
-// ways, as in the engine; no collision callbacks happen by themselves (a caller may send them).
+// slowed by its drag, moves its transform each fixed step; a ray finds the nearest enabled collider
+// whose box it enters, sphere casts find nothing; a collider that comes to overlap a trigger
+// collider (one of the two with a Rigidbody) gets OnTriggerEnter, both ways, as in the engine; no
+// collision callbacks happen by themselves (a caller may send them).
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -29,7 +30,16 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        /// <summary>The box of the collider's shape, scaled with its transform: a MeshCollider's mesh bounds, else a unit cube.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Mesh mesh = (this as MeshCollider)?.sharedMesh;
+                if (mesh == null) return new Bounds(transform.position, transform.lossyScale);
+                return new Bounds(transform.TransformPoint(mesh.bounds.center), Vector3.Scale(mesh.bounds.size, transform.lossyScale));
+            }
+        }
         public Rigidbody attachedRigidbody
         {
             get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r) return r; } return null; }
@@ -72,9 +82,43 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
+        {
+            hit = new RaycastHit();
+            Vector3 d = direction.normalized;
+            float[] o = { origin.x, origin.y, origin.z }, dir = { d.x, d.y, d.z };
+            foreach (Collider c in Engine.LiveObjectsOfType(typeof(Collider), false))
+            {
+                // As in the engine, a ray does not find a collider that it starts inside.
+                if (!c.enabled || c.bounds.Contains(origin)) continue;
+                // The slab test: the stretch of the ray inside the box on each axis, all three overlapping.
+                Vector3 bmin = c.bounds.min, bmax = c.bounds.max;
+                float[] lo = { bmin.x, bmin.y, bmin.z }, hi = { bmax.x, bmax.y, bmax.z };
+                float near = 0f, far = maxDistance;
+                for (int i = 0; i < 3 && near <= far; i++)
+                {
+                    if (Mathf.Abs(dir[i]) < 1e-6f) { if (o[i] < lo[i] || o[i] > hi[i]) near = far + 1f; continue; }
+                    float t1 = (lo[i] - o[i]) / dir[i], t2 = (hi[i] - o[i]) / dir[i];
+                    near = Mathf.Max(near, Mathf.Min(t1, t2));
+                    far = Mathf.Min(far, Mathf.Max(t1, t2));
+                }
+                if (near <= far && (hit.collider == null || near < hit.distance))
+                    hit = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+            }
+            return hit.collider != null;
+        }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
         public static void IgnoreCollision(Collider a, Collider b) { }
+
+        // The project's layer collision matrix: pairs of layers whose colliders never meet (Host sets it as the project does).
+        static readonly System.Collections.Generic.HashSet<(int, int)> ignoredLayers = new System.Collections.Generic.HashSet<(int, int)>();
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) ignoredLayers.Add((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
+            else ignoredLayers.Remove((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2))); }
+        internal static void Reset() { ignoredLayers.Clear(); }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the engine's rendering types (the engine is absent here): plain holders of the
-// values that the scripts set; nothing is drawn. Renderer.bounds follows the transform.
+// values that the scripts set; nothing is drawn. Renderer.bounds follows the transform, and
+// Renderer.material gives the renderer its own copy of its material, as in the engine.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,10 +9,20 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] mats = { new Material("Default-Material") };
+        [NonSerialized] bool ownMaterials;
         public bool enabled { get; set; } = true;
-        public Material material { get { return mats[0]; } set { mats[0] = value; } }
+        public Material material { get { return materials[0]; } set { mats[0] = value; ownMaterials = true; } }
         public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
-        public Material[] materials { get { return mats; } set { mats = value; } }
+        public Material[] materials
+        {
+            get
+            {
+                if (!ownMaterials) mats = Array.ConvertAll(mats, m => m == null ? null : new Material(m));
+                ownMaterials = true;
+                return mats;
+            }
+            set { mats = value; }
+        }
         public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
         public MaterialPropertyBlock propertyBlock { get; private set; }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { propertyBlock = properties; }
@@ -33,8 +45,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+        Dictionary<string, object> properties = new Dictionary<string, object>();
         public Material(string name) { this.name = name; }
+        public Material(Material source)
+        {
+            name = source.name + " (Instance)";
+            renderQueue = source.renderQueue;
+            properties = new Dictionary<string, object>(source.properties);
+        }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return (Texture)Get("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return (Vector2)(Get("_MainTex_Offset") ?? Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }

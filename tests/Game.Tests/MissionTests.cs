@@ -218,6 +218,57 @@ public class MissionTests : EngineTest
 	}
 
 	[Fact]
+	public void TheBriefingPagesItsTextAndTellsOfACheckpoint()
+	{
+		// The pilot menu's briefing (Host/MenuScenes.cs): its buttons are pressed as MenuControl's and the player's clicks do.
+		GameObject b = Obj("Briefing", null, false);
+		var briefing = b.AddComponent<Briefing>();
+		briefing.text = Text("Text", b);
+		briefing.checkpointText = Text("Checkpoint", b);
+		briefing.buttonClose = Obj("Close", b);
+		briefing.buttonNext = new[] { Obj("Next1", b), Obj("Next2", b) };
+		briefing.buttonPrev = new[] { Obj("Previous1", b), Obj("Previous2", b) };
+		b.SetActive(true);
+
+		Profile.currentMissionIndex = 1; // mission 15: eleven lines
+		MissionCheckpoint.Load(1);
+		briefing.Prepare();
+		Assert.StartsWith("Test your ship", briefing.text.text);
+		Assert.Equal(10, briefing.text.text.Split('\n').Length);
+		Assert.Equal("A checkpoint is saved: the mission goes on from there.", briefing.checkpointText.text);
+		Assert.True(briefing.buttonNext[1].activeSelf && !briefing.buttonClose.activeSelf && !briefing.buttonPrev[1].activeSelf);
+		briefing.Next();
+		Assert.Equal("Good luck, pilot.", briefing.text.text);
+		Assert.True(briefing.buttonClose.activeSelf && briefing.buttonPrev[0].activeSelf && !briefing.buttonNext[0].activeSelf);
+		briefing.Previous();
+		Assert.StartsWith("Test your ship", briefing.text.text);
+		briefing.Next();
+		briefing.Next(); // Next on the last page closes
+		Assert.False(b.activeSelf);
+
+		b.SetActive(true);
+		Profile.currentMissionIndex = 2; // another mission's checkpoint is dropped when this one starts
+		briefing.Prepare();
+		Assert.Equal("Starting this mission drops the checkpoint of another one.", briefing.checkpointText.text);
+		MissionCheckpoint.Clear();
+		briefing.Prepare();
+		Assert.False(briefing.checkpointText.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ASpaceSceneOpenedDirectlyLoadsTheMissionItsLoaderNames()
+	{
+		// Missions 100, 101 and 999 are in no sphere of the list: the loader's own number picks them.
+		Profile.initialized = false;
+		Engine.AddResource("Missions/Mission999", () => new GameObject("Mission999"));
+		GameObject go = Obj("MissionLoader", null, false);
+		go.AddComponent<MissionLoader>().mission = 999;
+		go.SetActive(true);
+		Assert.Equal("Mission999(Clone)", MissionLoader.missionObject.name);
+		Assert.Equal(-1, Profile.currentMissionIndex);
+	}
+
+	[Fact]
 	public void ACheckpointIsSetForTheCurrentMissionAndShownForFourSeconds()
 	{
 		Profile.currentMissionIndex = 4;
