@@ -191,21 +191,28 @@ static partial class Prefabs
 		return go;
 	}
 
-	/// <summary>A wingman waiting to join the crew: a friendly fighter with its cannon on the hull, as the crew code reads it.</summary>
-	static ShipAI CrewShip(GameObject parent, string name, int memberID, Vector3 position)
+	/// <summary>
+	/// A wingman waiting to join the crew ("army_Recruit" + its slot): a friendly fighter with its
+	/// cannon on the hull, as the crew code reads it. It lies outside the mission's locations, which
+	/// are destroyed behind the player, so that it jumps on with the player.
+	/// </summary>
+	static ShipAI CrewShip(GameObject mission, int memberID, Vector3 position)
 	{
-		GameObject go = Ship(name, hullType.Fighter, RadarType.fighter, 100, 40f, 10f);
-		go.transform.parent = parent.transform;
+		GameObject go = Ship("army_Recruit" + memberID, hullType.Fighter, RadarType.fighter, 100, 40f, 10f);
+		go.transform.parent = mission.transform;
 		go.transform.position = position;
 		go.GetComponent<Party>().party = eParty.friend;
 		var ai = go.GetComponent<ShipAI>();
+		ai.crewMemberID = memberID;
 		UnityEngine.Object.DestroyImmediate(ai.cannon.gameObject);
 		var cannon = ai.cannon = go.AddComponent<Cannon>();
 		cannon.missile = Get("Missiles/Green");
 		cannon.barrel = new[] { Make.Obj("Barrel", go).transform };
 		cannon.barrel[0].localPosition = new Vector3(0f, 0f, 10f);
 		go.AddComponent<ScreenQuad>();
-		go.AddComponent<CrewMemberBehaviour>().memberID = memberID;
+		var member = go.AddComponent<CrewMemberBehaviour>();
+		member.memberID = memberID;
+		member.recrute = true;
 		return ai;
 	}
 
@@ -407,7 +414,10 @@ static partial class Prefabs
 		foreach (Squadron s in m.enemySquadron) s.hold = true;
 		m.rocketSpawnPoint = Point(m.loc1, "RocketSpawnPoint", new Vector3(0f, -50f, 200f));
 		m.rocketPrefab = Get("Drops/Rockets");
-		m.shieldCharger = Make.Obj("ShieldCharger", m.loc1);
+		// The shield charger by the corvette, its reach its scale, its beam off.
+		var charger = Cube("ShieldCharger", m.loc1, new Vector3(0f, 0f, 200f), 60f).gameObject.AddComponent<ShieldCharger>();
+		charger.beam = Make.Obj("Beam", charger.gameObject, false);
+		m.shieldCharger = charger.gameObject;
 		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(1500f, 0f, 1500f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(-1500f, 0f, 1500f), "Ships/Destroyer") };
 		m.destroyerPath = new[] { Path(m.loc1, "DestroyerPath1", new Vector3(1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)), Path(m.loc1, "DestroyerPath2", new Vector3(-1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)) };
 		return go;
@@ -476,8 +486,8 @@ static partial class Prefabs
 		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, 0f, 1500f), "Ships/Destroyer");
 		m.sTransporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(200f, 0f, 0f), "Ships/Transporter"));
 		m.sFrigate = Spawner(m.loc2, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
-		m.crewMember1 = CrewShip(m.loc1, "CrewMember1", 1, new Vector3(-50f, 0f, 50f));
-		m.crewMember2 = CrewShip(m.loc1, "CrewMember2", 2, new Vector3(50f, 0f, 50f));
+		m.crewMember1 = CrewShip(go, 1, new Vector3(-50f, 0f, 50f));
+		m.crewMember2 = CrewShip(go, 2, new Vector3(50f, 0f, 50f));
 		return go;
 	}
 
@@ -485,21 +495,30 @@ static partial class Prefabs
 	{
 		GameObject go = new GameObject("Mission10");
 		var m = go.AddComponent<Mission_10>();
-		m.location = new[] { 101, 102, 103 };
+		m.location = new[] { 100, 200, 202 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.crewMember1 = CrewShip(m.loc1, "CrewMember1", 1, new Vector3(-50f, 0f, 300f));
-		m.crewMember2 = CrewShip(m.loc1, "CrewMember2", 2, new Vector3(50f, 0f, 300f));
+		// The stranded pilots ahead, shown by the flow; they stay with the player through the jumps.
+		m.crewMember1 = CrewShip(go, 1, new Vector3(-50f, 0f, 300f));
+		m.crewMember2 = CrewShip(go, 2, new Vector3(50f, 0f, 300f));
 		m.crewMember1.gameObject.SetActive(false);
 		m.crewMember2.gameObject.SetActive(false);
-		m.shotSfx = Make.Add<AudioSource>("ShotSound", m.loc1);
-		m.gravitorFriend = Ally(Spawner(m.loc2, "GravitorFriend", new Vector3(0f, 0f, 500f), "Ships/Corvette"));
-		m.gravitor = Spawner(m.loc3, "Gravitor", new Vector3(0f, 0f, 800f), "Ships/Corvette");
-		m.frigate = Spawner(m.loc3, "Frigate", new Vector3(500f, 0f, 800f), "Ships/Corvette");
-		m.sqEnemy = Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
-		m.sqEnemy.hold = true;
+		// The hub 200, entered from 100 along +z (as 202 lies further on): the enemy squadron and the
+		// frigate on the way in, the Gravitor beyond them (held and unharmed until it surrenders: the
+		// flow then shows the friendly one in its place).
+		m.sqEnemy = Squadron(m.loc2, new Vector3(0f, 0f, -1400f), "Ships/Fighter", 1, 1f);
+		m.frigate = Spawner(m.loc2, "Frigate", new Vector3(0f, 0f, -900f), "Ships/Corvette");
+		m.sqEnemy.transform.rotation = m.frigate.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		GameObject gravitor = Ship("Gravitor", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
+		gravitor.GetComponent<Hull>().immune = true;
+		gravitor.GetComponent<ShipEngine>().hold = true;
+		m.gravitor = Spawner(m.loc2, "Gravitor", new Vector3(0f, 0f, 1500f), "Ships/Corvette");
+		m.gravitorFriend = Ally(Spawner(m.loc2, "GravitorFriend", m.gravitor.transform.position, "Ships/Corvette"));
+		m.gravitor.prefab = m.gravitorFriend.prefab = gravitor;
+		m.gravitorFriend.gameObject.SetActive(false);
+		m.shotSfx = Make.Add<AudioSource>("ShotSound", m.loc2);
 		return go;
 	}
 
@@ -515,6 +534,7 @@ static partial class Prefabs
 		m.enforcer = Ally(Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
 		m.transporter = Ally(Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
 		m.sFrigate = Spawner(m.loc1, "Frigate", new Vector3(0f, 0f, 600f), "Ships/Corvette");
+		m.sFrigate.prefab = Frigate();
 		m.sFrigate.gameObject.SetActive(false);
 		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
 		m.enforcerPosition = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, 100f));
@@ -576,8 +596,11 @@ static partial class Prefabs
 		m.transporter.transform.parent = m.loc3.transform;
 		m.transporter.transform.position = to104 * -1300f;
 		m.corvetteDocked = Make.Obj("CorvetteDocked", m.loc3);
-		m.corvetteFly = Ship("CorvetteFly", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
-		m.corvetteFly.GetComponent<Party>().party = eParty.friend;
+		// The corvette that leaves in the cutscene: it flies straight on (FlyForward), speeds up and jumps out.
+		m.corvetteFly = Piece("CorvetteFly");
+		m.corvetteFly.AddComponent<Rigidbody>().isKinematic = true;
+		m.corvetteFly.AddComponent<FlyForward>();
+		m.corvetteFly.AddComponent<ShipJumpOut>().jumpOutFXprefab = Get("Effects/JumpOut");
 		m.corvetteFly.transform.parent = m.loc3.transform;
 		m.corvetteFly.transform.position = to104 * -1300f + new Vector3(200f, 0f, 0f);
 		m.corvetteFly.SetActive(false);

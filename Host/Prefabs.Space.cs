@@ -38,7 +38,7 @@ static partial class Prefabs
 		Add("Ships/Fighter", () => Ship("Fighter", hullType.Fighter, RadarType.fighter, 50, 40f, 10f));
 		Add("Ships/Corvette", () => Ship("Corvette", hullType.Corvette, RadarType.corvette, 400, 20f, 40f));
 		Add("Ships/Transporter", () => Transporter());
-		Add("Ships/Destroyer", () => Ship("Destroyer", hullType.Destroyer, RadarType.destroyer, 2000, 10f, 120f));
+		Add("Ships/Destroyer", () => Destroyer());
 	}
 
 	/// <summary>A blank piece of art: an object with a renderer.</summary>
@@ -133,6 +133,59 @@ static partial class Prefabs
 		cannon.myShip = go.GetComponent<Rigidbody>();
 		ai.cannon = cannon;
 		go.AddComponent<ShipJumpOut>().jumpOutFXprefab = Get("Effects/JumpOut");
+		return go;
+	}
+
+	/// <summary>
+	/// A destroyer: an AI ship with three turrets on its back, which BigShipCannonsManager makes from
+	/// the main turret and its "cannonPos" placeholders. They stand clear of the hull's box however
+	/// the ship turns.
+	/// </summary>
+	static GameObject Destroyer()
+	{
+		GameObject go = Ship("Destroyer", hullType.Destroyer, RadarType.destroyer, 2000, 10f, 120f);
+		var turrets = Make.Add<BigShipCannonsManager>("Turrets", go);
+		turrets.mainCannon = Turret(turrets.gameObject);
+		turrets.mainCannon.transform.localPosition = new Vector3(0f, 110f, 0f);
+		foreach (float z in new[] { -40f, 40f }) Make.Obj("cannonPos", turrets.gameObject).transform.localPosition = new Vector3(0f, 110f, z);
+		return go;
+	}
+
+	/// <summary>
+	/// A big ship's turret: its mount turns on its base and its barrel rises (CannonAI), the cannon at
+	/// the barrel's end, the barrel's pivot above the turret's box so that its shots leave clear of it.
+	/// A target of its own, one of the ship's cannons that Mission_9 marks (its ScreenQuad, off until
+	/// then). It has its own Party: its copies wake before they are placed on the ship.
+	/// </summary>
+	static GameObject Turret(GameObject parent)
+	{
+		GameObject go = Make.Obj("Turret", parent);
+		go.layer = 9;
+		go.AddComponent<Party>().party = eParty.enemy;
+		go.AddComponent<MeshCollider>().sharedMesh = new Mesh { name = "Turret", bounds = new Bounds(Vector3.zero, Vector3.one * 8f) };
+		var hull = go.AddComponent<Hull>();
+		hull.type = hullType.Turret;
+		hull.maxHP = 200;
+		hull.expl = Get("Effects/Expl_Fighter");
+		var quad = go.AddComponent<ScreenQuad>();
+		quad.turret = true;
+		quad.enabled = false;
+		var ai = go.AddComponent<CannonAI>();
+		ai.pTurret = Make.Obj("Mount", go).transform;
+		ai.pBarrel = Make.Obj("Barrel", ai.pTurret.gameObject).transform;
+		var cannon = ai.pBarrel.gameObject.AddComponent<Cannon>();
+		cannon.missile = Get("Missiles/Green");
+		cannon.barrel = new[] { Make.Obj("Muzzle", ai.pBarrel.gameObject).transform };
+		cannon.barrel[0].localPosition = new Vector3(0f, 0f, 6f);
+		ai.pBarrel.localPosition = new Vector3(0f, 5f, 0f);
+		return go;
+	}
+
+	/// <summary>A frigate: a corvette whose engines (ey) a mission hides and shows.</summary>
+	static GameObject Frigate()
+	{
+		GameObject go = Ship("Frigate", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
+		go.AddComponent<ey>().engines = Make.Add<MeshRenderer>("Engines", go).gameObject;
 		return go;
 	}
 

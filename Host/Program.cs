@@ -3,7 +3,8 @@
 // standard input, one a line:
 //   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | joystick [NAME]
 //   | show | prefs | quit
-// (a PATH with spaces goes in double quotes). Saved data goes to the folder of --data DIR or of the
+// (a PATH with spaces goes in double quotes). --scene NAME [--mission N] opens one scene by itself.
+// Saved data goes to the folder of --data DIR or of the
 // GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
 // GAME_SERVER the folder that stands for the game's server; GAME_SEED fixes the random numbers.
 using System;
@@ -31,7 +32,12 @@ static class Program
 		string seed = Environment.GetEnvironmentVariable("GAME_SEED");
 		UnityEngine.Random.InitState(seed != null ? int.Parse(seed) : Environment.TickCount);
 		Scenes.Install();
-		Engine.LoadFirstScene(LoadingLevel.levelStart);
+		// --scene NAME opens that scene by itself, as the editor plays an open scene (the space
+		// scene then loads the mission of --mission N).
+		at = Array.IndexOf(args, "--mission");
+		if (at >= 0) Scenes.loaderMission = int.Parse(args[at + 1]);
+		at = Array.IndexOf(args, "--scene");
+		Engine.LoadFirstScene(at >= 0 ? args[at + 1] : LoadingLevel.levelStart);
 
 		string line;
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)

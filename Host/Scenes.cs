@@ -35,6 +35,9 @@ static partial class Scenes
 		SceneManager.sceneLoaded += (scene, mode) => builders[scene.name]();
 	}
 
+	/// <summary>The mission that the space scene's loader names (what it loads when the scene is opened by itself).</summary>
+	public static int loaderMission = 1;
+
 	/// <summary>GameConfig's server: the GAME_SERVER setting, else the server folder shipped beside Host.</summary>
 	static string ServerUrl()
 	{

@@ -13,7 +13,7 @@ static partial class Scenes
 		LocationsMap();
 		GameObject player = PlayerShip();
 		Cockpit(player.GetComponent<Player>());
-		Make.Add<MissionLoader>("MissionLoader");
+		Make.Add<MissionLoader>("MissionLoader").mission = loaderMission;
 		SpaceHelpers(player);
 	}
 
@@ -170,8 +170,12 @@ static partial class Scenes
 	}
 
 	/// <summary>
-	/// Player.weapon and cannonComponent in the order of the Weapon enum: the plasma cannon, the
-	/// rocket launcher, and the laser cannon with its second gun (off until upgraded).
+	/// Player.weapon and cannonComponent in the order of the Weapon enum: the plasma cannon (the front
+	/// guns, which ShipControl steers), the rocket launcher, and the laser cannon: the rear gun (Cannon
+	/// gives a "LaserCannon" the rear cannon's upgrades) with its second gun in slot 3, on with the
+	/// double rear cannon upgrade (Player.Start). The rear guns are turrets facing behind that
+	/// GunFollowRotation turns after the pilot's look behind; they fire on the look-behind button,
+	/// which Buttons gives the primary fire while the pilot looks behind.
 	/// </summary>
 	static void Weapons(GameObject pivot, Player player, ShipControl control, Rigidbody body)
 	{
@@ -187,13 +191,27 @@ static partial class Scenes
 		GameObject targeting = Make.Obj("Targeting", rockets.gameObject);
 		rockets.targetingPrt = targeting.AddComponent<ParticleSystem>();
 		targeting.AddComponent<AudioSource>();
-		Cannon laser = PlayerCannon("LaserCannon", guns, "Missiles/Laser", (int)global::Button.PRIMARY, body);
-		Cannon laser2 = PlayerCannon("LaserCannon", guns, "Missiles/Laser", (int)global::Button.PRIMARY, body);
-		laser.gameObject.SetActive(false);
+		Cannon RearGun(float x)
+		{
+			// Its pieces first, then its place (Make.Obj keeps a new child where it is in the world).
+			Cannon gun = PlayerCannon("LaserCannon", pivot, "Missiles/Laser", (int)global::Button.LOOK_BEHIND, body);
+			var follow = gun.gameObject.AddComponent<GunFollowRotation>();
+			follow.pHead = control.pHead;
+			follow.pTurret = gun.transform;
+			follow.pBarrel = Make.Obj("Elevation", gun.gameObject).transform;
+			foreach (Transform barrel in gun.barrel) barrel.parent = follow.pBarrel;
+			follow.crosshairObject = Make.Obj("Crosshair", gun.gameObject);
+			follow.shipRb = body;
+			gun.transform.localPosition = new Vector3(x, 1.5f, -5f);
+			gun.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+			return gun;
+		}
+		Cannon laser = RearGun(-1.5f);
+		Cannon laser2 = RearGun(1.5f);
 		laser2.gameObject.SetActive(false);
 		player.cannonComponent = new[] { plasma, rockets, laser, laser2 };
 		player.weapon = new[] { plasma.gameObject, rockets.gameObject, laser.gameObject, laser2.gameObject };
-		control.guns = new[] { plasma.transform, laser.transform, laser2.transform };
+		control.guns = new[] { plasma.transform };
 
 		// The project's collision matrix: the player's shots (Missile.SetParty puts a friend's on layer 10) pass its ship.
 		Physics.IgnoreLayerCollision(8, 10);
@@ -233,7 +251,8 @@ static partial class Scenes
 
 		root.AddComponent<FlashSpace>()._renderer = Make.Add<MeshRenderer>("Flash", pivot);
 		var death = root.AddComponent<PlayerDestroyed>();
-		death.pilot = Make.Obj("Pilot", pivot).transform;
+		// The pilot is the head with the eye cameras: the death moves it off the ship it switches off.
+		death.pilot = root.GetComponent<ShipControl>().pHead;
 		death.shipPivot = pivot;
 		death.shatteredGlass = Make.Add<MeshRenderer>("ShatteredGlass", pivot).gameObject;
 		death.hide = new GameObject[0];
@@ -251,6 +270,7 @@ static partial class Scenes
 		TargetCursor(cockpit, player.GetComponent<ShipControl>().pHead);
 		RadarScreen(cockpit, player.GetComponent<ShipControl>().pHead);
 		TouchInput(cockpit);
+		CrewMenus(cockpit);
 	}
 
 	static void Instruments(GameObject cockpit, Player player)

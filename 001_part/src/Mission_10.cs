@@ -81,6 +81,7 @@ public class Mission_10 : MonoBehaviour
 				Player.SetSpeed(0);
 				((CrewMemberBehaviour)crewMember1.gameObject.GetComponent(typeof(CrewMemberBehaviour))).Recrute();
 				((CrewMemberBehaviour)crewMember2.gameObject.GetComponent(typeof(CrewMemberBehaviour))).Recrute();
+				CrewButton.Show();
 				PilotVoiceManager.Play(ePilotVoiceType.recrute);
 				Player.TurnOn();
 				break;

@@ -142,6 +142,7 @@ public class Mission_9 : MonoBehaviour
 		Player.SetRotation(start.rotation);
 		((CrewMemberBehaviour)crewMember1.gameObject.GetComponent(typeof(CrewMemberBehaviour))).Recrute();
 		((CrewMemberBehaviour)crewMember2.gameObject.GetComponent(typeof(CrewMemberBehaviour))).Recrute();
+		CrewButton.Show();
 		crewMember1.engine.hold = true;
 		crewMember2.engine.hold = true;
 		ShipConsole.Show("tM9_C1");

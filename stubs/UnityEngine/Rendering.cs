@@ -146,7 +146,9 @@ namespace UnityEngine
 
     public class TextMesh : Component
     {
-        public string text { get; set; } = "";
+        string _text = "";
+        /// <summary>A null text is kept as an empty one, as the engine's text mesh stores it.</summary>
+        public string text { get { return _text; } set { _text = value ?? ""; } }
         public Color color { get; set; } = Color.white;
         public float characterSize { get; set; } = 1f;
         public int fontSize { get; set; }

@@ -264,6 +264,45 @@ public class CombatTests : EngineTest
 	}
 
 	[Fact]
+	public void TheRearGunFiresBehindOnlyWhileThePilotLooksBehindAndPressesFire()
+	{
+		Player.VR = false; // on a flat screen (as with a gamepad in VR) the guns wait for their buttons
+		var (player, _, _) = PlayerShip(0);
+		player.gameObject.AddComponent<Buttons>();
+		// The rear gun as Host builds it: a turret behind the cockpit facing back, turned after the head.
+		GameObject g = Obj("LaserCannon", player.shipPivot.gameObject, false);
+		var gun = g.AddComponent<Cannon>();
+		gun.isPlayer = true;
+		gun.fireButton = (int)Button.LOOK_BEHIND;
+		gun.missile = Missile("Laser", eMissileType.pRed, 400f, 30f);
+		var follow = g.AddComponent<GunFollowRotation>();
+		follow.pHead = player.shipPivot.Find("Head");
+		follow.pTurret = g.transform;
+		follow.pBarrel = Obj("Elevation", g).transform;
+		gun.barrel = new[] { Obj("Barrel", follow.pBarrel.gameObject).transform };
+		follow.crosshairObject = Obj("Crosshair", g);
+		g.transform.localPosition = new Vector3(0f, 1.5f, -5f);
+		g.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+		g.SetActive(true);
+		GameObject ship = Obj("Fighter");
+		ship.transform.position = new Vector3(0f, 5f, -80f);
+		ship.AddComponent<MeshCollider>().sharedMesh = Box(20f, 20f, 20f);
+		ship.AddComponent<Party>().party = eParty.enemy;
+		var hull = ship.AddComponent<Hull>();
+		hull.expl = Effect("Expl_Fighter");
+
+		// Looking ahead, the fire button is the front guns': the rear gun keeps still.
+		for (int i = 0; i < 100; i++) { Buttons.ActiveKey((int)Button.PRIMARY); Engine.Frames(1); }
+		Assert.Equal(1f, hull.GetHPPercent());
+		// Looking behind, the same button fires the rear gun at the ship behind.
+		Player.lookBehind = true;
+		follow.pHead.localEulerAngles = new Vector3(0f, 180f, 0f);
+		for (int i = 0; i < 100; i++) { Buttons.ActiveKey((int)Button.PRIMARY); Engine.Frames(1); }
+		Assert.Equal(0.1f, hull.GetHPPercent()); // three shots of 30 in two seconds
+		Assert.True(follow.crosshairObject.activeSelf);
+	}
+
+	[Fact]
 	public void ThePlayersShieldTakesHitsFirstRegeneratesChargesAndTheDeathReloads()
 	{
 		var (_, hull, launcher) = PlayerShip(3);
