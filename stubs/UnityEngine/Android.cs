@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android (" + className + ")"); }
         protected AndroidJavaObject() { }
         public T Call<T>(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
         public T GetStatic<T>(string fieldName) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }

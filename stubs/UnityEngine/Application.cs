@@ -9,7 +9,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string streamingAssetsPath { get; set; } = Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets");
-        public static string persistentDataPath { get { return Engine.dataFolder; } }
 
         public static void Quit() { Engine.quitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -27,7 +26,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }

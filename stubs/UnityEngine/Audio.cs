@@ -12,7 +12,6 @@ namespace UnityEngine
     public class AudioSource : Component
     {
         float startedAt = float.NegativeInfinity;
-        public bool enabled { get; set; } = true;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;

@@ -18,9 +18,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(string type) { return owner.GetComponent(type); }
-        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }

@@ -18,7 +18,7 @@ namespace UnityEngine
         // ---- what the driver sets
         /// <summary>Seconds of game time per frame; fixed, so that runs repeat exactly.</summary>
         public static float frameStep = 0.02f;
-        /// <summary>The folder of the saved preferences and of Application.persistentDataPath.</summary>
+        /// <summary>The folder of the saved preferences.</summary>
         public static string dataFolder = Path.Combine(Path.GetTempPath(), "game-data");
         /// <summary>The scenes of the build, in build order; LoadScene refuses any other.</summary>
         public static string[] sceneNames = new string[0];
@@ -81,7 +81,6 @@ namespace UnityEngine
         // ---- input that the driver gives
         public static void SetKey(KeyCode key, bool held) { if (held) Input.held.Add(key); else Input.held.Remove(key); }
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
-        public static void SetMouse(Vector3 position, int button, bool held) { Input.mousePosition = position; Input.mouse[button] = held; }
         public static void SetTouches(params Touch[] touches) { Input.touches = touches; }
         public static void SetAcceleration(Vector3 acceleration) { Input.acceleration = acceleration; }
         /// <summary>The gamepads attached, by name (none: detached).</summary>

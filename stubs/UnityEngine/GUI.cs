@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public static class GUI
     {
-        public static Color color { get; set; } = Color.white;
         public static Texture lastTexture { get; private set; }
         public static void DrawTexture(Rect position, Texture image) { lastTexture = image; }
     }

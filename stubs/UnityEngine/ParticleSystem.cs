@@ -20,8 +20,6 @@ namespace UnityEngine
         }
         public void Play() { startedAt = Time.time; }
         public void Stop() { startedAt = float.NegativeInfinity; }
-        public void Clear() { }
-        public void Emit(int count) { }
 
         public struct Burst
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
-        public void AddTorque(Vector3 torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
 
         internal void Step(float dt)
         {
@@ -65,7 +64,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
         public Vector3 relativeVelocity { get; set; }

@@ -168,16 +168,6 @@ namespace UnityEngine
             return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-            {
-                return to;
-            }
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
         // Applies b first, then a.
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {

@@ -23,7 +23,6 @@ namespace UnityEngine
             }
             set { mats = value; }
         }
-        public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
         public MaterialPropertyBlock propertyBlock { get; private set; }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { propertyBlock = properties; }
         public Bounds bounds
@@ -79,7 +78,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
         public static void SetGlobalColor(string property, Color value) { globals[property] = value; }
-        public static Color GetGlobalColor(string property) { return globals.TryGetValue(property, out object v) ? (Color)v : Color.black; }
     }
 
     public class Mesh : Object
@@ -150,16 +148,12 @@ namespace UnityEngine
         /// <summary>A null text is kept as an empty one, as the engine's text mesh stores it.</summary>
         public string text { get { return _text; } set { _text = value ?? ""; } }
         public Color color { get; set; } = Color.white;
-        public float characterSize { get; set; } = 1f;
-        public int fontSize { get; set; }
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public class Light : Component
@@ -167,7 +161,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
     }
 
     public class Camera : Component

@@ -23,16 +23,6 @@ public class CombatTests : EngineTest
 		Asset("Ships/Engines/Engine_1", () => new GameObject("Engine_1"));
 	}
 
-	static GameObject Obj(string name, GameObject parent = null, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.SetActive(active);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static TextMesh Text(string name, GameObject parent) { GameObject go = Obj(name, parent); go.AddComponent<MeshRenderer>(); return go.AddComponent<TextMesh>(); }
-
 	static Mesh Box(float x, float y, float z) { return new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(x, y, z)) }; }
 
 	static GameObject Asset(string path, System.Func<GameObject> build) { Engine.AddResource(path, build); return Resources.Load(path) as GameObject; }

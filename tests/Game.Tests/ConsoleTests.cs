@@ -8,40 +8,6 @@ using Xunit;
 /// </summary>
 public class ConsoleTests : EngineTest
 {
-	static GameObject Obj(string name, GameObject parent = null, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.SetActive(active);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static TextMesh Text(string name, GameObject parent)
-	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<MeshRenderer>();
-		return go.AddComponent<TextMesh>();
-	}
-
-	/// <summary>The console as Host builds it (Host/SpaceScenes.cs, ConsoleScreen), its buttons pressed by the tests.</summary>
-	static ShipConsole Console()
-	{
-		GameObject c = Obj("ShipConsole", null, false);
-		c.AddComponent<AudioSource>();
-		var console = c.AddComponent<ShipConsole>();
-		console.picture = new Material("Head");
-		console.bkg = Obj("Background", c);
-		console.text = Text("Text", c);
-		console.textName = Text("Name", c);
-		console.buttonsPivot = Obj("Buttons", c).transform;
-		console.buttonClose = Obj("Close", c);
-		console.buttonNext = new[] { Obj("Next1", c), Obj("Next2", c) };
-		console.buttonYes = Obj("Yes", c);
-		console.buttonNo = Obj("No", c);
-		c.SetActive(true);
-		return console;
-	}
-
 	static string Lines(int from, int to)
 	{
 		var lines = new string[to - from + 1];
@@ -52,7 +18,7 @@ public class ConsoleTests : EngineTest
 	[Fact]
 	public void TheConsolePagesATextUnderEachSpeakerAndEndsWithCloseOrAYesNoAnswer()
 	{
-		ShipConsole console = Console();
+		ShipConsole console = ShipConsoleScreen();
 		Assert.False(ShipConsole.IsVisible());
 
 		// A speaker and eleven lines: ten on the first page, the last one alone on the second.
@@ -84,9 +50,7 @@ public class ConsoleTests : EngineTest
 	[Fact]
 	public void TheMessageLineHidesAfterItsTimeAndATextGivenWhileItClosesStays()
 	{
-		GameObject go = Text("Message", null).gameObject;
-		go.AddComponent<Message>().background = Obj("Background", go);
-		var text = go.GetComponent<TextMesh>();
+		var text = MessageLine().GetComponent<TextMesh>();
 		Engine.Run(1f); // it starts hidden
 		Assert.False(Message.IsVisible());
 

@@ -21,4 +21,50 @@ public abstract class EngineTest : IDisposable
     {
         try { Directory.Delete(dataFolder, true); } catch (IOException) { }
     }
+
+    // ---- building a scene's objects, as Host does
+    protected static GameObject Obj(string name, GameObject parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        if (parent != null) go.transform.parent = parent.transform;
+        return go;
+    }
+
+    protected static GameObject Rendered(string name, GameObject parent = null, bool active = true)
+    {
+        GameObject go = Obj(name, parent, active);
+        go.AddComponent<MeshRenderer>();
+        return go;
+    }
+
+    protected static TextMesh Text(string name, GameObject parent) { return Rendered(name, parent).AddComponent<TextMesh>(); }
+
+    /// <summary>The cockpit's console as Host builds it (Host/SpaceScenes.cs, ConsoleScreen).</summary>
+    protected static ShipConsole ShipConsoleScreen()
+    {
+        GameObject c = Obj("ShipConsole", null, false);
+        c.AddComponent<AudioSource>();
+        var console = c.AddComponent<ShipConsole>();
+        console.picture = new Material("Head");
+        console.bkg = Obj("Background", c);
+        console.text = Text("Text", c);
+        console.textName = Text("Name", c);
+        console.buttonsPivot = Obj("Buttons", c).transform;
+        console.buttonClose = Obj("Close", c);
+        console.buttonNext = new[] { Obj("Next1", c), Obj("Next2", c) };
+        console.buttonYes = Obj("Yes", c);
+        console.buttonNo = Obj("No", c);
+        c.SetActive(true);
+        return console;
+    }
+
+    /// <summary>The cockpit's message line (Message).</summary>
+    protected static Message MessageLine()
+    {
+        GameObject message = Text("Message", null).gameObject;
+        var line = message.AddComponent<Message>();
+        line.background = Obj("Background", message);
+        return line;
+    }
 }

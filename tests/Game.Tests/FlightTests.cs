@@ -18,13 +18,6 @@ public class FlightTests : EngineTest
 		typeof(CrewMenu).GetField("visible", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 	}
 
-	static GameObject Obj(string name, GameObject parent = null)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static T Rendered<T>(string name, GameObject parent) where T : Component
 	{
 		GameObject go = Obj(name, parent);
@@ -177,8 +170,7 @@ public class FlightTests : EngineTest
 	{
 		GameObject ship = Obj("Ship");
 		ship.SetActive(false);
-		GameObject message = Rendered<TextMesh>("Message", null).gameObject;
-		message.AddComponent<Message>().background = Obj("Background", message);
+		Message message = MessageLine();
 		var energy = Obj("Energy").AddComponent<EnergySetup>();
 		energy.flyPlayer = ship.AddComponent<FlyPlayer>();
 		energy.hullPlayer = ship.AddComponent<Hull_Player>();

@@ -23,22 +23,6 @@ public class MissionTests : EngineTest
 	}
 
 	/// <summary>An object that wakes only once its fields are set (as the engine wakes a loaded scene).</summary>
-	static GameObject Obj(string name, GameObject parent = null, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.SetActive(active);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static GameObject Rendered(string name, GameObject parent = null)
-	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<MeshRenderer>();
-		return go;
-	}
-
-	static TextMesh Text(string name, GameObject parent) { return Rendered(name, parent).AddComponent<TextMesh>(); }
 
 	/// <summary>The space scene's pieces that Mission_2 reads: the player's ship, console, message line and the map.</summary>
 	static Player SpaceScene()
@@ -93,21 +77,8 @@ public class MissionTests : EngineTest
 		navigation.gatePrefab = navigation.longRangeGatePrefab = Obj("GatePrefab");
 		root.SetActive(true);
 
-		GameObject c = Obj("ShipConsole", null, false);
-		c.AddComponent<AudioSource>();
-		var console = c.AddComponent<ShipConsole>();
-		console.picture = new Material("Head");
-		console.bkg = Obj("Background", c);
-		console.text = Text("Text", c);
-		console.textName = Text("Name", c);
-		console.buttonsPivot = Obj("Buttons", c).transform;
-		console.buttonClose = Obj("Close", c);
-		console.buttonNext = new[] { Obj("Next", c) };
-		console.buttonYes = Obj("Yes", c);
-		console.buttonNo = Obj("No", c);
-		c.SetActive(true);
-		GameObject message = Text("Message", null).gameObject;
-		message.AddComponent<Message>().background = Obj("Background", message);
+		ShipConsoleScreen();
+		MessageLine();
 		return player;
 	}
 

@@ -28,23 +28,6 @@ public class NavigationTests : EngineTest
 		base.Dispose();
 	}
 
-	static GameObject Obj(string name, GameObject parent = null, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.SetActive(active);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static GameObject Rendered(string name, GameObject parent = null)
-	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<MeshRenderer>();
-		return go;
-	}
-
-	static TextMesh Text(string name, GameObject parent) { return Rendered(name, parent).AddComponent<TextMesh>(); }
-
 	/// <summary>The map (hub 100 with 101, 102, 103 around it and a star), the LocationsManager with its two cubemaps, the cockpit's console, message line and radar.</summary>
 	static hz[] Space()
 	{
@@ -79,21 +62,8 @@ public class NavigationTests : EngineTest
 		}
 		m.SetActive(true);
 
-		GameObject c = Obj("ShipConsole", null, false);
-		c.AddComponent<AudioSource>();
-		var console = c.AddComponent<ShipConsole>();
-		console.picture = new Material("Head");
-		console.bkg = Obj("Background", c);
-		console.text = Text("Text", c);
-		console.textName = Text("Name", c);
-		console.buttonsPivot = Obj("Buttons", c).transform;
-		console.buttonClose = Obj("Close", c);
-		console.buttonNext = new[] { Obj("Next", c) };
-		console.buttonYes = Obj("Yes", c);
-		console.buttonNo = Obj("No", c);
-		c.SetActive(true);
-		GameObject message = Text("Message", null).gameObject;
-		message.AddComponent<Message>().background = Obj("Background", message);
+		ShipConsoleScreen();
+		MessageLine();
 		GameObject radar = Rendered("Radar");
 		radar.AddComponent<MeshFilter>().mesh = new Mesh { name = "radar" };
 		var r = radar.AddComponent<Radar>();

@@ -28,23 +28,6 @@ public class ProgressTests : EngineTest
 		Profile.Load();
 	}
 
-	static GameObject Obj(string name, GameObject parent, bool active = true)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
-		go.SetActive(active);
-		return go;
-	}
-
-	static TextMesh Text(string name, GameObject parent) { return Obj(name, parent).AddComponent<TextMesh>(); }
-
-	static GameObject Rendered(string name, GameObject parent)
-	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<MeshRenderer>();
-		return go;
-	}
-
 	// ---- job 7: saving
 
 	[Fact]

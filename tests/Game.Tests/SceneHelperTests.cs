@@ -23,20 +23,6 @@ public class SceneHelperTests : EngineTest
 	}
 
 	/// <summary>An object that wakes only once it is activated (after its fields are set), as a loaded scene does.</summary>
-	static GameObject Obj(string name, GameObject parent = null, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.SetActive(active);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static GameObject Rendered(string name, GameObject parent = null, bool active = true)
-	{
-		GameObject go = Obj(name, parent, active);
-		go.AddComponent<MeshRenderer>();
-		return go;
-	}
 
 	static List<T> All<T>() where T : Component { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList(); }
 
