@@ -160,6 +160,21 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
+	public void TheFlatStartGoesStraightToThePilotMenuAndTheVRStartThroughTheHeadsetScreen()
+	{
+		Restart();
+		Engine.LoadFirstScene("mainmenu");
+		Menu().OnStartGame();
+		Engine.Run(1f);
+		Assert.Equal(("StartGame", false), (SceneManager.GetActiveScene().name, Player.VR));
+
+		Engine.LoadFirstScene("mainmenu");
+		Menu().OnStartGameVR();
+		Engine.Run(1f);
+		Assert.Equal(("vrheadset", true), (SceneManager.GetActiveScene().name, Player.VR));
+	}
+
+	[Fact]
 	public void TheHeadsetScreenLeadsToTheGameOrBackToTheMenuWithoutVR()
 	{
 		scenes["vrheadset"] = () =>
