@@ -40,6 +40,31 @@ public abstract class EngineTest : IDisposable
 
     protected static TextMesh Text(string name, GameObject parent) { return Rendered(name, parent).AddComponent<TextMesh>(); }
 
+    /// <summary>The space scene's map (one object tagged "Location" per id, a star) and its LocationsManager, inactive for the caller to finish.</summary>
+    protected static LocationsManager LocationsMap(params (int id, Vector3 position)[] locations)
+    {
+        foreach (var (id, position) in locations)
+        {
+            GameObject location = Obj("Location_" + id);
+            location.tag = "Location";
+            location.transform.position = position;
+        }
+        GameObject star = Obj("Star");
+        star.tag = "Star";
+        star.AddComponent<Star>();
+        GameObject m = Obj("LocationsManager", null, false);
+        var manager = m.AddComponent<LocationsManager>();
+        manager.starlightS = Obj("S", m);
+        manager.starlightS.AddComponent<Light>();
+        manager.starlightN = Obj("N", m);
+        manager.starlightN.AddComponent<Light>();
+        manager.spaceBox = Obj("SpaceBox", m);
+        manager.bkgStars = Obj("Stars", m);
+        manager.cubeCamera = Obj("CubeCamera", m).transform;
+        manager.nebulaPrefab = Rendered("Nebula", m);
+        return manager;
+    }
+
     /// <summary>The cockpit's console as Host builds it (Host/SpaceScenes.cs, ConsoleScreen).</summary>
     protected static ShipConsole ShipConsoleScreen()
     {

@@ -27,25 +27,7 @@ public class MissionTests : EngineTest
 	/// <summary>The space scene's pieces that Mission_2 reads: the player's ship, console, message line and the map.</summary>
 	static Player SpaceScene()
 	{
-		foreach (var (id, z) in new[] { (101, -40f), (102, 40f), (200, 540f) })
-		{
-			GameObject location = Obj("Location_" + id);
-			location.tag = "Location";
-			location.transform.position = new Vector3(0f, 0f, z);
-		}
-		GameObject star = Obj("Star");
-		star.tag = "Star";
-		star.AddComponent<Star>();
-		GameObject m = Obj("LocationsManager", null, false);
-		var manager = m.AddComponent<LocationsManager>();
-		manager.starlightS = Obj("S", m);
-		manager.starlightS.AddComponent<Light>();
-		manager.starlightN = Obj("N", m);
-		manager.starlightN.AddComponent<Light>();
-		manager.spaceBox = Obj("SpaceBox", m);
-		manager.bkgStars = Obj("Stars", m);
-		manager.cubeCamera = Obj("CubeCamera", m).transform;
-		manager.nebulaPrefab = Rendered("Nebula", m);
+		GameObject m = LocationsMap((101, new Vector3(0f, 0f, -40f)), (102, new Vector3(0f, 0f, 40f)), (200, new Vector3(0f, 0f, 540f))).gameObject;
 		m.SetActive(true);
 		Engine.AddResource("Locations/Location_102", () =>
 		{

@@ -31,27 +31,12 @@ public class NavigationTests : EngineTest
 	/// <summary>The map (hub 100 with 101, 102, 103 around it and a star), the LocationsManager with its two cubemaps, the cockpit's console, message line and radar.</summary>
 	static hz[] Space()
 	{
-		foreach (var (id, position) in new[] { (100, Vector3.zero), (101, new Vector3(0f, 0f, -40f)), (102, new Vector3(0f, 0f, 40f)), (103, new Vector3(-40f, 0f, 0f)) })
-		{
-			GameObject location = Obj("Location_" + id);
-			location.tag = "Location";
-			location.transform.position = position;
-		}
-		GameObject star = Obj("Star");
-		star.tag = "Star";
+		LocationsManager manager = LocationsMap((100, Vector3.zero), (101, new Vector3(0f, 0f, -40f)), (102, new Vector3(0f, 0f, 40f)), (103, new Vector3(-40f, 0f, 0f)));
+		GameObject m = manager.gameObject;
+		GameObject star = GameObject.Find("Star");
 		star.transform.position = new Vector3(0f, 150f, 0f);
-		var colors = star.AddComponent<Star>();
+		var colors = star.GetComponent<Star>();
 		(colors.nebulaColor1, colors.nebulaColor2) = (Color.black, Color.white);
-		GameObject m = Obj("LocationsManager", null, false);
-		var manager = m.AddComponent<LocationsManager>();
-		manager.starlightS = Obj("S", m);
-		manager.starlightS.AddComponent<Light>();
-		manager.starlightN = Obj("N", m);
-		manager.starlightN.AddComponent<Light>();
-		manager.bkgStars = Obj("Stars", m);
-		manager.cubeCamera = Obj("CubeCamera", m).transform;
-		manager.nebulaPrefab = Rendered("Nebula", m);
-		manager.spaceBox = Obj("SpaceBox", m);
 		var sky = new hz[2];
 		for (int i = 0; i < 2; i++)
 		{
