@@ -17,10 +17,11 @@ static partial class Scenes
 		// Child 1: the line's button, which CrewMenu greys and locks for a member that cannot be chosen.
 		line.btn = Make.Add<MeshRenderer>("Button", line.gameObject).gameObject;
 		line.btn.AddComponent<Collider>();
+		Click(line.btn, m, "SelectMember");
 		line.textStats = Make.Text("Stats", line.gameObject);
 		menu.memberPrefab = line.gameObject;
 		menu.emptyMemberPrefab = Make.Obj("EmptyMember", m);
-		CrewScreenSwitch(Button("Close", m, "tClose"), null, m);
+		ShowHide(Button("Close", m, "tClose"), null, m);
 
 		var upgrade = Make.Add<CrewUpgradeMenu>("CrewUpgrade", cockpit, false);
 		GameObject u = upgrade.gameObject;
@@ -28,19 +29,15 @@ static partial class Scenes
 		upgrade.pointsText = Make.Text("Points", u);
 		upgrade.barHP = Make.Add<MeshRenderer>("BarHP", u).gameObject;
 		upgrade.barDMG = Make.Add<MeshRenderer>("BarDMG", u).gameObject;
-		CrewScreenSwitch(Button("Back", u, "tBack"), m, u);
+		// A click on a skill's bar buys it, in the order of CrewMember.Upgrade: 0 hp, 1 damage.
+		Click(upgrade.barHP, u, "Upgrade", 0);
+		Click(upgrade.barDMG, u, "Upgrade", 1);
+		ShowHide(Button("Back", u, "tBack"), m, u);
 		menu.upgradeMenu = u;
 
 		GameObject crew = Button("CrewButton", cockpit, "tCrew");
 		crew.AddComponent<CrewButton>();
-		CrewScreenSwitch(crew, m, null);
-	}
-
-	static void CrewScreenSwitch(GameObject button, GameObject show, GameObject hide)
-	{
-		var click = button.AddComponent<MUI_click_ShowHide>();
-		click.show = show;
-		click.hide = hide;
+		ShowHide(crew, m, null);
 	}
 }
 

@@ -26,6 +26,24 @@ static partial class Scenes
 		return button;
 	}
 
+	/// <summary>The MUI click on a button: function called on target, with param where it takes one.</summary>
+	static MUI_click_CallFunction_int Click(GameObject button, GameObject target, string function, int param = 0)
+	{
+		var click = button.AddComponent<MUI_click_CallFunction_int>();
+		click.target = target;
+		click.function = function;
+		click.param = param;
+		return click;
+	}
+
+	/// <summary>The MUI click on a button that shows one screen in place of another.</summary>
+	static void ShowHide(GameObject button, GameObject show, GameObject hide)
+	{
+		var click = button.AddComponent<MUI_click_ShowHide>();
+		click.show = show;
+		click.hide = hide;
+	}
+
 	static void MainMenuScene()
 	{
 		MenuSounds();
@@ -35,18 +53,26 @@ static partial class Scenes
 		menu.mainScreen = Make.Obj("MainScreen", camera);
 		GameObject center = Make.Obj("Anchor Center", menu.mainScreen);
 		Make.Text("Cloud_Status_Text", center);
-		foreach (string key in new[] { "tStart", "tStartVR", "tLanguage", "tCreditsButton", "tCloud", "tDeleteSave", "tExit" })
-			Button(key.Substring(1), center, key);
+		GameObject main = menu.gameObject;
+		Click(Button("Start", center, "tStart"), main, "OnStartGame");
+		Click(Button("StartVR", center, "tStartVR"), main, "OnStartGameVR");
+		GameObject language = Button("Language", center, "tLanguage");
+		GameObject credits = Button("CreditsButton", center, "tCreditsButton");
+		Click(Button("Cloud", center, "tCloud"), main, "OnCloud");
+		Click(Button("DeleteSave", center, "tDeleteSave"), main, "OnDeleteSave");
+		Click(Button("Exit", center, "tExit"), main, "OnExit");
 		menu.versionText = Make.Text("Version", center);
 		menu.versionInfo = Make.Text("VersionInfo", center);
 		menu.specialVersionInfo = Make.Text("SpecialVersionInfo", center);
 		menu.updateAvailableInfo = Make.Text("UpdateAvailable", center);
+		menu.updateAvailableInfo.gameObject.AddComponent<MUI_click_OpenUrl>();
 		menu.switchGoogleAnalytics = Make.Add<CloudSave_Checkbox>("GoogleAnalytics", center);
 		menu.switchGoogleAnalytics.target = menu.gameObject;
 		menu.switchGoogleAnalytics.function = "OnSwitchGoogleAnalytics";
 		menu.trialOnlyObjects = new GameObject[0];
 
-		GameObject languages = Make.Obj("LanguageScreen", camera);
+		GameObject languages = Make.Obj("LanguageScreen", camera, false);
+		ShowHide(language, languages, menu.mainScreen);
 		menu.langButtonArea = Make.Obj("Area", languages);
 		menu.langButtonArea.AddComponent<MeshFilter>().mesh = new Mesh { name = "area", bounds = new Bounds(Vector3.zero, new Vector3(6f, 6f, 0f)) };
 		menu.langButtonArea.AddComponent<MeshRenderer>();
@@ -56,29 +82,45 @@ static partial class Scenes
 		call.function = "SetLanguage";
 		Make.Text("Text", menu.langButtonPrefab);
 		menu.langButtonBack = Button("Back", languages, "tBack");
+		ShowHide(menu.langButtonBack, menu.mainScreen, languages);
 
+		// The new-language question and the message box give the main screen back on each answer
+		// (a callback that asks again hides it anew).
 		menu.newLanguageChangeScreen = Make.Obj("NewLanguageScreen", camera, false);
 		menu.newLanguageChangeText = Make.Text("Text", menu.newLanguageChangeScreen);
-		Button("Yes", menu.newLanguageChangeScreen, "tYes");
-		Button("No", menu.newLanguageChangeScreen, "tNo");
+		GameObject yes = Button("Yes", menu.newLanguageChangeScreen, "tYes");
+		ShowHide(yes, menu.mainScreen, menu.newLanguageChangeScreen);
+		Click(yes, main, "OnApplyNewLanguageChange");
+		ShowHide(Button("No", menu.newLanguageChangeScreen, "tNo"), menu.mainScreen, menu.newLanguageChangeScreen);
 
-		menu.creditsAnchor = Make.Obj("Credits", camera);
+		menu.creditsAnchor = Make.Obj("Credits", camera, false);
 		menu.creditsBkg = Make.Obj("Background", menu.creditsAnchor);
 		menu.creditsText = Make.Text("Text", menu.creditsAnchor);
+		Click(credits, main, "UpdateCreditsText");
+		ShowHide(credits, menu.creditsAnchor, menu.mainScreen);
+		ShowHide(Button("Back", menu.creditsAnchor, "tBack"), menu.mainScreen, menu.creditsAnchor);
 
 		menu.messageBoxWindow = Make.Obj("MessageBox", camera, false);
 		menu.messageBoxHideWindows = new[] { menu.mainScreen };
 		menu.messageBoxText = Make.Text("Text", menu.messageBoxWindow);
-		menu.messageBoxButtonYes = Button("Yes", menu.messageBoxWindow, "tYes");
-		menu.messageBoxButtonNo = Button("No", menu.messageBoxWindow, "tNo");
-		menu.messageBoxButtonClose = Button("Close", menu.messageBoxWindow, "tClose");
-		menu.messageBoxButtonYesReversed = Button("YesReversed", menu.messageBoxWindow, "tYes");
-		menu.messageBoxButtonNoReversed = Button("NoReversed", menu.messageBoxWindow, "tNo");
+		menu.messageBoxButtonYes = MessageBoxButton("Yes", menu, "tYes", "OnMessageBoxYes");
+		menu.messageBoxButtonNo = MessageBoxButton("No", menu, "tNo", "OnMessageBoxNo");
+		menu.messageBoxButtonClose = MessageBoxButton("Close", menu, "tClose", "OnMessageBoxClose");
+		menu.messageBoxButtonYesReversed = MessageBoxButton("YesReversed", menu, "tYes", "OnMessageBoxYes");
+		menu.messageBoxButtonNoReversed = MessageBoxButton("NoReversed", menu, "tNo", "OnMessageBoxNo");
 
 		Make.Obj("CloudConflictMessage", camera, false);
 		OfferWallObjects(menu, camera);
 		ScreenKeyboard(menu, camera);
 		MenuHelpers(menu, camera);
+	}
+
+	static GameObject MessageBoxButton(string name, MainMenu menu, string key, string function)
+	{
+		GameObject button = Button(name, menu.messageBoxWindow, key);
+		ShowHide(button, menu.mainScreen, menu.messageBoxWindow);
+		Click(button, menu.gameObject, function);
+		return button;
 	}
 
 	static void Headset()
@@ -104,18 +146,22 @@ static partial class Scenes
 
 		control.modesControl = Make.Add<ModesControl>("Modes", menu);
 		GameObject choose = Make.Obj("Choose", control.modesControl.gameObject, false);
-		Button("Story", choose, "tMissions");
-		Button("SpaceBattle", choose, "tSpaceBattle");
-		Button("Exit", choose, "tMainMenu");
+		ModeButton(Button("Story", choose, "tMissions"), menu, eGameModes.story);
+		ModeButton(Button("SpaceBattle", choose, "tSpaceBattle"), menu, eGameModes.spacebattle);
+		Click(Button("Exit", choose, "tMainMenu"), menu, "OnExitClick");
 		GameObject story = Make.Obj("Story", control.modesControl.gameObject, false);
 		var builder = story.AddComponent<MissionSelectBuilder>();
+		builder.displayAtOnce = 15; // the loop shows displayAtOnce + 1 spheres: all sixteen
 		builder.positions = Make.Obj("Positions", story).transform;
 		for (int i = 0; i < 16; i++) Make.Obj("P" + i, builder.positions.gameObject).transform.localPosition = new Vector3(i % 4, -(i / 4), 0f);
 		builder.prefab = MissionItemPrefab(story);
+		Click(builder.prefab, menu, "StartBriefing");
+		ModeButton(Button("Back", story, "tBack"), menu, eGameModes.none);
 		GameObject battle = Make.Obj("SpaceBattle", control.modesControl.gameObject, false);
 		var battleStart = Button("Start", battle, "tStartMission").AddComponent<UI_Button>();
 		battleStart.loadScene = true;
 		battleStart.sceneNum = System.Array.IndexOf(Engine.sceneNames, LoadingLevel.levelSpaceBattle);
+		ModeButton(Button("Back", battle, "tBack"), menu, eGameModes.none);
 		control.modesControl.modes = new[] { choose, story, battle };
 
 		var briefing = Make.Add<Briefing>("Briefing", menu);
@@ -123,7 +169,13 @@ static partial class Scenes
 		briefing.text = Make.Text("Text", briefing.gameObject);
 		briefing.checkpointText = Make.Text("Checkpoint", briefing.gameObject);
 		GameObject b = briefing.gameObject;
-		briefing.buttonClose = ConsoleButton("Close", b, b, "CloseNow", "tClose");
+		// Close hands back to the missions list: HideModes takes the call that StartBriefing left
+		// it, and StartPilot hides the briefing and shows the list.
+		briefing.buttonClose = ConsoleButton("Close", b, menu, "HideModes", "tClose");
+		var list = briefing.buttonClose.AddComponent<UI_Button>();
+		list.commandObject = menu;
+		list.command = "StartPilot";
+		list.radioButtons = new GameObject[0];
 		briefing.buttonNext = new[] { ConsoleButton("Next1", b, b, "Next", "tNext"), ConsoleButton("Next2", b, b, "Next", "tNext") };
 		briefing.buttonPrev = new[] { ConsoleButton("Previous1", b, b, "Previous", "tPrevious"), ConsoleButton("Previous2", b, b, "Previous", "tPrevious") };
 		var start = Button("Start", briefing.gameObject, "tStartMission").AddComponent<UI_Button>();
@@ -135,6 +187,14 @@ static partial class Scenes
 		control.firsttimeScreen = Make.Obj("FirstTime", menu, false);
 		Make.Label("Text", control.firsttimeScreen, "tTrialInfo");
 		PilotMenuExtras(menu, control);
+	}
+
+	/// <summary>A mode of the pilot menu: the open mode hidden, the new one chosen and shown.</summary>
+	static void ModeButton(GameObject button, GameObject menu, eGameModes mode)
+	{
+		Click(button, menu, "HideModes");
+		Click(button, menu, "OnModeChanged", (int)mode);
+		Click(button, menu, "StartPilot");
 	}
 
 	/// <summary>One sphere of the missions list: its number and its title.</summary>

@@ -21,25 +21,24 @@ static partial class Scenes
 		row.group = Make.Obj("Offer", screen);
 		row.group.transform.localPosition = new Vector3(0f, 2f, 0f);
 		row.button = Make.Obj("Button", row.group);
+		Click(row.button, screen, "OnClickInstall");
 		Make.Text("Text", row.button);
 		row.icon = Make.Obj("Icon", row.group);
 		row.icon.AddComponent<MeshRenderer>();
 		row.name = Make.Text("Name", row.group);
 		row.installInfo = Make.Text("InstallInfo", row.group);
 		row.descriptionButton = Make.Obj("DescriptionButton", row.group);
+		Click(row.descriptionButton, screen, "OnClickShowDescription");
 		row.nextPos = Make.Obj("NextPos", screen);
 		row.nextPos.transform.localPosition = new Vector3(0f, 0.8f, 0f);
 
 		list.descriptionGroup = Make.Obj("Description", screen);
 		list.descriptionText = Make.Text("Text", list.descriptionGroup);
+		Click(Button("Close", list.descriptionGroup, "tClose"), screen, "OnClickCloseDescription");
 		list.buttonBack = Button("Back", screen, "tBack");
 
-		var opens = open.button.AddComponent<MUI_click_ShowHide>();
-		opens.show = screen;
-		opens.hide = menu.mainScreen;
-		var back = list.buttonBack.AddComponent<MUI_click_ShowHide>();
-		back.show = menu.mainScreen;
-		back.hide = screen;
+		ShowHide(open.button, screen, menu.mainScreen);
+		ShowHide(list.buttonBack, menu.mainScreen, screen);
 	}
 }
 

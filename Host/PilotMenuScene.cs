@@ -37,12 +37,8 @@ static partial class Scenes
 		upgrades.frontGun1 = parts[0]; upgrades.frontGun2 = parts[1]; upgrades.turretMount = parts[2];
 		upgrades.turretMain = parts[3]; upgrades.backGun1 = parts[4]; upgrades.backGun2 = parts[5];
 
-		var open = Button("Upgrades", choose, "tUpgrades").AddComponent<MUI_click_ShowHide>();
-		open.show = upgrades.gameObject;
-		open.hide = choose;
-		var back = Button("Back", upgrades.gameObject, "tBack").AddComponent<MUI_click_ShowHide>();
-		back.show = choose;
-		back.hide = upgrades.gameObject;
+		ShowHide(Button("Upgrades", choose, "tUpgrades"), upgrades.gameObject, choose);
+		ShowHide(Button("Back", upgrades.gameObject, "tBack"), choose, upgrades.gameObject);
 	}
 
 	/// <summary>One upgrade's label ("Upgrade" + its ID, as ShipUpgradeMenu reads it) and its line to the ship.</summary>
@@ -64,6 +60,7 @@ static partial class Scenes
 		part.checkBoxObj = Make.Obj("Checkbox", part.lineEnd);
 		part.checkBoxObj.AddComponent<MeshRenderer>();
 		part.checkBoxObj.AddComponent<Collider>();
+		Click(part.checkBoxObj, parent.transform.parent.gameObject, "DoUpgrade");
 	}
 }
 

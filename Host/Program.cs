@@ -3,9 +3,9 @@
 // standard input, one a line:
 //   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | joystick [NAME]
 //   | show | prefs | quit
-// (a PATH with spaces goes in double quotes). --scene NAME [--mission N] opens one scene by itself.
-// Saved data goes to the folder of --data DIR or of the
-// GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
+// (a PATH with spaces goes in double quotes; NAME#N in a PATH names the Nth object of that path).
+// --scene NAME [--mission N] opens one scene by itself. Saved data goes to the folder of --data DIR
+// or of the GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
 // GAME_SERVER the folder that stands for the game's server; GAME_SEED fixes the random numbers.
 using System;
 using System.Globalization;
@@ -61,7 +61,7 @@ static class Program
 			case "wait": Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 			case "frames": Engine.Frames(int.Parse(w[1])); break;
 			case "send":
-				GameObject target = GameObject.Find(w[1]);
+				GameObject target = Find(w[1]);
 				if (target == null) Console.WriteLine("? no active object " + w[1]);
 				else if (w.Length > 3) target.SendMessage(w[2], Argument(string.Join(" ", w.Skip(3))));
 				else target.SendMessage(w[2]);
@@ -76,6 +76,21 @@ static class Program
 			case "quit": Engine.quitRequested = true; break;
 			default: Console.WriteLine("? " + line); break;
 		}
+	}
+
+	/// <summary>The active object at PATH; in PATH, NAME#N is the Nth (from 1) of the active objects
+	/// on the path up to NAME, and the rest of PATH is looked up below it.</summary>
+	static GameObject Find(string path)
+	{
+		int at = path.IndexOf('#');
+		if (at < 0) return GameObject.Find(path);
+		int end = path.IndexOf('/', at);
+		if (end < 0) end = path.Length;
+		string head = "/" + path.Substring(0, at).TrimStart('/');
+		Transform found = UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
+			.Where(t => ("/" + PathOf(t)).EndsWith(head)).ElementAtOrDefault(int.Parse(path.Substring(at + 1, end - at - 1)) - 1);
+		if (found != null && end < path.Length) found = found.Find(path.Substring(end + 1));
+		return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
 	}
 
 	/// <summary>The words of a command; a path with spaces goes in double quotes.</summary>

@@ -122,6 +122,43 @@ public class MenuTests : EngineTest
 		Assert.False(ObscuredPrefs.HasKey(Profile.saveGameName));
 	}
 
+	/// <summary>Takes the index that a sphere of the missions list hands on when clicked.</summary>
+	class Briefings : MonoBehaviour
+	{
+		public int opened = -1;
+		public void StartBriefing(int index) { opened = index; }
+	}
+
+	[Fact]
+	public void EachSphereOfTheMissionsListOpensItsOwnBriefing()
+	{
+		Profile.maxMission = 16;
+		var menu = Obj("Menu").AddComponent<Briefings>();
+		GameObject story = Obj("Story", null, false);
+		var builder = story.AddComponent<MissionSelectBuilder>();
+		builder.displayAtOnce = 15;
+		builder.positions = Obj("Positions").transform;
+		for (int i = 0; i < 16; i++) Obj("P" + i, builder.positions.gameObject);
+		GameObject item = builder.prefab = Obj("MissionItem", story);
+		var mission = item.AddComponent<MissionItem>();
+		mission.visibleSphere = Obj("Sphere", item);
+		mission.textNumber = Text("Number", item);
+		mission.textTitle = Text("Title", item);
+		mission.textTitle.gameObject.AddComponent<Subtitle>();
+		var path = item.AddComponent<LinePath>();
+		path.lineStart = Obj("LineStart", item);
+		path.lineEnd = Obj("LineEnd", item);
+		var click = item.AddComponent<MUI_click_CallFunction_int>();
+		click.target = menu.gameObject;
+		click.function = "StartBriefing";
+		story.SetActive(true);
+
+		MUI_click_CallFunction_int[] spheres = story.GetComponentsInChildren<MUI_click_CallFunction_int>();
+		Assert.Equal(16, spheres.Length);
+		spheres[4].Click();
+		Assert.Equal(4, menu.opened);
+	}
+
 	[Fact]
 	public void AnUpdateIsAnnouncedOnlyWithANewerVersionAndAStoreLink()
 	{
@@ -132,10 +169,18 @@ public class MenuTests : EngineTest
 		new GameObject("GameConfig").AddComponent<GameConfig>().serverUrl = server;
 		MainMenu menu = Menu();
 		menu.updateAvailableInfo = new GameObject("Update").AddComponent<TextMesh>();
+		var link = menu.updateAvailableInfo.gameObject.AddComponent<MUI_click_OpenUrl>();
 		Engine.Frames(3);
 
 		Assert.True(menu.updateAvailableInfo.gameObject.activeSelf);
 		Assert.Contains("1.2", menu.updateAvailableInfo.text);
+		// A click on the notice opens the store link.
+		var log = new StringWriter();
+		TextWriter stderr = Console.Error;
+		Console.SetError(log);
+		try { link.Click(); }
+		finally { Console.SetError(stderr); }
+		Assert.Contains("OpenURL: https://example.com/game", log.ToString());
 	}
 
 	[Fact]
