@@ -62,8 +62,8 @@ static partial class Scenes
 		Button("Yes", menu.newLanguageChangeScreen, "tYes");
 		Button("No", menu.newLanguageChangeScreen, "tNo");
 
-		menu.creditsAnchor = Make.Obj("Credits", camera);
-		menu.creditsBkg = Make.Obj("Background", menu.creditsAnchor);
+		menu.creditsAnchor = Make.Add<MUI_setup_Scaler>("Credits", camera).gameObject;
+		menu.creditsBkg = Make.Add<MUI_Background>("Background", menu.creditsAnchor).gameObject;
 		menu.creditsText = Make.Text("Text", menu.creditsAnchor);
 
 		menu.messageBoxWindow = Make.Obj("MessageBox", camera, false);
@@ -121,6 +121,7 @@ static partial class Scenes
 		var briefing = Make.Add<Briefing>("Briefing", menu);
 		control.briefing = briefing.gameObject;
 		briefing.text = Make.Text("Text", briefing.gameObject);
+		briefing.text.gameObject.AddComponent<MUI_LineBreak>();
 		briefing.checkpointText = Make.Text("Checkpoint", briefing.gameObject);
 		GameObject b = briefing.gameObject;
 		briefing.buttonClose = ConsoleButton("Close", b, b, "CloseNow", "tClose");

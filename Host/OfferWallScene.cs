@@ -16,6 +16,7 @@ static partial class Scenes
 		list.anchorItems = Make.Obj("Items", screen);
 		list.anchorItems.transform.localPosition = new Vector3(0f, 2f, 0f);
 		list.anchorItems.AddComponent<MUI_Scroll>();
+		list.anchorItems.AddComponent<MUI_setup_Scaler>();
 
 		var row = list.itemPrefab = new OfferWallItemObject();
 		row.group = Make.Obj("Offer", screen);

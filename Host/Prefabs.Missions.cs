@@ -100,7 +100,7 @@ static partial class Prefabs
 		gate.insideBaseCube = Cube("InsideCube", go, new Vector3(0f, 0f, 40f), 80f);
 		gate.outsideBaseCube = Cube("OutsideCube", go, new Vector3(0f, 0f, 100f), 200f);
 		var charger = Cube("ShieldCharger", go, Vector3.zero, 40f).gameObject.AddComponent<ShieldCharger>();
-		charger.beam = Make.Obj("Beam", charger.gameObject, false);
+		charger.beam = Make.Add<Beam>("Beam", charger.gameObject, false).gameObject;
 		go.transform.rotation = rotation;
 		return gate;
 	}
@@ -416,7 +416,7 @@ static partial class Prefabs
 		m.rocketPrefab = Get("Drops/Rockets");
 		// The shield charger by the corvette, its reach its scale, its beam off.
 		var charger = Cube("ShieldCharger", m.loc1, new Vector3(0f, 0f, 200f), 60f).gameObject.AddComponent<ShieldCharger>();
-		charger.beam = Make.Obj("Beam", charger.gameObject, false);
+		charger.beam = Make.Add<Beam>("Beam", charger.gameObject, false).gameObject;
 		m.shieldCharger = charger.gameObject;
 		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(1500f, 0f, 1500f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(-1500f, 0f, 1500f), "Ships/Destroyer") };
 		m.destroyerPath = new[] { Path(m.loc1, "DestroyerPath1", new Vector3(1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)), Path(m.loc1, "DestroyerPath2", new Vector3(-1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)) };
@@ -441,6 +441,7 @@ static partial class Prefabs
 		m.sqAlly = Squadron(m.loc2, new Vector3(0f, 0f, -2300f), "Ships/AllyFighter", 2, 1f);
 		m.portal300 = Spawner(m.loc2, "Portal300", new Vector3(0f, 0f, -400f), "Ships/PortalShip");
 		m.beams = Objects(m.loc3, "Beam", 3);
+		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
 		m.beamPoint = Point(m.loc3, "BeamPoint", new Vector3(0f, 0f, -1500f));
 		m.beamPoint.gameObject.AddComponent<ScreenQuad>().enabled = false;
 		m.activationPoint = new[] { Point(m.loc3, "Activation0", new Vector3(-300f, 0f, -1500f)), Point(m.loc3, "Activation1", new Vector3(0f, 300f, -1500f)), Point(m.loc3, "Activation2", new Vector3(300f, 0f, -1500f)) };
@@ -463,6 +464,7 @@ static partial class Prefabs
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
 		m.destructionObjects = Objects(m.loc2, "Destruction", 2);
 		m.beams = Objects(m.loc2, "Beam", 2);
+		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
 		m.enemyStation = Make.Obj("EnemyStation", m.loc2);
 		m.portal301 = MissionPortal(m.loc2, "Portal301", new Vector3(0f, 0f, 800f));
 		m.allyBase = Ship("AllyBase", hullType.Destroyer, RadarType.destroyer, 5000, 10f, 200f);
@@ -474,7 +476,7 @@ static partial class Prefabs
 		shield.shield = Make.Obj("Shield", shield.gameObject);
 		shield.shieldPivot = Make.Obj("Pivot", shield.gameObject).transform;
 		shield.shieldJoint = Make.Obj("Joint", shield.shieldPivot.gameObject).transform;
-		shield.beam = Make.Obj("Beam", shield.gameObject);
+		shield.beam = Make.Add<Beam>("Beam", shield.gameObject).gameObject;
 		shield.source = Make.Obj("Source", m.loc3);
 		m.rocketPrefab = Get("Drops/Rockets");
 		m.baseSFXstart = Make.Add<AudioSource>("BaseSound", m.loc1);
@@ -558,6 +560,7 @@ static partial class Prefabs
 		m.gateObject = Make.Obj("Gate", m.loc1);
 		m.asteroidBlocking = Make.Obj("AsteroidBlocking", m.loc1);
 		m.beams = Objects(m.loc1, "Beam", 2);
+		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
 		m.portal301 = MissionPortal(m.loc1, "Portal301", new Vector3(0f, 0f, 800f));
 		m.guards = new[] { Spawner(m.loc1, "Guard", new Vector3(0f, 100f, 700f), "Ships/Fighter") };
 		m.guardPath = Path(m.loc1, "GuardPath", new Vector3(-200f, 100f, 700f), new Vector3(200f, 100f, 700f));

@@ -38,6 +38,7 @@ static partial class Scenes
 		Make.Add<CargoManager>("CargoManager");
 		var checkpoint = Make.Add<MissionCheckpoint>("MissionCheckpoint");
 		checkpoint.infoText = Make.Label("Text", checkpoint.gameObject, "tMissionCP");
+		checkpoint.infoText.gameObject.AddComponent<MUI_OpenClose>().hideWhenClosed = true;
 		Make.Add<MissionAborter>("MissionAborter");
 	}
 
@@ -292,8 +293,9 @@ static partial class Scenes
 		GameObject c = console.gameObject;
 		c.AddComponent<AudioSource>();
 		console.picture = new Material("Head");
-		console.bkg = Make.Obj("Background", c);
+		console.bkg = Make.Add<MUI_Background>("Background", c).gameObject;
 		console.text = Make.Text("Text", c);
+		console.text.gameObject.AddComponent<MUI_LineBreak>();
 		console.textName = Make.Text("Name", c);
 		console.buttonsPivot = Make.Obj("Buttons", c).transform;
 		GameObject buttons = console.buttonsPivot.gameObject;
@@ -316,7 +318,8 @@ static partial class Scenes
 	static void MessageLine(GameObject cockpit)
 	{
 		GameObject go = Make.Text("Message", cockpit).gameObject;
-		go.AddComponent<Message>().background = Make.Obj("Background", go);
+		go.AddComponent<MUI_OpenClose>();
+		go.AddComponent<Message>().background = Make.Add<MUI_Background>("Background", go).gameObject;
 	}
 
 	static void TargetCursor(GameObject cockpit, Transform head)
@@ -326,6 +329,7 @@ static partial class Scenes
 		cursor.pPivot = Make.Obj("Pivot", cursor.gameObject).transform;
 		GameObject p = cursor.pPivot.gameObject;
 		cursor.text = Make.Text("Name", p);
+		cursor.text.gameObject.AddComponent<MUI_TextFrame>().frame = Make.Add<MUI_Background>("Frame", cursor.text.gameObject).gameObject;
 		cursor.text2 = Make.Text("Distance", p);
 		cursor.progress = Make.Add<MeshRenderer>("HP", p);
 		cursor.infinityHP = Make.Obj("Immune", p);

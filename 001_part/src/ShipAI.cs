@@ -163,6 +163,13 @@ public class ShipAI : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// A squadron's order to attack (Squadron.ForceTarget sends it to each of its ships).
+	/// </summary>
+	public virtual void SetTarget (GameObject go) {
+		ForceTarget(go);
+	}
+	
 	public virtual void ForceTarget (GameObject go) {
 		target = go;
 		if(cannon)

@@ -321,9 +321,13 @@ public class CombatTests : EngineTest
 		GameObject ch = Obj("ShieldCharger", null, false);
 		ch.transform.localScale = Vector3.one * 40f;
 		ch.AddComponent<ShieldCharger>().beam = Obj("Beam", ch, false);
+		ch.GetComponent<ShieldCharger>().beam.AddComponent<Beam>();
 		ch.SetActive(true);
 		Engine.Run(3f);
 		Assert.True(ch.GetComponent<ShieldCharger>().beam.activeSelf);
+		// Its beam reaches from the charger to just below the player.
+		Vector3 below = Player.Pivot().transform.position - Player.Up() * 2f;
+		Assert.True(Vector3.Distance(below, ch.GetComponentInChildren<Beam>().end) < 0.01f);
 		Assert.InRange(hull.GetShield(), 35, 50);
 
 		// The last hit runs the death: the ship gone, its rockets spent, and the mission's scene left.

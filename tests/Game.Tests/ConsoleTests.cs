@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,27 @@ public class ConsoleTests : EngineTest
 		ShipConsole.ShowYesNo("#Commander\nRecruit him?");
 		console.CloseNo();
 		Assert.False(ShipConsole.yes || ShipConsole.IsVisible());
+	}
+
+	[Fact]
+	public void TheConsoleBreaksALongLineToItsWidthAndPagesIt()
+	{
+		ShipConsole console = ShipConsoleScreen();
+		string order = string.Join(" ", Enumerable.Range(1, 20).Select(n => "Order " + n + ": keep your shields up and watch the radar."));
+		ShipConsole.Show("#Commander\n" + order);
+		var shown = new System.Collections.Generic.List<string>();
+		int pages = 1;
+		for (; console.buttonNext[0].activeSelf || console.buttonNext[1].activeSelf; pages++)
+		{
+			Assert.Equal(10, console.text.text.Split('\n').Length);
+			shown.Add(console.text.text);
+			console.Next();
+		}
+		shown.Add(console.text.text);
+		Assert.True(pages >= 3 && console.buttonClose.activeSelf);
+		string[] lines = string.Join("\n", shown).Split('\n');
+		Assert.All(lines, line => Assert.InRange(line.Length, 1, 50)); // the width of the panel: 10 at 0.2 a character
+		Assert.Equal(order, string.Join(" ", lines)); // every word, in order
 	}
 
 	[Fact]

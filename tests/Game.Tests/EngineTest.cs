@@ -73,7 +73,9 @@ public abstract class EngineTest : IDisposable
         var console = c.AddComponent<ShipConsole>();
         console.picture = new Material("Head");
         console.bkg = Obj("Background", c);
+        console.bkg.AddComponent<MUI_Background>();
         console.text = Text("Text", c);
+        console.text.gameObject.AddComponent<MUI_LineBreak>();
         console.textName = Text("Name", c);
         console.buttonsPivot = Obj("Buttons", c).transform;
         console.buttonClose = Obj("Close", c);
@@ -88,8 +90,10 @@ public abstract class EngineTest : IDisposable
     protected static Message MessageLine()
     {
         GameObject message = Text("Message", null).gameObject;
+        message.AddComponent<MUI_OpenClose>();
         var line = message.AddComponent<Message>();
         line.background = Obj("Background", message);
+        line.background.AddComponent<MUI_Background>();
         return line;
     }
 }

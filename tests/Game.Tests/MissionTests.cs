@@ -228,6 +228,7 @@ public class MissionTests : EngineTest
 		GameObject go = Obj("MissionCheckpoint", null, false);
 		var checkpoint = go.AddComponent<MissionCheckpoint>();
 		checkpoint.infoText = Text("Info", go);
+		checkpoint.infoText.gameObject.AddComponent<MUI_OpenClose>().hideWhenClosed = true;
 		go.SetActive(true);
 		Engine.Frames(1);
 		Assert.False(checkpoint.infoText.gameObject.activeSelf);
@@ -235,6 +236,12 @@ public class MissionTests : EngineTest
 		MissionCheckpoint.SetCheckpoint();
 		Assert.True(checkpoint.infoText.gameObject.activeSelf);
 		Assert.Equal(4, MissionCheckpoint.GetSave());
+		// The notice fades in, stays, and fades out after four seconds.
+		Engine.Run(3.9f);
+		Assert.True(checkpoint.infoText.gameObject.activeSelf);
+		Assert.Equal(1f, checkpoint.infoText.color.a);
+		Engine.Run(0.7f);
+		Assert.False(checkpoint.infoText.gameObject.activeSelf);
 		Profile.currentMissionIndex = 5;
 		Assert.False(MissionCheckpoint.HasCurrentMission());
 		MissionCheckpoint.Clear();

@@ -469,4 +469,20 @@ public class SceneHelperTests : EngineTest
 		toMaterial.SendMessage("OnApplicationQuit");
 		Assert.Same(original, sky.mainTexture);
 	}
+
+	[Fact]
+	public void AGateBeamGrowsToItsLengthWhenItComesOn()
+	{
+		var beam = Obj("Beam", null).AddComponent<Beam>();
+		beam.transform.position = new Vector3(0f, 0f, 10f);
+		Engine.Frames(1);
+		Assert.Equal(new Vector3(0f, 0f, 110f), beam.end);
+		beam.gameObject.SetActive(false);
+		beam.gameObject.SetActive(true);
+		beam.gameObject.SendMessage("OnSpawned");
+		Engine.Run(0.25f);
+		Assert.InRange(beam.end.z, 55f, 65f);
+		Engine.Run(0.3f);
+		Assert.Equal(new Vector3(0f, 0f, 110f), beam.end);
+	}
 }
