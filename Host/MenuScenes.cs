@@ -93,8 +93,8 @@ static partial class Scenes
 		Click(yes, main, "OnApplyNewLanguageChange");
 		ShowHide(Button("No", menu.newLanguageChangeScreen, "tNo"), menu.mainScreen, menu.newLanguageChangeScreen);
 
-		menu.creditsAnchor = Make.Obj("Credits", camera, false);
-		menu.creditsBkg = Make.Obj("Background", menu.creditsAnchor);
+		menu.creditsAnchor = Make.Add<MUI_setup_Scaler>("Credits", camera, false).gameObject;
+		menu.creditsBkg = Make.Add<MUI_Background>("Background", menu.creditsAnchor).gameObject;
 		menu.creditsText = Make.Text("Text", menu.creditsAnchor);
 		Click(credits, main, "UpdateCreditsText");
 		ShowHide(credits, menu.creditsAnchor, menu.mainScreen);
@@ -167,6 +167,7 @@ static partial class Scenes
 		var briefing = Make.Add<Briefing>("Briefing", menu);
 		control.briefing = briefing.gameObject;
 		briefing.text = Make.Text("Text", briefing.gameObject);
+		briefing.text.gameObject.AddComponent<MUI_LineBreak>();
 		briefing.checkpointText = Make.Text("Checkpoint", briefing.gameObject);
 		GameObject b = briefing.gameObject;
 		// Close hands back to the missions list: HideModes takes the call that StartBriefing left

@@ -120,7 +120,7 @@ public virtual IEnumerator  Idle (){
 }
 
 public virtual void  ForceTarget ( GameObject target){
-	foreach ( GameObject s in ship ) if ( s ) s.SendMessage ( "SetTarget", target );
+	foreach ( GameObject s in ship ) if ( s ) s.SendMessage ( "ForceTarget", target );
 }
 public virtual void  OnDestroy (){
 	foreach ( GameObject s in ship ) if ( s != null ) { 
