@@ -76,6 +76,7 @@ public class MuiLayoutTests : EngineTest
 	[Fact]
 	public void AListShrinksOnAScreenNarrowerThanTheMenu()
 	{
+		Player.SetVRMode(false); // the flat screen: in VR the scaler removes itself
 		GameObject items = Obj("Items", null);
 		items.AddComponent<MUI_setup_Scaler>();
 		Engine.Frames(1);
