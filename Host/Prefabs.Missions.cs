@@ -22,7 +22,7 @@ static partial class Prefabs
 		new Vector3(-28f, 0f, -28f), new Vector3(28f, 0f, -28f), new Vector3(-28f, 0f, 28f), new Vector3(28f, 0f, 28f),
 	};
 
-	/// <summary>Location ids with a portal in them (Portal.location is set by the mission that uses it).</summary>
+	/// <summary>Location ids with a portal in them, open (Portal.location is set by the mission that uses it; one that wants it shut disables it).</summary>
 	static readonly int[] portalLocations = { 100, 102, 106, 200, 202, 300, 301, 302 };
 
 	static void RegisterMissions()
@@ -67,6 +67,7 @@ static partial class Prefabs
 		portal.auraObject = Make.Obj("Aura", portalObject);
 		portal.tunnelPrefab = Get("Effects/PortalTunnel");
 		portal.location = id;
+		portal.isEnabled = true;
 		return go;
 	}
 
@@ -376,26 +377,41 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The lost cargo: from 101 a jump to 102, whose portal leads to hub 200 (loc2), where the ship
+	/// arrives along +z as in the tutorial: the base's dock on that line, the cargo boxes ahead of it
+	/// in reach of the docked ship's cannons, the squadron that waits for the boxes. Undocked, the
+	/// ship leaves along -z and jumps to 201 (loc3: the transporter, the examine points on the line of
+	/// the arrival, the Gravitor and a second squadron that wait), then on to 206.
+	/// </summary>
 	static GameObject Mission6()
 	{
 		GameObject go = new GameObject("Mission6");
 		var m = go.AddComponent<Mission_6>();
-		m.location = new[] { 101, 102, 200 };
+		m.location = new[] { 101, 102, 200, 201, 206 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.checkpoint = Point(m.loc3, "Checkpoint", new Vector3(0f, 0f, -500f));
-		m.squadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 3, 1f) };
+		Base(m.loc2, new Vector3(0f, 0f, -1200f), Quaternion.Euler(0f, 180f, 0f), true);
+		m.checkpoint = Point(m.loc2, "Checkpoint", new Vector3(0f, 0f, -1200f));
+		m.squadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, -600f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		foreach (Squadron s in m.squadron) s.hold = true;
 		m.camuflageMat = new[] { new Material("Camouflage1"), new Material("Camouflage2") };
 		m.boxParent = Make.Obj("Boxes", m.loc2);
-		for (int i = 0; i < 3; i++) Make.Add<MeshRenderer>("Box" + i, m.boxParent).transform.position = new Vector3(100f * i, 0f, 300f);
+		for (int i = 0; i < 3; i++) Satellite(m.boxParent, new Vector3(40f * i - 40f, 0f, -700f + 50f * i)).name = "Box" + i;
 		m.partsParent = Make.Obj("Parts", m.loc2).transform;
-		m.examinePoints = new[] { Point(m.loc2, "Examine0", new Vector3(0f, 0f, 300f)) };
+		m.examinePoints = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			m.examinePoints[i] = Point(m.loc3, "Examine" + i, new Vector3(0f, 0f, 1500f - 400f * i));
+			m.examinePoints[i].gameObject.AddComponent<ScreenQuad>().enabled = false;
+		}
 		m.dropPrefab = Get("Drops/PowerCell");
-		m.sTransporter = Spawner(m.loc3, "Transporter", new Vector3(0f, 0f, 200f), "Ships/Transporter");
-		m.transporterPath = Path(m.loc3, "TransporterPath", new Vector3(0f, 0f, 500f), new Vector3(0f, 0f, 1500f));
-		m.gravitor = Spawner(m.loc3, "Gravitor", new Vector3(500f, 0f, 500f), "Ships/Corvette");
+		m.sTransporter = Spawner(m.loc3, "Transporter", new Vector3(300f, 0f, 1200f), "Ships/Transporter");
+		m.transporterPath = Path(m.loc3, "TransporterPath", new Vector3(300f, 0f, 800f), new Vector3(300f, 0f, 0f));
+		m.gravitor = Spawner(m.loc3, "Gravitor", new Vector3(0f, 0f, -200f), "Ships/Corvette");
+		m.gravitor.gameObject.SetActive(false);
 		m.camouflage = Make.Add<MeshRenderer>("Camouflage", go).gameObject;
 		return go;
 	}
@@ -545,26 +561,34 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The satellite hunt: the corvette goes with the player (not in a location) through the
+	/// mission's portal in 101 to hub 200 (loc2: the satellites ahead of the arriving ship, the enemy
+	/// gate that sends the squadron, and the asteroids that close it), then on along +z to 202.
+	/// </summary>
 	static GameObject Mission14()
 	{
 		GameObject go = new GameObject("Mission14");
 		var m = go.AddComponent<Mission_14>();
-		m.location = new[] { 101, 200, 201 };
+		m.location = new[] { 101, 200, 202 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.enemySquadron = new[] { Squadron(m.loc1, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		m.enemySquadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
 		m.enemySquadron[0].hold = true;
 		m.satelites = new[] { Satellite(m.loc2, new Vector3(0f, 0f, 500f)), Satellite(m.loc2, new Vector3(200f, 0f, 500f)) };
-		m.gateObject = Make.Obj("Gate", m.loc1);
-		m.asteroidBlocking = Make.Obj("AsteroidBlocking", m.loc1);
+		m.gateObject = Satellite(m.loc2, new Vector3(600f, 0f, 800f));
+		m.gateObject.name = "Gate";
+		m.gateObject.GetComponent<Hull>().type = hullType.Objective;
+		m.gateObject.AddComponent<ScreenQuad>().enabled = false;
+		m.asteroidBlocking = Make.Obj("AsteroidBlocking", m.loc2);
 		m.beams = Objects(m.loc1, "Beam", 2);
 		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
 		m.portal301 = MissionPortal(m.loc1, "Portal301", new Vector3(0f, 0f, 800f));
 		m.guards = new[] { Spawner(m.loc1, "Guard", new Vector3(0f, 100f, 700f), "Ships/Fighter") };
 		m.guardPath = Path(m.loc1, "GuardPath", new Vector3(-200f, 100f, 700f), new Vector3(200f, 100f, 700f));
-		m.corvette = Ally(Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 100f), "Ships/Corvette"));
+		m.corvette = Ally(Spawner(go, "Corvette", new Vector3(0f, 0f, 100f), "Ships/Corvette"));
 		m.shieldPrefab = Get("Drops/PowerCell");
 		m.rocketPrefab = Get("Drops/Rockets");
 		m.corvettePosition = Point(m.loc2, "CorvettePosition", new Vector3(0f, 0f, 300f));
@@ -652,6 +676,11 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The ambush: the transporter and the enforcer jump with the player from 101 to 102 (loc2: the
+	/// ambush of both squadrons and the Gravitor at the portal), whose portal leads to hub 200 (loc3),
+	/// where the base takes the docking ship as in the tutorial.
+	/// </summary>
 	static GameObject Mission18()
 	{
 		GameObject go = new GameObject("Mission18");
@@ -661,17 +690,21 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.transporter = Ally(Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
-		m.enforcer = Ally(Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
+		// The transporter and the enforcer go on with the player through the jumps: not in a location.
+		m.transporter = Ally(Spawner(go, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
+		m.enforcer = Ally(Spawner(go, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
+		m.transporter.addObjective = m.enforcer.addObjective = true;
+		m.transporter.objective = m.enforcer.objective = eQuadType.protect;
 		m.tPos = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
-		m.eSquadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		m.eSquadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.eSquadron) s.hold = true;
 		m.dropRockets = Get("Drops/Rockets");
 		m.dropShield = Get("Drops/PowerCell");
-		m.sGravitor = Spawner(m.loc3, "Gravitor", new Vector3(0f, 0f, 800f), "Ships/Corvette");
+		m.sGravitor = Spawner(m.loc2, "Gravitor", new Vector3(0f, 0f, 800f), "Ships/Corvette");
 		m.enforcerPos = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, 100f));
 		m.enforcerParkPos = Point(m.loc3, "EnforcerPark", new Vector3(100f, 0f, 300f));
 		m.transporterEndPos = Point(m.loc3, "TransporterEnd", new Vector3(0f, 0f, 1000f));
+		Base(m.loc3, new Vector3(0f, 0f, -1200f), Quaternion.Euler(0f, 180f, 0f), true);
 		return go;
 	}
 
