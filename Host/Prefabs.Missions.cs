@@ -22,7 +22,11 @@ static partial class Prefabs
 		new Vector3(-28f, 0f, -28f), new Vector3(28f, 0f, -28f), new Vector3(-28f, 0f, 28f), new Vector3(28f, 0f, 28f),
 	};
 
-	/// <summary>Location ids with a portal in them, open (Portal.location is set by the mission that uses it; one that wants it shut disables it).</summary>
+	/// <summary>
+	/// Location ids with a portal in them (Portal.location is set by the mission that uses it). The
+	/// portal of 102 stands open: the missions that pass it (6, 100) go through as it is, those that
+	/// want it shut first (2, 18) disable it.
+	/// </summary>
 	static readonly int[] portalLocations = { 100, 102, 106, 200, 202, 300, 301, 302 };
 
 	static void RegisterMissions()
@@ -67,7 +71,7 @@ static partial class Prefabs
 		portal.auraObject = Make.Obj("Aura", portalObject);
 		portal.tunnelPrefab = Get("Effects/PortalTunnel");
 		portal.location = id;
-		portal.isEnabled = true;
+		portal.isEnabled = id == 102;
 		return go;
 	}
 
