@@ -682,8 +682,9 @@ static partial class Prefabs
 
 	/// <summary>
 	/// The ambush: the transporter and the enforcer jump with the player from 101 to 102 (loc2: the
-	/// ambush of both squadrons and the Gravitor at the portal), whose portal leads to hub 200 (loc3),
-	/// where the base takes the docking ship as in the tutorial.
+	/// transporter waits by the portal, the Gravitor and both squadrons of the ambush come from beyond
+	/// it), whose portal leads to hub 200 (loc3), where the base takes the docking ship as in the
+	/// tutorial.
 	/// </summary>
 	static GameObject Mission18()
 	{
@@ -700,7 +701,7 @@ static partial class Prefabs
 		m.transporter.addObjective = m.enforcer.addObjective = true;
 		m.transporter.objective = m.enforcer.objective = eQuadType.protect;
 		m.tPos = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
-		m.eSquadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		m.eSquadron = new[] { Squadron(m.loc2, new Vector3(200f, 0f, 1500f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-200f, 0f, 1500f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.eSquadron) s.hold = true;
 		m.dropRockets = Get("Drops/Rockets");
 		m.dropShield = Get("Drops/PowerCell");
