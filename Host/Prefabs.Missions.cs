@@ -384,8 +384,8 @@ static partial class Prefabs
 	/// <summary>
 	/// The lost cargo: from 101 a jump to 102, whose portal leads to hub 200 (loc2), where the ship
 	/// arrives along +z as in the tutorial: the base's dock on that line, the cargo boxes ahead of it
-	/// in reach of the docked ship's cannons, the squadron that waits for the boxes. Undocked, the
-	/// ship leaves along -z and jumps to 201 (loc3: the transporter, the examine points on the line of
+	/// in reach of the docked ship's cannons, beyond them the fighter that waits for the boxes.
+	/// Undocked, the ship leaves along -z and jumps to 201 (loc3: the transporter, the examine points on the line of
 	/// the arrival, the Gravitor and a second squadron that wait), then on to 206.
 	/// </summary>
 	static GameObject Mission6()
@@ -399,7 +399,7 @@ static partial class Prefabs
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
 		Base(m.loc2, new Vector3(0f, 0f, -1200f), Quaternion.Euler(0f, 180f, 0f), true);
 		m.checkpoint = Point(m.loc2, "Checkpoint", new Vector3(0f, 0f, -1200f));
-		m.squadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, -600f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		m.squadron = new[] { Squadron(m.loc2, new Vector3(0f, 0f, 600f), "Ships/Fighter", 1, 1f), Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.squadron) s.hold = true;
 		m.camuflageMat = new[] { new Material("Camouflage1"), new Material("Camouflage2") };
 		m.boxParent = Make.Obj("Boxes", m.loc2);
