@@ -439,19 +439,22 @@ static partial class Prefabs
 		charger.beam = Make.Add<Beam>("Beam", charger.gameObject, false).gameObject;
 		m.shieldCharger = charger.gameObject;
 		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(1500f, 0f, 1500f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(-1500f, 0f, 1500f), "Ships/Destroyer") };
+		foreach (Spawner d in m.spawnerDestroyer) d.gameObject.SetActive(false);
 		m.destroyerPath = new[] { Path(m.loc1, "DestroyerPath1", new Vector3(1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)), Path(m.loc1, "DestroyerPath2", new Vector3(-1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)) };
 		return go;
 	}
 
 	/// <summary>
-	/// The gate: the battle at the portal of 102 (loc2: the cruiser, both squadrons and the portal
-	/// ship), then the gate with its beams and activation points in hub 100 (loc3).
+	/// The gate: the battle at the portal of 102 (loc2: the cruiser, both squadrons held until the
+	/// battle and the allies until they come, the portal ship), then the jump back to 101 (loc3: a
+	/// hub is out of the jump range of 102), where the gate with its beams and activation points lies
+	/// ahead of the arriving ship.
 	/// </summary>
 	static GameObject Mission8()
 	{
 		GameObject go = new GameObject("Mission8");
 		var m = go.AddComponent<Mission_8>();
-		m.location = new[] { 101, 102, 100 };
+		m.location = new[] { 101, 102, 101 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
@@ -459,6 +462,7 @@ static partial class Prefabs
 		m.spawnerCruiser = Spawner(m.loc2, "Cruiser", new Vector3(0f, 0f, -800f), "Ships/Cruiser");
 		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(600f, 0f, -1200f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, -1200f), "Ships/Fighter", 2, 1f) };
 		m.sqAlly = Squadron(m.loc2, new Vector3(0f, 0f, -2300f), "Ships/AllyFighter", 2, 1f);
+		foreach (Squadron sq in m.sqEnemy.Append(m.sqAlly)) sq.hold = true;
 		m.portal300 = Spawner(m.loc2, "Portal300", new Vector3(0f, 0f, -400f), "Ships/PortalShip");
 		m.beams = Objects(m.loc3, "Beam", 3);
 		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
