@@ -420,6 +420,10 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The destroyers: the fighters ahead of the ship, and the destroyers coming one after the other
+	/// along its line to the base by the corvette.
+	/// </summary>
 	static GameObject Mission7()
 	{
 		GameObject go = new GameObject("Mission7");
@@ -430,7 +434,7 @@ static partial class Prefabs
 		m.friendSquadron = new[] { Squadron(m.loc1, new Vector3(-300f, 0f, 0f), "Ships/AllyFighter", 2, 1f) };
 		foreach (Squadron s in m.friendSquadron) s.hold = true;
 		m.corvette = Ally(Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 200f), "Ships/Corvette"));
-		m.enemySquadron = new[] { Squadron(m.loc1, new Vector3(800f, 0f, 800f), "Ships/Fighter", 2, 1f), Squadron(m.loc1, new Vector3(-800f, 0f, 800f), "Ships/Fighter", 2, 1f) };
+		m.enemySquadron = new[] { Squadron(m.loc1, new Vector3(0f, 0f, 1000f), "Ships/Fighter", 2, 1f), Squadron(m.loc1, new Vector3(0f, 0f, 1500f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.enemySquadron) s.hold = true;
 		m.rocketSpawnPoint = Point(m.loc1, "RocketSpawnPoint", new Vector3(0f, -50f, 200f));
 		m.rocketPrefab = Get("Drops/Rockets");
@@ -438,9 +442,9 @@ static partial class Prefabs
 		var charger = Cube("ShieldCharger", m.loc1, new Vector3(0f, 0f, 200f), 60f).gameObject.AddComponent<ShieldCharger>();
 		charger.beam = Make.Add<Beam>("Beam", charger.gameObject, false).gameObject;
 		m.shieldCharger = charger.gameObject;
-		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(1500f, 0f, 1500f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(-1500f, 0f, 1500f), "Ships/Destroyer") };
+		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(0f, 0f, 1800f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(0f, 0f, 2400f), "Ships/Destroyer") };
 		foreach (Spawner d in m.spawnerDestroyer) d.gameObject.SetActive(false);
-		m.destroyerPath = new[] { Path(m.loc1, "DestroyerPath1", new Vector3(1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)), Path(m.loc1, "DestroyerPath2", new Vector3(-1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)) };
+		m.destroyerPath = new[] { Path(m.loc1, "DestroyerPath1", new Vector3(0f, 0f, 1700f), new Vector3(0f, 0f, 300f)), Path(m.loc1, "DestroyerPath2", new Vector3(0f, 0f, 2300f), new Vector3(0f, 0f, 300f)) };
 		return go;
 	}
 
