@@ -247,11 +247,13 @@ static partial class Prefabs
 		return go;
 	}
 
-	/// <summary>The enemy's portal ship: a corvette that carries a portal.</summary>
+	/// <summary>The portal station: a corvette that carries a portal, unharmed until the flow blows it up.</summary>
 	static GameObject PortalShip()
 	{
 		GameObject go = Ship("PortalShip", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
 		go.GetComponent<ShipEngine>().hold = true;
+		go.GetComponent<Hull>().immune = true;
+		go.AddComponent<DestructionManager>();
 		go.AddComponent<AudioSource>();
 		var portal = go.AddComponent<Portal>();
 		portal.auraObject = Make.Obj("Aura", go);
@@ -450,9 +452,9 @@ static partial class Prefabs
 
 	/// <summary>
 	/// The gate: the battle at the portal of 102 (loc2: the cruiser, both squadrons held until the
-	/// battle and the allies until they come, the portal ship), then the jump back to 101 (loc3: a
-	/// hub is out of the jump range of 102), where the gate with its beams and activation points lies
-	/// ahead of the arriving ship.
+	/// battle and the allies until they come, the portal station, ours), then the jump back to 101
+	/// (loc3: a hub is out of the jump range of 102), where the gate with its beams and activation
+	/// points on its ring lies ahead of the arriving ship.
 	/// </summary>
 	static GameObject Mission8()
 	{
@@ -464,20 +466,20 @@ static partial class Prefabs
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
 		m.spawnerCruiser = Spawner(m.loc2, "Cruiser", new Vector3(0f, 0f, -800f), "Ships/Cruiser");
-		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(600f, 0f, -1200f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, -1200f), "Ships/Fighter", 2, 1f) };
+		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(60f, 0f, -1000f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-60f, 0f, -1000f), "Ships/Fighter", 2, 1f) };
 		m.sqAlly = Squadron(m.loc2, new Vector3(0f, 0f, -2300f), "Ships/AllyFighter", 2, 1f);
 		foreach (Squadron sq in m.sqEnemy.Append(m.sqAlly)) sq.hold = true;
-		m.portal300 = Spawner(m.loc2, "Portal300", new Vector3(0f, 0f, -400f), "Ships/PortalShip");
+		m.portal300 = Ally(Spawner(m.loc2, "Portal300", new Vector3(0f, 0f, -400f), "Ships/PortalShip"));
 		m.beams = Objects(m.loc3, "Beam", 3);
 		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
-		m.beamPoint = Point(m.loc3, "BeamPoint", new Vector3(0f, 0f, -1500f));
+		m.beamPoint = Point(m.loc3, "BeamPoint", new Vector3(0f, 0f, 300f));
 		m.beamPoint.gameObject.AddComponent<ScreenQuad>().enabled = false;
-		m.activationPoint = new[] { Point(m.loc3, "Activation0", new Vector3(-300f, 0f, -1500f)), Point(m.loc3, "Activation1", new Vector3(0f, 300f, -1500f)), Point(m.loc3, "Activation2", new Vector3(300f, 0f, -1500f)) };
+		m.activationPoint = new[] { Point(m.loc3, "Activation0", new Vector3(-80f, 0f, 300f)), Point(m.loc3, "Activation1", new Vector3(0f, 80f, 300f)), Point(m.loc3, "Activation2", new Vector3(80f, 0f, 300f)) };
 		m.gateObjective = Objects(m.loc3, "GateObjective", 3);
 		foreach (GameObject o in m.gateObjective) o.AddComponent<ScreenQuad>().enabled = false;
-		m.portal301 = MissionPortal(m.loc3, "Portal301", new Vector3(0f, 0f, -1500f));
-		m.guards = new[] { Spawner(m.loc3, "Guard", new Vector3(0f, 100f, -1600f), "Ships/Fighter") };
-		m.guardPath = Path(m.loc3, "GuardPath", new Vector3(-200f, 100f, -1600f), new Vector3(200f, 100f, -1600f));
+		m.portal301 = MissionPortal(m.loc3, "Portal301", new Vector3(0f, 0f, 300f));
+		m.guards = new[] { Spawner(m.loc3, "Guard", new Vector3(0f, 100f, 200f), "Ships/Fighter") };
+		m.guardPath = Path(m.loc3, "GuardPath", new Vector3(-200f, 100f, 200f), new Vector3(200f, 100f, 200f));
 		return go;
 	}
 
