@@ -483,6 +483,11 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The dreadnought: the spies in 102 ahead of the arriving ship, with the mission's portal before
+	/// the location's own; in 200 the dreadnought (its cannons at the ship's level), the stations, the
+	/// frigate and the squadron; the ally base is the mission's own, hidden in 102 and shown in 200.
+	/// </summary>
 	static GameObject Mission9()
 	{
 		GameObject go = new GameObject("Mission9");
@@ -492,15 +497,21 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.destructionObjects = Objects(m.loc2, "Destruction", 2);
+		// The enemy stations in 200, shielded (immune) until the dreadnought's cannons are down.
+		m.destructionObjects = new[] { Satellite(m.loc3, new Vector3(-300f, 0f, -300f)), Satellite(m.loc3, new Vector3(0f, 0f, -300f)), Satellite(m.loc3, new Vector3(300f, 0f, -300f)) };
+		foreach (GameObject o in m.destructionObjects)
+		{
+			o.GetComponent<Hull>().immune = true;
+			o.AddComponent<ScreenQuad>().enabled = false;
+		}
 		m.beams = Objects(m.loc2, "Beam", 2);
 		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
-		m.enemyStation = Make.Obj("EnemyStation", m.loc2);
-		m.portal301 = MissionPortal(m.loc2, "Portal301", new Vector3(0f, 0f, 800f));
+		m.enemyStation = Point(m.loc3, "EnemyStation", new Vector3(0f, 0f, -300f)).gameObject;
+		m.portal301 = MissionPortal(m.loc2, "Portal301", new Vector3(0f, 0f, -500f));
 		m.allyBase = Ship("AllyBase", hullType.Destroyer, RadarType.destroyer, 5000, 10f, 200f);
 		m.allyBase.GetComponent<Party>().party = eParty.friend;
 		m.allyBase.GetComponent<ShipEngine>().hold = true;
-		m.allyBase.transform.parent = m.loc1.transform;
+		m.allyBase.transform.parent = go.transform;
 		m.allyBase.transform.position = new Vector3(-400f, 0f, 0f);
 		var shield = m.shield = Make.Add<ShieldSphere>("ShieldSphere", m.loc3);
 		shield.shield = Make.Obj("Shield", shield.gameObject);
@@ -512,12 +523,13 @@ static partial class Prefabs
 		m.baseSFXstart = Make.Add<AudioSource>("BaseSound", m.loc1);
 		m.baseJumpPosition = Point(m.loc3, "BaseJumpPosition", new Vector3(0f, 0f, 500f));
 		m.allies = Squadron(m.loc1, new Vector3(-300f, 0f, 300f), "Ships/AllyFighter", 2, 1f);
-		m.enemySquadron = Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
-		m.spySquadron = Squadron(m.loc1, new Vector3(600f, 0f, 600f), "Ships/Fighter", 1, 1f);
+		m.enemySquadron = Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
+		m.spySquadron = Squadron(m.loc2, new Vector3(0f, 0f, -1000f), "Ships/Fighter", 1, 1f);
 		foreach (Squadron s in new[] { m.allies, m.enemySquadron, m.spySquadron }) s.hold = true;
-		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, 0f, 1500f), "Ships/Destroyer");
+		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, -110f, -700f), "Ships/Destroyer");
 		m.sTransporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(200f, 0f, 0f), "Ships/Transporter"));
-		m.sFrigate = Spawner(m.loc2, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
+		m.sFrigate = Spawner(m.loc3, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
+		m.sFrigate.gameObject.SetActive(false);
 		m.crewMember1 = CrewShip(go, 1, new Vector3(-50f, 0f, 50f));
 		m.crewMember2 = CrewShip(go, 2, new Vector3(50f, 0f, 50f));
 		return go;
