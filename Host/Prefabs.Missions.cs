@@ -527,6 +527,10 @@ static partial class Prefabs
 		m.spySquadron = Squadron(m.loc2, new Vector3(0f, 0f, -1000f), "Ships/Fighter", 1, 1f);
 		foreach (Squadron s in new[] { m.allies, m.enemySquadron, m.spySquadron }) s.hold = true;
 		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, -110f, -700f), "Ships/Destroyer");
+		// The dreadnought itself takes no harm: only its cannons fall, and it jumps away at the end.
+		GameObject dreadnought = Destroyer();
+		dreadnought.GetComponent<Hull>().immune = true;
+		m.sDreadnought.prefab = dreadnought;
 		m.sTransporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(200f, 0f, 0f), "Ships/Transporter"));
 		m.sFrigate = Spawner(m.loc3, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
 		m.sFrigate.gameObject.SetActive(false);
