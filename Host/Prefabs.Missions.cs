@@ -22,7 +22,11 @@ static partial class Prefabs
 		new Vector3(-28f, 0f, -28f), new Vector3(28f, 0f, -28f), new Vector3(-28f, 0f, 28f), new Vector3(28f, 0f, 28f),
 	};
 
-	/// <summary>Location ids with a portal in them (Portal.location is set by the mission that uses it).</summary>
+	/// <summary>
+	/// Location ids with a portal in them (Portal.location is set by the mission that uses it). The
+	/// portal of 102 stands open: the missions that pass it (6, 100) go through as it is, those that
+	/// want it shut first (2, 18) disable it.
+	/// </summary>
 	static readonly int[] portalLocations = { 100, 102, 106, 200, 202, 300, 301, 302 };
 
 	static void RegisterMissions()
@@ -67,6 +71,7 @@ static partial class Prefabs
 		portal.auraObject = Make.Obj("Aura", portalObject);
 		portal.tunnelPrefab = Get("Effects/PortalTunnel");
 		portal.location = id;
+		portal.isEnabled = id == 102;
 		return go;
 	}
 
@@ -242,11 +247,13 @@ static partial class Prefabs
 		return go;
 	}
 
-	/// <summary>The enemy's portal ship: a corvette that carries a portal.</summary>
+	/// <summary>The portal station: a corvette that carries a portal, unharmed until the flow blows it up.</summary>
 	static GameObject PortalShip()
 	{
 		GameObject go = Ship("PortalShip", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
 		go.GetComponent<ShipEngine>().hold = true;
+		go.GetComponent<Hull>().immune = true;
+		go.AddComponent<DestructionManager>();
 		go.AddComponent<AudioSource>();
 		var portal = go.AddComponent<Portal>();
 		portal.auraObject = Make.Obj("Aura", go);
@@ -376,30 +383,49 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The lost cargo: from 101 a jump to 102, whose portal leads to hub 200 (loc2), where the ship
+	/// arrives along +z as in the tutorial: the base's dock on that line, the cargo boxes ahead of it
+	/// in reach of the docked ship's cannons, beyond them the fighter that waits for the boxes.
+	/// Undocked, the ship leaves along -z and jumps to 201 (loc3: the transporter, the examine points on the line of
+	/// the arrival, the Gravitor and a second squadron that wait), then on to 206.
+	/// </summary>
 	static GameObject Mission6()
 	{
 		GameObject go = new GameObject("Mission6");
 		var m = go.AddComponent<Mission_6>();
-		m.location = new[] { 101, 102, 200 };
+		m.location = new[] { 101, 102, 200, 201, 206 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.checkpoint = Point(m.loc3, "Checkpoint", new Vector3(0f, 0f, -500f));
-		m.squadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 3, 1f) };
+		Base(m.loc2, new Vector3(0f, 0f, -1200f), Quaternion.Euler(0f, 180f, 0f), true);
+		m.checkpoint = Point(m.loc2, "Checkpoint", new Vector3(0f, 0f, -1200f));
+		m.squadron = new[] { Squadron(m.loc2, new Vector3(0f, 0f, 600f), "Ships/Fighter", 1, 1f), Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		foreach (Squadron s in m.squadron) s.hold = true;
 		m.camuflageMat = new[] { new Material("Camouflage1"), new Material("Camouflage2") };
 		m.boxParent = Make.Obj("Boxes", m.loc2);
-		for (int i = 0; i < 3; i++) Make.Add<MeshRenderer>("Box" + i, m.boxParent).transform.position = new Vector3(100f * i, 0f, 300f);
+		for (int i = 0; i < 3; i++) Satellite(m.boxParent, new Vector3(40f * i - 40f, 0f, -700f + 50f * i)).name = "Box" + i;
 		m.partsParent = Make.Obj("Parts", m.loc2).transform;
-		m.examinePoints = new[] { Point(m.loc2, "Examine0", new Vector3(0f, 0f, 300f)) };
+		m.examinePoints = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			m.examinePoints[i] = Point(m.loc3, "Examine" + i, new Vector3(0f, 0f, 1500f - 400f * i));
+			m.examinePoints[i].gameObject.AddComponent<ScreenQuad>().enabled = false;
+		}
 		m.dropPrefab = Get("Drops/PowerCell");
-		m.sTransporter = Spawner(m.loc3, "Transporter", new Vector3(0f, 0f, 200f), "Ships/Transporter");
-		m.transporterPath = Path(m.loc3, "TransporterPath", new Vector3(0f, 0f, 500f), new Vector3(0f, 0f, 1500f));
-		m.gravitor = Spawner(m.loc3, "Gravitor", new Vector3(500f, 0f, 500f), "Ships/Corvette");
+		m.sTransporter = Spawner(m.loc3, "Transporter", new Vector3(300f, 0f, 1200f), "Ships/Transporter");
+		m.transporterPath = Path(m.loc3, "TransporterPath", new Vector3(300f, 0f, 800f), new Vector3(300f, 0f, 0f));
+		m.gravitor = Spawner(m.loc3, "Gravitor", new Vector3(0f, 0f, -200f), "Ships/Corvette");
+		m.gravitor.gameObject.SetActive(false);
 		m.camouflage = Make.Add<MeshRenderer>("Camouflage", go).gameObject;
 		return go;
 	}
 
+	/// <summary>
+	/// The destroyers: the fighters ahead of the ship, and the destroyers coming one after the other
+	/// along its line to the base by the corvette.
+	/// </summary>
 	static GameObject Mission7()
 	{
 		GameObject go = new GameObject("Mission7");
@@ -410,7 +436,7 @@ static partial class Prefabs
 		m.friendSquadron = new[] { Squadron(m.loc1, new Vector3(-300f, 0f, 0f), "Ships/AllyFighter", 2, 1f) };
 		foreach (Squadron s in m.friendSquadron) s.hold = true;
 		m.corvette = Ally(Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 200f), "Ships/Corvette"));
-		m.enemySquadron = new[] { Squadron(m.loc1, new Vector3(800f, 0f, 800f), "Ships/Fighter", 2, 1f), Squadron(m.loc1, new Vector3(-800f, 0f, 800f), "Ships/Fighter", 2, 1f) };
+		m.enemySquadron = new[] { Squadron(m.loc1, new Vector3(0f, 0f, 1000f), "Ships/Fighter", 2, 1f), Squadron(m.loc1, new Vector3(0f, 0f, 1500f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.enemySquadron) s.hold = true;
 		m.rocketSpawnPoint = Point(m.loc1, "RocketSpawnPoint", new Vector3(0f, -50f, 200f));
 		m.rocketPrefab = Get("Drops/Rockets");
@@ -418,41 +444,50 @@ static partial class Prefabs
 		var charger = Cube("ShieldCharger", m.loc1, new Vector3(0f, 0f, 200f), 60f).gameObject.AddComponent<ShieldCharger>();
 		charger.beam = Make.Add<Beam>("Beam", charger.gameObject, false).gameObject;
 		m.shieldCharger = charger.gameObject;
-		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(1500f, 0f, 1500f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(-1500f, 0f, 1500f), "Ships/Destroyer") };
-		m.destroyerPath = new[] { Path(m.loc1, "DestroyerPath1", new Vector3(1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)), Path(m.loc1, "DestroyerPath2", new Vector3(-1000f, 0f, 1000f), new Vector3(0f, 0f, 300f)) };
+		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(0f, 0f, 1800f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(0f, 0f, 2400f), "Ships/Destroyer") };
+		foreach (Spawner d in m.spawnerDestroyer) d.gameObject.SetActive(false);
+		m.destroyerPath = new[] { Path(m.loc1, "DestroyerPath1", new Vector3(0f, 0f, 1700f), new Vector3(0f, 0f, 300f)), Path(m.loc1, "DestroyerPath2", new Vector3(0f, 0f, 2300f), new Vector3(0f, 0f, 300f)) };
 		return go;
 	}
 
 	/// <summary>
-	/// The gate: the battle at the portal of 102 (loc2: the cruiser, both squadrons and the portal
-	/// ship), then the gate with its beams and activation points in hub 100 (loc3).
+	/// The gate: the battle at the portal of 102 (loc2: the cruiser, both squadrons held until the
+	/// battle and the allies until they come, the portal station, ours), then the jump back to 101
+	/// (loc3: a hub is out of the jump range of 102), where the gate with its beams and activation
+	/// points on its ring lies ahead of the arriving ship.
 	/// </summary>
 	static GameObject Mission8()
 	{
 		GameObject go = new GameObject("Mission8");
 		var m = go.AddComponent<Mission_8>();
-		m.location = new[] { 101, 102, 100 };
+		m.location = new[] { 101, 102, 101 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
 		m.spawnerCruiser = Spawner(m.loc2, "Cruiser", new Vector3(0f, 0f, -800f), "Ships/Cruiser");
-		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(600f, 0f, -1200f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, -1200f), "Ships/Fighter", 2, 1f) };
+		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(60f, 0f, -1000f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-60f, 0f, -1000f), "Ships/Fighter", 2, 1f) };
 		m.sqAlly = Squadron(m.loc2, new Vector3(0f, 0f, -2300f), "Ships/AllyFighter", 2, 1f);
-		m.portal300 = Spawner(m.loc2, "Portal300", new Vector3(0f, 0f, -400f), "Ships/PortalShip");
+		foreach (Squadron sq in m.sqEnemy.Append(m.sqAlly)) sq.hold = true;
+		m.portal300 = Ally(Spawner(m.loc2, "Portal300", new Vector3(0f, 0f, -400f), "Ships/PortalShip"));
 		m.beams = Objects(m.loc3, "Beam", 3);
 		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
-		m.beamPoint = Point(m.loc3, "BeamPoint", new Vector3(0f, 0f, -1500f));
+		m.beamPoint = Point(m.loc3, "BeamPoint", new Vector3(0f, 0f, 300f));
 		m.beamPoint.gameObject.AddComponent<ScreenQuad>().enabled = false;
-		m.activationPoint = new[] { Point(m.loc3, "Activation0", new Vector3(-300f, 0f, -1500f)), Point(m.loc3, "Activation1", new Vector3(0f, 300f, -1500f)), Point(m.loc3, "Activation2", new Vector3(300f, 0f, -1500f)) };
+		m.activationPoint = new[] { Point(m.loc3, "Activation0", new Vector3(-80f, 0f, 300f)), Point(m.loc3, "Activation1", new Vector3(0f, 80f, 300f)), Point(m.loc3, "Activation2", new Vector3(80f, 0f, 300f)) };
 		m.gateObjective = Objects(m.loc3, "GateObjective", 3);
 		foreach (GameObject o in m.gateObjective) o.AddComponent<ScreenQuad>().enabled = false;
-		m.portal301 = MissionPortal(m.loc3, "Portal301", new Vector3(0f, 0f, -1500f));
-		m.guards = new[] { Spawner(m.loc3, "Guard", new Vector3(0f, 100f, -1600f), "Ships/Fighter") };
-		m.guardPath = Path(m.loc3, "GuardPath", new Vector3(-200f, 100f, -1600f), new Vector3(200f, 100f, -1600f));
+		m.portal301 = MissionPortal(m.loc3, "Portal301", new Vector3(0f, 0f, 300f));
+		m.guards = new[] { Spawner(m.loc3, "Guard", new Vector3(0f, 100f, 200f), "Ships/Fighter") };
+		m.guardPath = Path(m.loc3, "GuardPath", new Vector3(-200f, 100f, 200f), new Vector3(200f, 100f, 200f));
 		return go;
 	}
 
+	/// <summary>
+	/// The dreadnought: the spies in 102 ahead of the arriving ship, with the mission's portal before
+	/// the location's own; in 200 the dreadnought (its cannons at the ship's level), the stations, the
+	/// frigate and the squadron; the ally base is the mission's own, hidden in 102 and shown in 200.
+	/// </summary>
 	static GameObject Mission9()
 	{
 		GameObject go = new GameObject("Mission9");
@@ -462,15 +497,21 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.destructionObjects = Objects(m.loc2, "Destruction", 2);
+		// The enemy stations in 200, shielded (immune) until the dreadnought's cannons are down.
+		m.destructionObjects = new[] { Satellite(m.loc3, new Vector3(-300f, 0f, -300f)), Satellite(m.loc3, new Vector3(0f, 0f, -300f)), Satellite(m.loc3, new Vector3(300f, 0f, -300f)) };
+		foreach (GameObject o in m.destructionObjects)
+		{
+			o.GetComponent<Hull>().immune = true;
+			o.AddComponent<ScreenQuad>().enabled = false;
+		}
 		m.beams = Objects(m.loc2, "Beam", 2);
 		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
-		m.enemyStation = Make.Obj("EnemyStation", m.loc2);
-		m.portal301 = MissionPortal(m.loc2, "Portal301", new Vector3(0f, 0f, 800f));
+		m.enemyStation = Point(m.loc3, "EnemyStation", new Vector3(0f, 0f, -300f)).gameObject;
+		m.portal301 = MissionPortal(m.loc2, "Portal301", new Vector3(0f, 0f, -500f));
 		m.allyBase = Ship("AllyBase", hullType.Destroyer, RadarType.destroyer, 5000, 10f, 200f);
 		m.allyBase.GetComponent<Party>().party = eParty.friend;
 		m.allyBase.GetComponent<ShipEngine>().hold = true;
-		m.allyBase.transform.parent = m.loc1.transform;
+		m.allyBase.transform.parent = go.transform;
 		m.allyBase.transform.position = new Vector3(-400f, 0f, 0f);
 		var shield = m.shield = Make.Add<ShieldSphere>("ShieldSphere", m.loc3);
 		shield.shield = Make.Obj("Shield", shield.gameObject);
@@ -482,12 +523,17 @@ static partial class Prefabs
 		m.baseSFXstart = Make.Add<AudioSource>("BaseSound", m.loc1);
 		m.baseJumpPosition = Point(m.loc3, "BaseJumpPosition", new Vector3(0f, 0f, 500f));
 		m.allies = Squadron(m.loc1, new Vector3(-300f, 0f, 300f), "Ships/AllyFighter", 2, 1f);
-		m.enemySquadron = Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
-		m.spySquadron = Squadron(m.loc1, new Vector3(600f, 0f, 600f), "Ships/Fighter", 1, 1f);
+		m.enemySquadron = Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
+		m.spySquadron = Squadron(m.loc2, new Vector3(0f, 0f, -1000f), "Ships/Fighter", 1, 1f);
 		foreach (Squadron s in new[] { m.allies, m.enemySquadron, m.spySquadron }) s.hold = true;
-		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, 0f, 1500f), "Ships/Destroyer");
+		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, -110f, -700f), "Ships/Destroyer");
+		// The dreadnought itself takes no harm: only its cannons fall, and it jumps away at the end.
+		GameObject dreadnought = Destroyer();
+		dreadnought.GetComponent<Hull>().immune = true;
+		m.sDreadnought.prefab = dreadnought;
 		m.sTransporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(200f, 0f, 0f), "Ships/Transporter"));
-		m.sFrigate = Spawner(m.loc2, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
+		m.sFrigate = Spawner(m.loc3, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
+		m.sFrigate.gameObject.SetActive(false);
 		m.crewMember1 = CrewShip(go, 1, new Vector3(-50f, 0f, 50f));
 		m.crewMember2 = CrewShip(go, 2, new Vector3(50f, 0f, 50f));
 		return go;
@@ -545,26 +591,34 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The satellite hunt: the corvette goes with the player (not in a location) through the
+	/// mission's portal in 101 to hub 200 (loc2: the satellites ahead of the arriving ship, the enemy
+	/// gate that sends the squadron, and the asteroids that close it), then on along +z to 202.
+	/// </summary>
 	static GameObject Mission14()
 	{
 		GameObject go = new GameObject("Mission14");
 		var m = go.AddComponent<Mission_14>();
-		m.location = new[] { 101, 200, 201 };
+		m.location = new[] { 101, 200, 202 };
 		m.loc1 = Make.Obj("Loc1", go);
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.enemySquadron = new[] { Squadron(m.loc1, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		m.enemySquadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
 		m.enemySquadron[0].hold = true;
 		m.satelites = new[] { Satellite(m.loc2, new Vector3(0f, 0f, 500f)), Satellite(m.loc2, new Vector3(200f, 0f, 500f)) };
-		m.gateObject = Make.Obj("Gate", m.loc1);
-		m.asteroidBlocking = Make.Obj("AsteroidBlocking", m.loc1);
+		m.gateObject = Satellite(m.loc2, new Vector3(600f, 0f, 800f));
+		m.gateObject.name = "Gate";
+		m.gateObject.GetComponent<Hull>().type = hullType.Objective;
+		m.gateObject.AddComponent<ScreenQuad>().enabled = false;
+		m.asteroidBlocking = Make.Obj("AsteroidBlocking", m.loc2);
 		m.beams = Objects(m.loc1, "Beam", 2);
 		foreach (GameObject b in m.beams) b.AddComponent<Beam>();
 		m.portal301 = MissionPortal(m.loc1, "Portal301", new Vector3(0f, 0f, 800f));
 		m.guards = new[] { Spawner(m.loc1, "Guard", new Vector3(0f, 100f, 700f), "Ships/Fighter") };
 		m.guardPath = Path(m.loc1, "GuardPath", new Vector3(-200f, 100f, 700f), new Vector3(200f, 100f, 700f));
-		m.corvette = Ally(Spawner(m.loc1, "Corvette", new Vector3(0f, 0f, 100f), "Ships/Corvette"));
+		m.corvette = Ally(Spawner(go, "Corvette", new Vector3(0f, 0f, 100f), "Ships/Corvette"));
 		m.shieldPrefab = Get("Drops/PowerCell");
 		m.rocketPrefab = Get("Drops/Rockets");
 		m.corvettePosition = Point(m.loc2, "CorvettePosition", new Vector3(0f, 0f, 300f));
@@ -652,6 +706,12 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The ambush: the transporter and the enforcer jump with the player from 101 to 102 (loc2: the
+	/// transporter waits by the portal, the Gravitor and both squadrons of the ambush come from beyond
+	/// it), whose portal leads to hub 200 (loc3), where the base takes the docking ship as in the
+	/// tutorial.
+	/// </summary>
 	static GameObject Mission18()
 	{
 		GameObject go = new GameObject("Mission18");
@@ -661,17 +721,21 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.transporter = Ally(Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
-		m.enforcer = Ally(Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
+		// The transporter and the enforcer go on with the player through the jumps: not in a location.
+		m.transporter = Ally(Spawner(go, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
+		m.enforcer = Ally(Spawner(go, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
+		m.transporter.addObjective = m.enforcer.addObjective = true;
+		m.transporter.objective = m.enforcer.objective = eQuadType.protect;
 		m.tPos = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
-		m.eSquadron = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		m.eSquadron = new[] { Squadron(m.loc2, new Vector3(200f, 0f, 1500f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-200f, 0f, 1500f), "Ships/Fighter", 2, 1f) };
 		foreach (Squadron s in m.eSquadron) s.hold = true;
 		m.dropRockets = Get("Drops/Rockets");
 		m.dropShield = Get("Drops/PowerCell");
-		m.sGravitor = Spawner(m.loc3, "Gravitor", new Vector3(0f, 0f, 800f), "Ships/Corvette");
+		m.sGravitor = Spawner(m.loc2, "Gravitor", new Vector3(0f, 0f, 800f), "Ships/Corvette");
 		m.enforcerPos = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, 100f));
 		m.enforcerParkPos = Point(m.loc3, "EnforcerPark", new Vector3(100f, 0f, 300f));
 		m.transporterEndPos = Point(m.loc3, "TransporterEnd", new Vector3(0f, 0f, 1000f));
+		Base(m.loc3, new Vector3(0f, 0f, -1200f), Quaternion.Euler(0f, 180f, 0f), true);
 		return go;
 	}
 
