@@ -270,13 +270,17 @@ static partial class Prefabs
 
 	// ---- the missions
 
-	/// <summary>The training (Mission_rings): a ring course in location 108, where the console greets the pilot.</summary>
+	/// <summary>
+	/// The training (Mission_rings): a ring course in location 108, where the console greets the
+	/// pilot: the rings lie in a line to the right of the start, so that the pilot turns to them.
+	/// </summary>
 	static GameObject Mission1()
 	{
 		GameObject go = new GameObject("Mission1");
 		var mission = go.AddComponent<Mission_rings>();
 		mission.start = StartPoint(go, Vector3.zero, Quaternion.identity);
 		mission.rings = Make.Obj("Rings", go);
+		for (int i = 0; i < 4; i++) Make.Add<SpaceRing>("Ring" + i, mission.rings).transform.position = new Vector3(500f + 300f * i, 0f, 280f);
 		return go;
 	}
 

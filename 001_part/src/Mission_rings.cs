@@ -9,7 +9,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Ring course that shows its console text once the player reaches location 108.
+/// Ring course that shows its console text once the player reaches location 108, then ends when
+/// the pilot has flown through every ring, in order.
 /// </summary>
 [Serializable]
 public class Mission_rings : MonoBehaviour
@@ -45,6 +46,8 @@ public class Mission_rings : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);
 		}
 		Navigation.Disable();
+		Player.SetPos(start.position);
+		Player.SetRotation(start.rotation);
 		ShipConsole.Show("tQ1_1");
 		while (true)
 		{
@@ -54,6 +57,25 @@ public class Mission_rings : MonoBehaviour
 			}
 			yield return null;
 		}
+		// A ring is flown through when the ship passes within 30 units of its centre; it then hides.
+		foreach (Transform ring in rings.transform)
+		{
+			while ((Player.Pos() - ring.position).magnitude > 30f)
+			{
+				yield return null;
+			}
+			ring.gameObject.SetActive(false);
+		}
+		StartCoroutine(TheEnd());
+	}
+
+	public virtual IEnumerator TheEnd()
+	{
+		MissionSelect.ActivateNextMission();
+		Profile.Save();
+		FadeInOut.Out(1);
+		yield return new WaitForSeconds(1f);
+		SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
 	}
 
 	public virtual void Main()

@@ -133,6 +133,33 @@ public class MissionTests : EngineTest
 	}
 
 	[Fact]
+	public void TheRingCourseEndsOnceThePilotHasFlownThroughEveryRingInTurn()
+	{
+		Profile.currentMissionIndex = 0;
+		SpaceScene();
+		GameObject go = Obj("Mission1(Clone)", null, false);
+		var mission = go.AddComponent<Mission_rings>();
+		mission.location = 101; // a location of this map
+		mission.start = Obj("Start", go).transform;
+		mission.rings = Obj("Rings", go);
+		Transform first = Obj("Ring0", mission.rings).transform, second = Obj("Ring1", mission.rings).transform;
+		first.position = new Vector3(0f, 0f, 300f);
+		second.position = new Vector3(0f, 0f, 600f);
+		go.SetActive(true);
+		Engine.Frames(2);
+		ShipConsole.CloseConsole();
+		Player.SetPos(second.position); // the second ring before the first counts for nothing
+		Engine.Run(2f);
+		Assert.True(second.gameObject.activeSelf);
+		Player.SetPos(first.position);
+		Engine.Frames(2);
+		Player.SetPos(second.position);
+		Engine.Run(2f);
+		Assert.Equal("StartGame", SceneManager.GetActiveScene().name);
+		Assert.Equal(2, Profile.maxMission);
+	}
+
+	[Fact]
 	public void UnlockingMovesToTheNextMissionWithinTheTableAndNeverLowersProgress()
 	{
 		Profile.currentMissionIndex = 0;
