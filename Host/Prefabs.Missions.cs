@@ -306,6 +306,12 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The escort: the player leaves the base of location 101 and jumps to 102 (loc2), where the
+	/// Rosynant and the three held squadrons wait (the first sends two waves of two fighters: four,
+	/// as the flow's count says); then on to 103 (loc3), whose base lies on the line of the jump
+	/// from 102, ahead of the arriving ship, and docks it.
+	/// </summary>
 	static GameObject Mission3()
 	{
 		GameObject go = new GameObject("Mission3");
@@ -318,7 +324,10 @@ static partial class Prefabs
 		Base(m.loc1, Vector3.zero, Quaternion.identity, false);
 		m.rosynant = Ally(Spawner(m.loc2, "Rosynant", new Vector3(0f, 0f, -1500f), "Ships/Corvette"));
 		m.rockets = Get("Drops/Rockets");
-		m.squadron = new[] { Squadron(m.loc2, new Vector3(500f, 0f, 500f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(500f, 0f, 500f), "Ships/Fighter", 3, 1f) };
+		m.squadron = new[] { Squadron(m.loc2, new Vector3(500f, 0f, 500f), "Ships/Fighter", 2, 2f), Squadron(m.loc2, new Vector3(-500f, 0f, 500f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(0f, 0f, 800f), "Ships/Fighter", 2, 1f) };
+		foreach (Squadron s in m.squadron) s.hold = true;
+		Vector3 to103 = new Vector3(-1f, 0f, -1f).normalized;
+		Base(m.loc3, to103 * -1200f, Quaternion.LookRotation(-to103), true);
 		return go;
 	}
 
