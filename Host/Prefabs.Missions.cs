@@ -356,6 +356,7 @@ static partial class Prefabs
 		m.transporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(0f, 0f, 300f), "Ships/Transporter"));
 		m.transporter.gameObject.SetActive(false);
 		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		foreach (Squadron s in m.sqEnemy) s.hold = true;
 		m.achillesCargo = Holder(m.loc2, "AchillesCargo", new Vector3(0f, -50f, 0f));
 		m.endHolder = Holder(m.loc2, "EndHolder", new Vector3(0f, 0f, 1000f));
 		m.jumpPoint = Point(m.loc2, "JumpPoint", new Vector3(0f, 0f, 1500f));
