@@ -379,6 +379,7 @@ static partial class Prefabs
 		m.transporter.gameObject.SetActive(false);
 		m.convoy = new[] { Ally(Spawner(m.loc2, "Convoy1", new Vector3(0f, 0f, 200f), "Ships/Transporter")), Ally(Spawner(m.loc2, "Convoy2", new Vector3(0f, 0f, 400f), "Ships/Transporter")) };
 		m.squadron = new GameObject[4].Select((_, i) => Squadron(m.loc2, new Vector3(600f, 0f, 300f * i), "Ships/Fighter", 2, 1f)).ToArray();
+		foreach (Squadron s in m.squadron) s.hold = true;
 		m.dropCell = Get("Drops/PowerCell");
 		m.dropRockets = Get("Drops/Rockets");
 		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
@@ -555,7 +556,7 @@ static partial class Prefabs
 		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
 		m.enforcerPosition = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, 100f));
 		m.brotherhood = Point(m.loc3, "Brotherhood", new Vector3(0f, 0f, 1500f));
-		Base(m.loc3, m.brotherhood.position, Quaternion.Euler(0f, 180f, 0f), true);
+		Base(m.loc3, m.brotherhood.position, Quaternion.identity, true);
 		return go;
 	}
 
