@@ -243,11 +243,9 @@ public class Mission_4 : MonoBehaviour
         {
             yield return (object)new WaitForSeconds(1f);
         }
-        // The cargo job ends once loading is done. StopCargo's stop by name misses the job's
-        // coroutine (not started by name), whose undocking then sends the engine to endHolder: the
-        // engine goes to the jump point once that is done (under 4 s).
+        // The cargo job ends once loading is done, so the engine can be sent to the jump point.
         tAI.StopCargo();
-        yield return (object)new WaitForSeconds(4f);
+        yield return (object)null;
         tAI.engine.TowardPosition(this.jumpPoint.position);
         Message.Show("tM4_3_1");
         this.briseis.gameObject.SetActive(true);

@@ -291,7 +291,7 @@ public class ShipAI : MonoBehaviour {
 		engine.TowardPosition(cargoPos, cargoHelpPos, true);
 	
 		if(!cargoCoroutine)
-			StartCoroutine(CargoCo());
+			StartCoroutine("CargoCo");
 	}
 	
 	public virtual void StopCargo() {
