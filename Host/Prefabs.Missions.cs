@@ -366,6 +366,8 @@ static partial class Prefabs
 		m.endHolder = Holder(m.loc2, "EndHolder", new Vector3(0f, 0f, 1000f));
 		m.jumpPoint = Point(m.loc2, "JumpPoint", new Vector3(0f, 0f, 1500f));
 		m.dropRockets = Get("Drops/Rockets");
+		// The Achilles and its fight lie 700 back along the jump from 101, clear of the open portal of 102.
+		m.loc2.transform.position = new Vector3(0f, 0f, -700f);
 		return go;
 	}
 

@@ -246,6 +246,8 @@ public class Mission_4 : MonoBehaviour
         // The cargo job ends once loading is done, so the engine can be sent to the jump point.
         tAI.StopCargo();
         yield return (object)null;
+        // The job may stop while it holds the engine for loading, so the flow releases it.
+        tAI.engine.hold = false;
         tAI.engine.TowardPosition(this.jumpPoint.position);
         Message.Show("tM4_3_1");
         this.briseis.gameObject.SetActive(true);
