@@ -277,13 +277,17 @@ static partial class Prefabs
 
 	// ---- the missions
 
-	/// <summary>The training (Mission_rings): a ring course in location 108, where the console greets the pilot.</summary>
+	/// <summary>
+	/// The training (Mission_rings): a ring course in location 108, where the console greets the
+	/// pilot: the rings lie in a line to the right of the start, so that the pilot turns to them.
+	/// </summary>
 	static GameObject Mission1()
 	{
 		GameObject go = new GameObject("Mission1");
 		var mission = go.AddComponent<Mission_rings>();
 		mission.start = StartPoint(go, Vector3.zero, Quaternion.identity);
 		mission.rings = Make.Obj("Rings", go);
+		for (int i = 0; i < 4; i++) Make.Add<SpaceRing>("Ring" + i, mission.rings).transform.position = new Vector3(500f + 300f * i, 0f, 280f);
 		return go;
 	}
 
@@ -309,6 +313,12 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The escort: the player leaves the base of location 101 and jumps to 102 (loc2), where the
+	/// Rosynant and the three held squadrons wait (the first sends two waves of two fighters: four,
+	/// as the flow's count says); then on to 103 (loc3), whose base lies on the line of the jump
+	/// from 102, ahead of the arriving ship, and docks it.
+	/// </summary>
 	static GameObject Mission3()
 	{
 		GameObject go = new GameObject("Mission3");
@@ -321,7 +331,10 @@ static partial class Prefabs
 		Base(m.loc1, Vector3.zero, Quaternion.identity, false);
 		m.rosynant = Ally(Spawner(m.loc2, "Rosynant", new Vector3(0f, 0f, -1500f), "Ships/Corvette"));
 		m.rockets = Get("Drops/Rockets");
-		m.squadron = new[] { Squadron(m.loc2, new Vector3(500f, 0f, 500f), "Ships/Fighter", 2, 1f), Squadron(m.loc3, new Vector3(500f, 0f, 500f), "Ships/Fighter", 3, 1f) };
+		m.squadron = new[] { Squadron(m.loc2, new Vector3(500f, 0f, 500f), "Ships/Fighter", 2, 2f), Squadron(m.loc2, new Vector3(-500f, 0f, 500f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(0f, 0f, 800f), "Ships/Fighter", 2, 1f) };
+		foreach (Squadron s in m.squadron) s.hold = true;
+		Vector3 to103 = new Vector3(-1f, 0f, -1f).normalized;
+		Base(m.loc3, to103 * -1200f, Quaternion.LookRotation(-to103), true);
 		return go;
 	}
 
@@ -350,10 +363,13 @@ static partial class Prefabs
 		m.transporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(0f, 0f, 300f), "Ships/Transporter"));
 		m.transporter.gameObject.SetActive(false);
 		m.sqEnemy = new[] { Squadron(m.loc2, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f), Squadron(m.loc2, new Vector3(-600f, 0f, 600f), "Ships/Fighter", 2, 1f) };
+		foreach (Squadron s in m.sqEnemy) s.hold = true;
 		m.achillesCargo = Holder(m.loc2, "AchillesCargo", new Vector3(0f, -50f, 0f));
 		m.endHolder = Holder(m.loc2, "EndHolder", new Vector3(0f, 0f, 1000f));
 		m.jumpPoint = Point(m.loc2, "JumpPoint", new Vector3(0f, 0f, 1500f));
 		m.dropRockets = Get("Drops/Rockets");
+		// The Achilles and its fight lie 700 back along the jump from 101, clear of the open portal of 102.
+		m.loc2.transform.position = new Vector3(0f, 0f, -700f);
 		return go;
 	}
 
@@ -372,6 +388,7 @@ static partial class Prefabs
 		m.transporter.gameObject.SetActive(false);
 		m.convoy = new[] { Ally(Spawner(m.loc2, "Convoy1", new Vector3(0f, 0f, 200f), "Ships/Transporter")), Ally(Spawner(m.loc2, "Convoy2", new Vector3(0f, 0f, 400f), "Ships/Transporter")) };
 		m.squadron = new GameObject[4].Select((_, i) => Squadron(m.loc2, new Vector3(600f, 0f, 300f * i), "Ships/Fighter", 2, 1f)).ToArray();
+		foreach (Squadron s in m.squadron) s.hold = true;
 		m.dropCell = Get("Drops/PowerCell");
 		m.dropRockets = Get("Drops/Rockets");
 		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
@@ -587,7 +604,7 @@ static partial class Prefabs
 		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
 		m.enforcerPosition = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, 100f));
 		m.brotherhood = Point(m.loc3, "Brotherhood", new Vector3(0f, 0f, 1500f));
-		Base(m.loc3, m.brotherhood.position, Quaternion.Euler(0f, 180f, 0f), true);
+		Base(m.loc3, m.brotherhood.position, Quaternion.identity, true);
 		return go;
 	}
 
