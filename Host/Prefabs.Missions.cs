@@ -373,6 +373,11 @@ static partial class Prefabs
 		return go;
 	}
 
+	/// <summary>
+	/// The convoy: the ship jumps along +z to 102 (loc2), where the fighters come head-on at it, one
+	/// squadron behind the other, and the corvette flies with it; the convoy and the transporter wait
+	/// far behind the arriving ship, out of the fighters' reach while they fight it.
+	/// </summary>
 	static GameObject Mission5()
 	{
 		GameObject go = new GameObject("Mission5");
@@ -386,13 +391,13 @@ static partial class Prefabs
 		m.enforcer.gameObject.SetActive(false);
 		m.transporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(-100f, 0f, 0f), "Ships/Transporter"));
 		m.transporter.gameObject.SetActive(false);
-		m.convoy = new[] { Ally(Spawner(m.loc2, "Convoy1", new Vector3(0f, 0f, 200f), "Ships/Transporter")), Ally(Spawner(m.loc2, "Convoy2", new Vector3(0f, 0f, 400f), "Ships/Transporter")) };
-		m.squadron = new GameObject[4].Select((_, i) => Squadron(m.loc2, new Vector3(600f, 0f, 300f * i), "Ships/Fighter", 2, 1f)).ToArray();
+		m.convoy = new[] { Ally(Spawner(m.loc2, "Convoy1", new Vector3(0f, 0f, -7000f), "Ships/Transporter")), Ally(Spawner(m.loc2, "Convoy2", new Vector3(0f, 0f, -7200f), "Ships/Transporter")) };
+		m.squadron = new GameObject[4].Select((_, i) => Squadron(m.loc2, new Vector3(60f, 0f, 1000f * i - 1000f), "Ships/Fighter", 2, 1f)).ToArray();
 		foreach (Squadron s in m.squadron) s.hold = true;
 		m.dropCell = Get("Drops/PowerCell");
 		m.dropRockets = Get("Drops/Rockets");
-		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, 100f));
-		m.enforcerPosition = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, 100f));
+		m.transporterPosition = Point(m.loc2, "TransporterPosition", new Vector3(-100f, 0f, -7100f));
+		m.enforcerPosition = Point(m.loc2, "EnforcerPosition", new Vector3(100f, 0f, -1800f));
 		m.jumpDir = Point(m.loc2, "JumpDir", new Vector3(0f, 0f, 2000f));
 		m.convoy1Park = Point(m.loc3, "Convoy1Park", new Vector3(0f, 0f, 200f));
 		m.convoy2Park = Point(m.loc3, "Convoy2Park", new Vector3(0f, 0f, 400f));
