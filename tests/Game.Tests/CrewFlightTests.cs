@@ -34,20 +34,7 @@ public class CrewFlightTests : EngineTest
 	static GameObject Flight()
 	{
 		Obj("PilotVoiceManager", null).AddComponent<PilotVoiceManager>();
-		Obj("Main Camera", null).AddComponent<Camera>().tag = "MainCamera";
-		GameObject radar = Rendered("Radar", null);
-		radar.AddComponent<MeshFilter>().mesh = new Mesh();
-		var contacts = radar.AddComponent<Radar>();
-		contacts.eye = radar.transform;
-		contacts.colorTable = new[] { Color.white, Color.green, Color.red, Color.yellow };
-		GameObject player = Obj("Player", null, false);
-		var p = player.AddComponent<Player>();
-		p.cannonComponent = new Cannon[0];
-		p.shipPivot = Obj("shipPivot", player).transform;
-		player.SetActive(true);
-		GameObject party = Obj("Friends", null);
-		party.AddComponent<Party>().party = eParty.friend;
-		return party;
+		return PlayersSide();
 	}
 
 	/// <summary>An AI fighter as Host's Ship builds it, with the given wingman slot (0: none).</summary>

@@ -96,4 +96,24 @@ public abstract class EngineTest : IDisposable
         line.background.AddComponent<MUI_Background>();
         return line;
     }
+
+    /// <summary>The flight's player side: the main camera, the radar, the player's ship and the
+    /// friends' party (returned).</summary>
+    protected static GameObject PlayersSide()
+    {
+        Obj("Main Camera", null).AddComponent<Camera>().tag = "MainCamera";
+        GameObject radar = Rendered("Radar", null);
+        radar.AddComponent<MeshFilter>().mesh = new Mesh();
+        var contacts = radar.AddComponent<Radar>();
+        contacts.eye = radar.transform;
+        contacts.colorTable = new[] { Color.white, Color.green, Color.red, Color.yellow };
+        GameObject player = Obj("Player", null, false);
+        var p = player.AddComponent<Player>();
+        p.cannonComponent = new Cannon[0];
+        p.shipPivot = Obj("shipPivot", player).transform;
+        player.SetActive(true);
+        GameObject party = Obj("Friends", null);
+        party.AddComponent<Party>().party = eParty.friend;
+        return party;
+    }
 }

@@ -243,20 +243,7 @@ public class ProgressTests : EngineTest
 	GameObject Flight()
 	{
 		Engine.AddResource("QuadPrefab", () => Rendered("Quad", null));
-		Obj("Main Camera", null).AddComponent<Camera>().tag = "MainCamera";
-		GameObject radar = Rendered("Radar", null);
-		radar.AddComponent<MeshFilter>().mesh = new Mesh();
-		var contacts = radar.AddComponent<Radar>();
-		contacts.eye = radar.transform;
-		contacts.colorTable = new[] { Color.white, Color.green, Color.red, Color.white };
-		GameObject player = Obj("Player", null, false);
-		var p = player.AddComponent<Player>();
-		p.cannonComponent = new Cannon[0];
-		p.shipPivot = Obj("Pivot", player).transform;
-		player.SetActive(true);
-		GameObject party = Obj("Friends", null);
-		party.AddComponent<Party>().party = eParty.friend;
-		return party;
+		return PlayersSide();
 	}
 
 	/// <summary>The cockpit's crew menu and crew upgrade menu, as the flight scene carries them.</summary>
