@@ -44,6 +44,12 @@ namespace UnityEngine
         /// from one seed, and reads the preferences of <paramref name="folder"/>.</summary>
         public static void Reset(string folder)
         {
+            // What a static still holds from before tests as destroyed (Unity's null rule), as after a restart.
+            foreach (GameObject go in liveObjects.Concat(assetObjects))
+            {
+                go.destroyed = true;
+                foreach (Component part in go.components) part.destroyed = true;
+            }
             liveObjects.Clear(); assetObjects.Clear(); resourceBuilders.Clear(); resources.Clear();
             toWake.Clear(); coroutines.Clear(); toDestroy.Clear(); errors.Clear(); touching.Clear();
             deferDepth = 0; pendingScene = null; pendingOp = null; quitRequested = false; buildingAsset = false;
