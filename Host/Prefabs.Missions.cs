@@ -601,8 +601,9 @@ static partial class Prefabs
 		m.loc2 = Make.Obj("Loc2", go);
 		m.loc3 = Make.Obj("Loc3", go);
 		m.start = StartPoint(m.loc1, Vector3.zero, Quaternion.identity);
-		m.enforcer = Ally(Spawner(m.loc1, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
-		m.transporter = Ally(Spawner(m.loc1, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
+		// The enforcer and the transporter go on with the player to 200: not in a location.
+		m.enforcer = Ally(Spawner(go, "Enforcer", new Vector3(100f, 0f, 200f), "Ships/Corvette"));
+		m.transporter = Ally(Spawner(go, "Transporter", new Vector3(-100f, 0f, 200f), "Ships/Transporter"));
 		m.sFrigate = Spawner(m.loc1, "Frigate", new Vector3(0f, 0f, 600f), "Ships/Corvette");
 		m.sFrigate.prefab = Frigate();
 		m.sFrigate.gameObject.SetActive(false);
