@@ -84,6 +84,12 @@ static partial class Scenes
 		menu.langButtonBack = Button("Back", languages, "tBack");
 		ShowHide(menu.langButtonBack, menu.mainScreen, languages);
 
+		GameObject settings = Make.Obj("SettingsScreen", camera, false);
+		ShowHide(Button("Settings", center, "tSettings"), settings, menu.mainScreen);
+		SettingsControls(settings, setting => Make.Obj(setting.ToString(), settings));
+		Click(Button("Save", settings, "tSave"), main, "SaveSettings");
+		ShowHide(Button("Back", settings, "tBack"), menu.mainScreen, settings);
+
 		// The new-language question and the message box give the main screen back on each answer
 		// (a callback that asks again hides it anew).
 		menu.newLanguageChangeScreen = Make.Obj("NewLanguageScreen", camera, false);
@@ -113,6 +119,31 @@ static partial class Scenes
 		OfferWallObjects(menu, camera);
 		ScreenKeyboard(menu, camera);
 		MenuHelpers(menu, camera);
+	}
+
+	/// <summary>
+	/// The settings' controls on a screen, named after their settings: a checkbox for each on/off
+	/// setting, on the object that box gives for it, with its name and its tick; a slider for each
+	/// 0..1 setting, with its name, its handle and its value.
+	/// </summary>
+	static void SettingsControls(GameObject screen, System.Func<eSettingsCheck, GameObject> box)
+	{
+		foreach (eSettingsCheck setting in System.Enum.GetValues(typeof(eSettingsCheck)))
+		{
+			GameObject go = box(setting);
+			Make.Text("Text", go, setting.ToString());
+			var checkbox = go.AddComponent<MUI_Checkbox>();
+			checkbox.setting = setting;
+			checkbox.tick = Make.Text("Tick", go, "[x]").gameObject;
+		}
+		foreach (eSettingsSlider setting in System.Enum.GetValues(typeof(eSettingsSlider)))
+		{
+			var slider = Make.Add<MUI_Slider>(setting.ToString(), screen);
+			slider.setting = setting;
+			Make.Text("Text", slider.gameObject, setting.ToString());
+			slider.handle = Make.Obj("Handle", slider.gameObject).transform;
+			slider.text = Make.Text("Value", slider.gameObject);
+		}
 	}
 
 	static GameObject MessageBoxButton(string name, MainMenu menu, string key, string function)

@@ -109,12 +109,18 @@ static class Program
 		return text;
 	}
 
-	/// <summary>The screen: the scene's name and the text of every active TextMesh, by path.</summary>
+	/// <summary>The screen: the scene's name and the text of every active TextMesh, by path; the side of
+	/// each HUD icon and the sounds playing.</summary>
 	static void Show()
 	{
 		Console.WriteLine("[" + SceneManager.GetActiveScene().name + "]");
 		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)).Cast<TextMesh>())
 			if (t.text.Length > 0) Console.WriteLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
+		// Where the HUD icons stand, and what is heard: each sound playing, at its volume.
+		foreach (HUDIconPosition icon in UnityEngine.Object.FindObjectsOfType(typeof(HUDIconPosition)).Cast<HUDIconPosition>())
+			Console.WriteLine("  " + PathOf(icon.transform) + ": on the " + (icon.transform.localPosition.x < 0f ? "left" : "right"));
+		foreach (AudioSource sound in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>())
+			if (sound.isPlaying) Console.WriteLine("  " + PathOf(sound.transform) + ": " + sound.clip.name + " at " + Mathf.RoundToInt(sound.volume * 100f) + "%");
 	}
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }

@@ -281,6 +281,12 @@ static partial class Scenes
 		fly.textThrottle = Make.Text("Throttle", cockpit);
 		fly.throttleSlider = Make.Add<ThrottleSlider>("ThrottleSlider", cockpit);
 		fly.throttleSlider.square = Make.Obj("Square", fly.throttleSlider.gameObject).transform;
+		// A HUD icon on the cockpit's plane: at the right edge of the screen, mirrored to the left for
+		// the left hand.
+		fly.throttleSlider.transform.localPosition = Vector3.zero;
+		var icon = fly.throttleSlider.gameObject.AddComponent<HUDIconPosition>();
+		icon.alignCenterY = true;
+		icon.margin = new Vector2(-10f, 0f);
 		var hull = player.shipPivot.GetComponent<Hull_Player>();
 		hull.shieldText = Make.Text("Shield", cockpit);
 		hull.hullText = Make.Text("Hull", cockpit);

@@ -1,9 +1,9 @@
 // The gaze menu of the VR head, in the cockpit below the view: a look down at one of its buttons,
 // held for UI_Interface's dwell time, runs the button's command. Its screens: the calibration of
 // the eye cameras (VRCamera's texts, field of view, eye distance, mono/stereo) and the view (snap
-// turns and their reset, HorizontalAngle's drift, saving the settings); above them the controller's
-// status. The head is recentred by HorizontalAngle as the scene starts. Flat-screen play has none
-// (ShowWhen).
+// turns and their reset, HorizontalAngle's drift, the settings' controls and saving them); above
+// them the controller's status. The head is recentred by HorizontalAngle as the scene starts.
+// Flat-screen play has none (ShowWhen).
 using UnityEngine;
 
 static partial class Scenes
@@ -39,6 +39,13 @@ static partial class Scenes
 		GazeButton("Reset", view, 45f, head, "Reset");
 		GazeButton("SaveSettings", view, 50f, menu, "SaveSettings");
 		GazeButton("Back", view, 60f, null, null).transitionScreen = calibration;
+		// The settings' controls, the checkboxes as gaze buttons further down, each clicking itself.
+		SettingsControls(view, setting =>
+		{
+			UI_Button box = GazeButton(setting.ToString(), view, 62f + 2f * (int)setting, null, "Click");
+			box.commandObject = box.gameObject;
+			return box.gameObject;
+		});
 	}
 
 	/// <summary>A screen of the menu, 45 degrees below the eyes and turning with them, beyond the cursor (1.8 ahead, where the gaze's ray starts).</summary>

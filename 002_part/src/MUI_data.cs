@@ -103,6 +103,11 @@ public class MUI_data
 		return PlayerPrefs.GetInt(Key(s), defaultCheck[(int)s] ? 1 : 0) != 0;
 	}
 
+	static public void Set(eSettingsCheck s, bool val)
+	{
+		PlayerPrefs.SetInt(Key(s), val ? 1 : 0);
+	}
+
 	/// <summary>
 	/// The name of the input axis for Input.GetAxis; null when the axis is set to none.
 	/// </summary>

@@ -40,6 +40,30 @@ public class MuiDataTests : EngineTest
     }
 
     [Fact]
+    public void ACheckboxAndASliderShowTheSettingsAndSetThemOnAClickAndADrag()
+    {
+        var box = Obj("handsLeft", null, false).AddComponent<MUI_Checkbox>();
+        box.tick = Obj("Tick", box.gameObject);
+        var slider = Obj("audioMusicVol", null, false).AddComponent<MUI_Slider>();
+        slider.handle = Obj("Handle", slider.gameObject).transform;
+        slider.text = Text("Value", slider.gameObject);
+        slider.transform.position = new Vector3(10f, 0f, 0f);
+        box.gameObject.SetActive(true);
+        slider.gameObject.SetActive(true);
+        Assert.False(box.tick.activeSelf);
+        Assert.Equal("50%", slider.text.text);
+
+        box.gameObject.SendMessage("Click");
+        MUI_Input_Multi.MUIHitPoint = new Vector3(9.7f, 1f, 0f); // dragged to 0.2 of the track
+        slider.gameObject.SendMessage("MoveSlider");
+
+        Assert.True(MUI_data.Get(eSettingsCheck.handsLeft) && box.tick.activeSelf);
+        Assert.Equal(0.2f, MUI_data.GetFloat(eSettingsSlider.audioMusicVol), 3);
+        Assert.Equal(-0.3f, slider.handle.localPosition.x, 3);
+        Assert.Equal("20%", slider.text.text);
+    }
+
+    [Fact]
     public void ScreenKeyboardTypesShiftsDeletesAndHandsTheTextBack()
     {
         var root = new GameObject("Keyboard");
