@@ -2,7 +2,7 @@
 // loads that scene (Scenes.cs), runs the stand-in's frame loop, and reads the player's commands on
 // standard input, one a line:
 //   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | joystick [NAME]
-//   | show | prefs | quit
+//   | touch [FINGER X Y PHASE]... | tilt X Y Z | show | prefs | quit
 // (a PATH with spaces goes in double quotes; NAME#N in a PATH names the Nth object of that path).
 // --scene NAME [--mission N] opens one scene by itself. Saved data goes to the folder of --data DIR
 // or of the GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
@@ -69,6 +69,13 @@ static class Program
 			case "key": Engine.SetKey(Enum.Parse<KeyCode>(w[1]), w.Length < 3 || w[2] != "0"); break;
 			case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 			case "joystick": Engine.SetJoysticks(w.Skip(1).ToArray()); break;
+			case "touch":
+				var touches = new Touch[(w.Length - 1) / 4];
+				for (int i = 0; i < touches.Length; i++)
+					touches[i] = new Touch { fingerId = int.Parse(w[4 * i + 1]), position = new Vector2(Number(w[4 * i + 2]), Number(w[4 * i + 3])), phase = Enum.Parse<TouchPhase>(w[4 * i + 4]) };
+				Engine.SetTouches(touches);
+				break;
+			case "tilt": Engine.SetAcceleration(new Vector3(Number(w[1]), Number(w[2]), Number(w[3]))); break;
 			case "show": Show(); break;
 			case "prefs":
 				foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key, StringComparer.Ordinal)) Console.WriteLine(p.Key + " = " + p.Value.Replace("\n", "\\n"));
@@ -92,6 +99,8 @@ static class Program
 		if (found != null && end < path.Length) found = found.Find(path.Substring(end + 1));
 		return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
 	}
+
+	static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
 	/// <summary>The words of a command; a path with spaces goes in double quotes.</summary>
 	static string[] Words(string line)

@@ -31,6 +31,8 @@ static partial class Scenes
 		Engine.NameLayer(11, "Universe");
 		// A mission's flow reads the ship that its spawners make on their Start.
 		Engine.SetExecutionOrder(typeof(Spawner), -100);
+		// The menu input takes the fingers on its objects before the touch stick looks for a free one.
+		Engine.SetExecutionOrder(typeof(MUI_Input_Multi), -50);
 		Prefabs.Register();
 		SceneManager.sceneLoaded += (scene, mode) => builders[scene.name]();
 	}

@@ -287,6 +287,10 @@ static partial class Scenes
 		var icon = fly.throttleSlider.gameObject.AddComponent<HUDIconPosition>();
 		icon.alignCenterY = true;
 		icon.margin = new Vector2(-10f, 0f);
+		// A menu object that a finger drags (MUI_Input_Multi): its track's box, on the UI layer.
+		fly.throttleSlider.gameObject.AddComponent<Collider>();
+		fly.throttleSlider.gameObject.layer = 5;
+		fly.throttleSlider.transform.localScale = new Vector3(0.2f, 1f, 0.01f);
 		var hull = player.shipPivot.GetComponent<Hull_Player>();
 		hull.shieldText = Make.Text("Shield", cockpit);
 		hull.hullText = Make.Text("Hull", cockpit);
@@ -352,9 +356,10 @@ static partial class Scenes
 		radar.colorTable = new[] { Color.white, Color.green, Color.red, Color.yellow };
 	}
 
-	/// <summary>The flat screen's touch stick and tilt input.</summary>
+	/// <summary>The flat screen's touch stick and tilt input, and the menu input of the fingers.</summary>
 	static void TouchInput(GameObject cockpit)
 	{
+		cockpit.AddComponent<MUI_Input_Multi>();
 		var stick = Make.Add<VirtualJoystick>("VirtualJoystick", cockpit);
 		stick.transform.localPosition = Vector3.zero; // on the cockpit's plane, ahead of the eyes, where it measures the view
 		stick.borders = Make.Obj("Borders", stick.gameObject);

@@ -1,8 +1,8 @@
 // Stand-in for the engine's physics (the engine is absent here): plain. A Rigidbody's velocity,
 // slowed by its drag, moves its transform each fixed step; a ray finds the nearest enabled collider
-// whose box it enters, sphere casts find nothing; a collider that comes to overlap a trigger
-// collider (one of the two with a Rigidbody) gets OnTriggerEnter, both ways, as in the engine; no
-// collision callbacks happen by themselves (a caller may send them).
+// of its layers whose box it enters, sphere casts find nothing; a collider that comes to overlap a
+// trigger collider (one of the two with a Rigidbody) gets OnTriggerEnter, both ways, as in the
+// engine; no collision callbacks happen by themselves (a caller may send them).
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -69,6 +69,13 @@ namespace UnityEngine
         public Vector3 relativeVelocity { get; set; }
     }
 
+    public struct Ray
+    {
+        public Vector3 origin { get; set; }
+        public Vector3 direction { get; set; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+    }
+
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
@@ -80,7 +87,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
+        /// <summary>The layers by default: all but "Ignore Raycast", as in the engine.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask = ~(1 << 2))
         {
             hit = new RaycastHit();
             Vector3 d = direction.normalized;
@@ -88,7 +96,7 @@ namespace UnityEngine
             foreach (Collider c in Engine.LiveObjectsOfType(typeof(Collider), false))
             {
                 // As in the engine, a ray does not find a collider that it starts inside.
-                if (!c.enabled || c.bounds.Contains(origin)) continue;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || c.bounds.Contains(origin)) continue;
                 // The slab test: the stretch of the ray inside the box on each axis, all three overlapping.
                 Vector3 bmin = c.bounds.min, bmax = c.bounds.max;
                 float[] lo = { bmin.x, bmin.y, bmin.z }, hi = { bmax.x, bmax.y, bmax.z };
@@ -105,6 +113,7 @@ namespace UnityEngine
             }
             return hit.collider != null;
         }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask); }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
         public static void IgnoreCollision(Collider a, Collider b) { }

@@ -197,6 +197,15 @@ namespace UnityEngine
         /// <summary>Nothing is rendered: the cubemap is left as it is.</summary>
         public bool RenderToCubemap(Cubemap cubemap, int faceMask) { return false; }
 
+        /// <summary>The ray from the camera through a point of the screen (in pixels), as its projection maps it.</summary>
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            Matrix4x4 p = projectionMatrix;
+            float x = (2f * (position.x - rect.x * Screen.width) / pixelWidth - 1f + p.m02) / p.m00;
+            float y = (2f * (position.y - rect.y * Screen.height) / pixelHeight - 1f + p.m12) / p.m11;
+            return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1f));
+        }
+
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main
         {
