@@ -66,9 +66,10 @@ public class ShieldCharger : MonoBehaviour
 	        while ( Player.IsAlive ( ) )
 	        {
 	                float dist = Vector3.Distance ( Player.Pos ( ), transform.position );
+	                int maxShield = ((Hull_Player)Player.Pivot ( ).GetComponent ( typeof(Hull_Player) )).maxShield;
 	                if ( !charging )
 	                {
-	                        if ( ((dist < chargeDistance) && Player.GetShield ( ) < 100) )
+	                        if ( ((dist < chargeDistance) && Player.GetShield ( ) < maxShield) )
 	                        {
 	                                beam.SetActive ( true );
 	                                beam.SendMessage ( "SetTarget", Player.Pivot ( ), SendMessageOptions.RequireReceiver );
@@ -90,7 +91,7 @@ public class ShieldCharger : MonoBehaviour
 	                        // Charging stops only beyond the radius plus breakMargin, so the beam
 	                        // doesn't flicker at the edge; with radius 6 and margin 20 it breaks
 	                        // past 26.
-	                        if ( ((dist > (chargeDistance + breakMargin)) || Player.GetShield ( ) >= 100) )
+	                        if ( ((dist > (chargeDistance + breakMargin)) || Player.GetShield ( ) >= maxShield) )
 	                        {
 	                                beam.SetActive ( false );
 	                                charging = false;
@@ -100,7 +101,7 @@ public class ShieldCharger : MonoBehaviour
 	                                }
 	                                // The regenerated line plays only when the shield is full, not
 	                                // when the player walks out of range.
-	                                if ( (Player.GetShield ( ) >= 100 && (voiceLastTimeRegen - Time.time) < 0) )
+	                                if ( (Player.GetShield ( ) >= maxShield && (voiceLastTimeRegen - Time.time) < 0) )
 	                                {
 	                                        voiceLastTimeRegen = (Time.time + 10f);
 	                                        Voice.Play ( "u Shield regenerated" );

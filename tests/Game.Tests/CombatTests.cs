@@ -551,6 +551,22 @@ public class CombatTests : EngineTest
 	}
 
 	[Fact]
+	public void TheChargerFillsAQuarterShieldToTheShipsMaximum()
+	{
+		var (_, hull, _) = PlayerShip(0);
+		Engine.Frames(1);
+		hull.Hit(new DamageInfo { damage = 150f });
+		GameObject ch = Obj("ShieldCharger", null, false);
+		ch.transform.localScale = Vector3.one * 40f;
+		var charger = ch.AddComponent<ShieldCharger>();
+		charger.beam = Obj("Beam", ch, false);
+		charger.beam.AddComponent<Beam>();
+		ch.SetActive(true);
+		Engine.Run(20f);
+		Assert.Equal(("100%", false), (hull.shieldText.text, charger.beam.activeSelf));
+	}
+
+	[Fact]
 	public void TheBaseConsoleShowsItsTextAndClosingItLetsTheShipGo()
 	{
 		PlayerShip(0);
