@@ -143,6 +143,7 @@ static partial class Scenes
 		var control = menu.AddComponent<MenuControl>();
 		menu.AddComponent<Profile>();
 		menu.AddComponent<MissionSelect>();
+		menu.AddComponent<InitLocationInMenu>();
 
 		control.modesControl = Make.Add<ModesControl>("Modes", menu);
 		GameObject choose = Make.Obj("Choose", control.modesControl.gameObject, false);

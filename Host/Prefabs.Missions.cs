@@ -462,9 +462,10 @@ static partial class Prefabs
 		foreach (Squadron s in m.enemySquadron) s.hold = true;
 		m.rocketSpawnPoint = Point(m.loc1, "RocketSpawnPoint", new Vector3(0f, -50f, 200f));
 		m.rocketPrefab = Get("Drops/Rockets");
-		// The shield charger by the corvette, its reach its scale, its beam off.
+		// The shield charger by the corvette, its reach its scale, its beam off; the ship that heads for it slows near it.
 		var charger = Cube("ShieldCharger", m.loc1, new Vector3(0f, 0f, 200f), 60f).gameObject.AddComponent<ShieldCharger>();
 		charger.beam = Make.Add<Beam>("Beam", charger.gameObject, false).gameObject;
+		charger.gameObject.AddComponent<SlowNearObject>().target = charger.transform;
 		m.shieldCharger = charger.gameObject;
 		m.spawnerDestroyer = new[] { Spawner(m.loc1, "Destroyer1", new Vector3(0f, 0f, 1800f), "Ships/Destroyer"), Spawner(m.loc1, "Destroyer2", new Vector3(0f, 0f, 2400f), "Ships/Destroyer") };
 		foreach (Spawner d in m.spawnerDestroyer) d.gameObject.SetActive(false);

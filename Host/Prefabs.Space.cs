@@ -33,7 +33,14 @@ static partial class Prefabs
 
 		Add("Navigation/Gate", () => Gate("Gate"));
 		Add("Navigation/LongRangeGate", () => Gate("LongRangeGate"));
-		Add("Navigation/WarpTunnel", () => Hidden(Piece("WarpTunnel")));
+		Add("Navigation/WarpTunnel", () =>
+		{
+			// Saved hidden: each jump shows it again, and its sound plays a moment after (TimedAudioPlay).
+			GameObject tunnel = Hidden(Piece("WarpTunnel"));
+			tunnel.AddComponent<AudioSource>();
+			tunnel.AddComponent<TimedAudioPlay>();
+			return tunnel;
+		});
 
 		Add("Ships/Fighter", () => Ship("Fighter", hullType.Fighter, RadarType.fighter, 50, 40f, 10f));
 		Add("Ships/Corvette", () => Ship("Corvette", hullType.Corvette, RadarType.corvette, 400, 20f, 40f));
@@ -124,6 +131,8 @@ static partial class Prefabs
 		engine.frontCollidePoint.localPosition = new Vector3(0f, 0f, size / 2f);
 		engine.engine = new[] { Make.Obj("EngineMount", go).transform };
 		engine.engineSFX = Make.Add<AudioSource>("EngineSound", go);
+		go.AddComponent<ShipInstruments>();
+		go.AddComponent<CollisionSound>().soundObject = Make.Add<AudioSource>("CollisionSound", go);
 		var ai = go.AddComponent<ShipAI>();
 		var cannon = Make.Add<Cannon>("Cannon", go);
 		cannon.missile = Get("Missiles/Green");

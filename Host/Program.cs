@@ -2,11 +2,13 @@
 // loads that scene (Scenes.cs), runs the stand-in's frame loop, and reads the player's commands on
 // standard input, one a line:
 //   wait S | frames N | send PATH MESSAGE [ARG] | key K [0] | axis NAME VALUE | joystick [NAME]
-//   | show | prefs | quit
-// (a PATH with spaces goes in double quotes; NAME#N in a PATH names the Nth object of that path).
+//   | show | where PATH | prefs | quit
+// (a PATH with spaces goes in double quotes; NAME#N in a PATH names the Nth object of that path;
+// where prints the place of the object at PATH on its parent).
 // --scene NAME [--mission N] opens one scene by itself. Saved data goes to the folder of --data DIR
 // or of the GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
-// GAME_SERVER the folder that stands for the game's server; GAME_SEED fixes the random numbers.
+// GAME_SERVER the folder that stands for the game's server; GAME_SEED fixes the random numbers;
+// GAME_MIRROR, an address on this machine, places the screen mirror that posts its frames there.
 using System;
 using System.Globalization;
 using System.IO;
@@ -70,6 +72,10 @@ static class Program
 			case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 			case "joystick": Engine.SetJoysticks(w.Skip(1).ToArray()); break;
 			case "show": Show(); break;
+			case "where":
+				GameObject placed = Find(w[1]);
+				Console.WriteLine(placed == null ? "? no active object " + w[1] : "  " + w[1] + " at " + placed.transform.localPosition);
+				break;
 			case "prefs":
 				foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key, StringComparer.Ordinal)) Console.WriteLine(p.Key + " = " + p.Value.Replace("\n", "\\n"));
 				break;

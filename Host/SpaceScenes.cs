@@ -155,6 +155,9 @@ static partial class Scenes
 		cameras.pCameraL = Make.Add<Camera>("CameraL", head);
 		cameras.pCameraR = Make.Add<Camera>("CameraR", head);
 		cameras.pCameraR.tag = "MainCamera";
+		// The debug mirror of the screen posts its frames to the address of GAME_MIRROR, and only then is it there.
+		string mirror = System.Environment.GetEnvironmentVariable("GAME_MIRROR");
+		if (mirror != null) cameras.pCameraR.gameObject.AddComponent<ScreenMirror>().screenShotURL = mirror;
 		GazeMenu(pivot, cameras);
 		return head;
 	}
@@ -281,6 +284,9 @@ static partial class Scenes
 		fly.textThrottle = Make.Text("Throttle", cockpit);
 		fly.throttleSlider = Make.Add<ThrottleSlider>("ThrottleSlider", cockpit);
 		fly.throttleSlider.square = Make.Obj("Square", fly.throttleSlider.gameObject).transform;
+		// A HUD icon on the cockpit's plane, ahead of the eyes: at the view's bottom edge, on the side of the hand that the settings name.
+		fly.throttleSlider.transform.localPosition = Vector3.zero;
+		fly.throttleSlider.gameObject.AddComponent<HUDIconPosition>().alignTop = false;
 		var hull = player.shipPivot.GetComponent<Hull_Player>();
 		hull.shieldText = Make.Text("Shield", cockpit);
 		hull.hullText = Make.Text("Hull", cockpit);
