@@ -6,7 +6,8 @@
 // (a PATH with spaces goes in double quotes; NAME#N in a PATH names the Nth object of that path).
 // --scene NAME [--mission N] opens one scene by itself. Saved data goes to the folder of --data DIR
 // or of the GAME_DATA environment variable; GAME_LANGUAGE names the device's language (e.g. German) and
-// GAME_SERVER the folder that stands for the game's server; GAME_SEED fixes the random numbers.
+// GAME_SERVER the folder that stands for the game's server; GAME_SEED fixes the random numbers;
+// GAME_MIRROR, an address on this machine, places the screen mirror that posts its frames there.
 using System;
 using System.Globalization;
 using System.IO;

@@ -155,6 +155,9 @@ static partial class Scenes
 		cameras.pCameraL = Make.Add<Camera>("CameraL", head);
 		cameras.pCameraR = Make.Add<Camera>("CameraR", head);
 		cameras.pCameraR.tag = "MainCamera";
+		// The debug mirror of the screen posts its frames to the address of GAME_MIRROR, and only then is it there.
+		string mirror = System.Environment.GetEnvironmentVariable("GAME_MIRROR");
+		if (mirror != null) cameras.pCameraR.gameObject.AddComponent<ScreenMirror>().screenShotURL = mirror;
 		GazeMenu(pivot, cameras);
 		return head;
 	}
