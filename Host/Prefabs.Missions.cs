@@ -545,14 +545,17 @@ static partial class Prefabs
 		m.rocketPrefab = Get("Drops/Rockets");
 		m.baseSFXstart = Make.Add<AudioSource>("BaseSound", m.loc1);
 		m.baseJumpPosition = Point(m.loc3, "BaseJumpPosition", new Vector3(0f, 0f, 500f));
-		m.allies = Squadron(m.loc1, new Vector3(-300f, 0f, 300f), "Ships/AllyFighter", 2, 1f);
+		// The allies go on with the player to 200, where the flow places them behind it: not in a location.
+		m.allies = Squadron(go, new Vector3(-300f, 0f, 300f), "Ships/AllyFighter", 2, 1f);
 		m.enemySquadron = Squadron(m.loc3, new Vector3(600f, 0f, 600f), "Ships/Fighter", 2, 1f);
 		m.spySquadron = Squadron(m.loc2, new Vector3(0f, 0f, -1000f), "Ships/Fighter", 1, 1f);
 		foreach (Squadron s in new[] { m.allies, m.enemySquadron, m.spySquadron }) s.hold = true;
 		m.sDreadnought = Spawner(m.loc3, "Dreadnought", new Vector3(0f, -110f, -700f), "Ships/Destroyer");
-		// The dreadnought itself takes no harm: only its cannons fall, and it jumps away at the end.
+		// The dreadnought itself takes no harm and holds its place (its cannons stay at the ship's level):
+		// only its cannons fall, and it jumps away at the end.
 		GameObject dreadnought = Destroyer();
 		dreadnought.GetComponent<Hull>().immune = true;
+		dreadnought.GetComponent<ShipEngine>().hold = true;
 		m.sDreadnought.prefab = dreadnought;
 		m.sTransporter = Ally(Spawner(m.loc2, "Transporter", new Vector3(200f, 0f, 0f), "Ships/Transporter"));
 		m.sFrigate = Spawner(m.loc3, "Frigate", new Vector3(-600f, 0f, 600f), "Ships/Corvette");
