@@ -68,7 +68,7 @@ static class Program
 				else target.SendMessage(w[2]);
 				break;
 			case "key": Engine.SetKey(Enum.Parse<KeyCode>(w[1]), w.Length < 3 || w[2] != "0"); break;
-			case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+			case "axis": Engine.SetAxis(w[1], Number(w[2])); break;
 			case "joystick": Engine.SetJoysticks(w.Skip(1).ToArray()); break;
 			case "touch":
 				var touches = new Touch[(w.Length - 1) / 4];
