@@ -18,7 +18,7 @@ public class BackButton : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			// Any negative levelToLoad, the default -1, quits instead of loading a scene.
 			if (levelToLoad > -1)

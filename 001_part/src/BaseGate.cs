@@ -199,7 +199,7 @@ public class BaseGate : MonoBehaviour {
 	private void ChargerDistortion() {
 		// Zero marks "not started"; the first swing goes opposite the sign of the current roll.
 		if(angleDistortion == 0) {
-			angleInited = Mathf.Sign(Player.Pivot().transform.localEulerAngles.z);
+			angleInited = Mathf.Sign(Mathf.DeltaAngle(0, Player.Pivot().transform.localEulerAngles.z));
 			angleDistortion = Rnd.R(6f, 10f) * angleInited * -1;
 		}
 		angleOnTurn = Mathf.Lerp (angleOnTurn, angleDistortion, 20/2 * Time.deltaTime);

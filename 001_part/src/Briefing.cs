@@ -65,6 +65,7 @@ public class Briefing : MonoBehaviour {
 		string finalText = string.Empty;
 		int limit = lineToShow + maxLines;
 		int start = lineToShow;
+		previouseLine = start - maxLines;
 
 		for(int i = lineToShow; i < lines.Length && i < limit; i++) {
 			if(i != start) finalText += "\n";
@@ -83,7 +84,6 @@ public class Briefing : MonoBehaviour {
 
 		// Next appears while lines remain; otherwise close is offered.
 		if(lineToShow < lines.Length) {
-			previouseLine = start;
 			buttonNext[nextIndex].SetActive(true);
 		} else {
 			buttonClose.SetActive(true);
@@ -99,8 +99,7 @@ public class Briefing : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Steps back one page only, since previouseLine holds just the start of the last page that had
-	/// a next button.
+	/// Steps back one page: previouseLine holds the start of the page before the one shown.
 	/// </summary>
 	public void Previous() {
 		buttonClose.SetActive(false);

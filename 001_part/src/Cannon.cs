@@ -542,7 +542,7 @@ public virtual void Update ()
         // Fires only when the target lies within the accuracy cone; otherwise it checks again
         // after half a second.
         if(Vector3.Dot(t/ac, barrel[0].forward) > accuracy)
-          Shoot(null);
+          Shoot(pTarget);
         else	time += 0.5f;
       }
       else	time = Time.time + 1;

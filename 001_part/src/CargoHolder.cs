@@ -256,7 +256,8 @@ public class CargoHolder : MonoBehaviour
 				lastType = 0;
 				break;
 			}
-			cargo.gameObject.transform.parent = transform.parent;
+			// A container with no receiving holder is moved up one level by Detach itself.
+			if (_knownCargo) cargo.gameObject.transform.parent = transform.parent;
 			cargo.Detach(_knownCargo);
 			lastType = cargo.type;
 			num++;

@@ -63,7 +63,7 @@ public class CrewMemberBehaviour : MonoBehaviour {
 
 
 		// Recruits-to-be show on radar as neutral; crew ships show as friends.
-		if(recrute) Radar.Add(this.gameObject, 1, eParty.none); else Radar.Add(this.gameObject, 4, eParty.friend);
+		if(recrute && recruit) Radar.Add(this.gameObject, 1, eParty.none); else Radar.Add(this.gameObject, 4, eParty.friend);
 
 		CrewMember member =  Profile.GetCrew().GetMemberByIndex(memberID-1);
 
@@ -144,6 +144,7 @@ public class CrewMemberBehaviour : MonoBehaviour {
 		member.ship = this.gameObject;
 		myMember = member;
 		Profile.GetCrew().AddMember(member);
+		recruit = false;
 
 		//Убираем нейтральное состояние
 		Radar.Remove(this.gameObject);

@@ -112,10 +112,11 @@ public class DestructionPart : MonoBehaviour {
 		if(--objectivesToExplode == 0)
 		{
 
-			// Waits one frame before exploding.
+			// Waits one frame before exploding, where the objective was: it may be gone by then.
+			Vector3 point = go.transform.position;
 			yield return null;
 
-			Explosion(go.transform.position);
+			Explosion(point);
 
 			if(go)
 			{

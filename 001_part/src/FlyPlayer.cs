@@ -24,6 +24,7 @@ public class FlyPlayer : MonoBehaviour {
 	Rigidbody _rigidbody;
 	Vector3 facePosition;
 	float faceSpeed;
+	float faceStartTime;
 	float throttle, throttleSmoothed;
 	string axis_V, axis_H, axis_Throttle;
 	float inverseV;
@@ -93,12 +94,14 @@ public class FlyPlayer : MonoBehaviour {
 	public virtual void FaceTowardPosition (Vector3 pos) {
 		facePosition = pos;
 		faceSpeed = 0.01f;
+		faceStartTime = Time.time;
 	}
 
 //------------------------------------------------------------------------------
 	public virtual void FaceTowardPosition (Vector3 pos, float fSpeed) {
 		facePosition = pos;
 		faceSpeed = fSpeed;
+		faceStartTime = Time.time;
 	}
 
 //------------------------------------------------------------------------------
@@ -130,7 +133,7 @@ public class FlyPlayer : MonoBehaviour {
 			// ship's bank.
 			float recordZ = ship.localEulerAngles.z;
 			ship.rotation = Quaternion.Lerp(ship.rotation, 
-				Quaternion.LookRotation(facePosition - transform.position), Time.time*faceSpeed);
+				Quaternion.LookRotation(facePosition - transform.position), (Time.time - faceStartTime)*faceSpeed);
 			Vector3 angles = ship.localEulerAngles;
 			angles.z = recordZ;
 			ship.localEulerAngles = angles;

@@ -76,10 +76,10 @@ public class GunFollowRotation : MonoBehaviour {
 
 		//Combine turn with target aim
 		if (targetAimLastPosition.magnitude != 0 && !fixedFrameUsed) {
-			//Assume target velocity
-			lastAimVelocity = (target.transform.position-targetAimLastPosition)/Time.fixedDeltaTime;
-			//Predict target
-			float projSpeed = (pBarrel.forward*600+shipRb.velocity).magnitude;
+			//Assume target velocity (the last position is taken every frame)
+			lastAimVelocity = (target.transform.position-targetAimLastPosition)/Time.deltaTime;
+			//Predict target (the projectile's speed relative to the ship, as the target's velocity)
+			float projSpeed = (pBarrel.forward*600).magnitude;
 			Vector3 pPos = Player.PredictTarget(cannon.transform.position, target.transform.position, lastAimVelocity-shipRb.velocity, projSpeed);
 			Vector3 toTarget = (pPos-cannon.transform.position).normalized;
 			

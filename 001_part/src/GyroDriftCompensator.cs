@@ -45,6 +45,7 @@ public class GyroDriftCompensator : MonoBehaviour {
 						//Calculate turnangle
 						angle -= startAngle;
 						while (angle > 180.0f) angle -= 360.0f;
+						while (angle < -180.0f) angle += 360.0f;
 
 						//Calc drift
 						float drift = Mathf.Clamp(angle/time, -30, 30);

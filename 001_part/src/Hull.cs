@@ -249,10 +249,10 @@ public class Hull : MonoBehaviour {
 		if (listener != null)
 		{
 			listener.SendMessage("OnDestroyObjective", gameObject, SendMessageOptions.DontRequireReceiver);
-			if (secondListener != null)
-			{
-				secondListener.SendMessage("OnDestroyObjective", gameObject, SendMessageOptions.DontRequireReceiver);
-			}
+		}
+		if (secondListener != null)
+		{
+			secondListener.SendMessage("OnDestroyObjective", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 		if (!dontDestroy)
 		{

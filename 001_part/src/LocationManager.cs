@@ -344,9 +344,8 @@ public class LocationsManager : MonoBehaviour {
 				// 0..3.
 				dist /= (nebulaRadius.y - nebulaRadius.x);
 				dist *= 3;
-				// The result of this clamp is discarded, so dist can exceed 1 and the scale can go
-				// past nebulaScale.y.
-				Mathf.Clamp(dist, 0f, 1f);
+				// Clamped to 1, so the scale never goes past nebulaScale.y.
+				dist = Mathf.Clamp(dist, 0f, 1f);
 				
 				
 				float scaleXY = 1f;

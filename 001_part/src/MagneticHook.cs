@@ -43,10 +43,6 @@ public class MagneticHook : MonoBehaviour
 
                 capturedSomething = true;
             }
-            else
-            {
-                entities[i].time--;
-            }
         }
 
         // When every slot is busy, the collectible is left alone and OnHook is not called.

@@ -29,7 +29,8 @@ public class MenuVRRotate : MonoBehaviour
 		// The orbit radius is fixed from the distance between head and object when the object
 		// wakes.
 		dist = (head.position - transform.position).magnitude;
-		currentAngle = head.localEulerAngles.y;
+		// Snapped to the nearest quarter, one of -90, 0, 90 and 180 as Update expects.
+		currentAngle = Mathf.Repeat(Mathf.Round(head.localEulerAngles.y / 90) * 90 + 90, 360) - 90;
 		UpdateTransform();
 		transform.position = destPosition;
 		var localEulerAngles = transform.localEulerAngles;

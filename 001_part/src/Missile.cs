@@ -58,8 +58,8 @@ public class Missile : MonoBehaviour {
 		// The missile speed is set from its new facing, and the launcher's velocity is added last.
 		vSpeed = transform.forward * speed;
 		
-		// Rockets don't home: with rSpeed and the offset at zero they fly straight, with a random
-		// 0.9 to 1.1 speed spread.
+		// Rockets start with rSpeed and the offset at zero and a random 0.9 to 1.1 speed spread;
+		// only a rocket given a target (Cannon's lock-on) is steered to it in Update.
 		if( dmgInfo.weapon == Weapon.rocketLauncher ){
 			targetOffset = 0;
 			rSpeed = 0;

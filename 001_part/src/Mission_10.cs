@@ -155,9 +155,9 @@ public class Mission_10 : MonoBehaviour
 
 		yield return null;
 
-		// Uses whichever crew member remains; CrewCheck ends the mission only when both are
+		// Uses whichever crew member remains active; CrewCheck ends the mission only when both are
 		// inactive.
-		ShipAI sAI = crewMember1 != null ? crewMember1 : crewMember2;
+		ShipAI sAI = crewMember1 != null && crewMember1.gameObject.activeInHierarchy ? crewMember1 : crewMember2;
 		sAI.findCollision = false;
 		sAI.transform.position = Player.Pos() - Player.Up() * 100;
 

@@ -170,7 +170,7 @@ public class Mission_11 : MonoBehaviour
 		while(ShipConsole.IsVisible())
 			yield return new WaitForSeconds(0.3f);
 
-		sFrigate.ship.SendMessage("ShowEngines");
+		if(sFrigate.ship) sFrigate.ship.SendMessage("ShowEngines");
 		Message.Show("tM11_7");
 		// This waits until the frigate object is destroyed; the later steps rely on it being gone.
 		while(sFrigate.ship)

@@ -190,7 +190,7 @@ public class Mission_8 : MonoBehaviour
 		int frigates = 1;
 		int fighters = 1;
 		// The first loop ends once the combined live count drops below this value.
-		int initEnemies = sqEnemy[0].TotalInWave() + sqEnemy[1].TotalInWave() / 2;
+		int initEnemies = (sqEnemy[0].TotalInWave() + sqEnemy[1].TotalInWave()) / 2;
 		do
 		{
 			yield return new WaitForSeconds(1f);

@@ -225,6 +225,7 @@ public virtual IEnumerator CheckFlight () {
 								if(pr > 0.3f && !forceJump)
 									SetupWarpTunnel();
 
+								progress.SetActive(true);
 								progressBarRenderer.material.SetFloat("_progress", pr);
 								jumpReady = false;
 

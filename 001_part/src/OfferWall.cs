@@ -456,11 +456,13 @@ public class OfferWall : MonoBehaviour {
 			Debug.Log("Downloading offer texture " + GameConfig.instance.serverUrl + "/" + offer.iconFile + " failed");
 			offer.iconTextureDownloadFailed = true;
 			textureCache.Add(new OfferTextureCache(offer.iconFile, null));
+			www.Dispose();
 			yield break;
 		}
 		
 		Debug.Log("Texture " + GameConfig.instance.serverUrl + "/" + offer.iconFile + " downloaded");
 		offer.iconTexture = www.texture;
+		www.Dispose();
 		textureCache.Add(new OfferTextureCache(offer.iconFile, offer.iconTexture));
 	}
 

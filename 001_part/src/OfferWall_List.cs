@@ -27,6 +27,8 @@ public class OfferWall_List : MonoBehaviour {
 	 
 	protected Vector3 posAnchorLocalStart = Vector3.zero;
 
+	protected bool anchorInitialized;
+
 	protected bool resetScrollPos;
 
 
@@ -96,6 +98,7 @@ public class OfferWall_List : MonoBehaviour {
 		
 		posAnchorStart = anchorItems.transform.position;
 		anchorItems.transform.position -= dif / 2f;
+		anchorInitialized = true;
 		
 		posAnchorLocalStart = anchorItems.transform.localPosition;
 	}
@@ -111,9 +114,8 @@ public class OfferWall_List : MonoBehaviour {
 		OfferWallItemObject itemObj;
 
 
-		// A zero start position is taken to mean not yet initialised, so the half-step shift is
-		// applied only once.
-		if (posAnchorStart == Vector3.zero)
+		// The half-step shift is applied only once.
+		if (!anchorInitialized)
 		{
 			InitAnchorItems();
 		}

@@ -46,9 +46,10 @@ public class PlatformCondition : MonoBehaviour
 			show = true;
 		if ((showIfOculus && Platform.oculus))
 			show = true;
-		// dontShowIfAny reverses the result, so the object is hidden on the listed platforms.
-		if ((dontShowIfAny && (show == true)))
-			show = false;
+		// dontShowIfAny reverses the result, so the object is hidden on the listed platforms and
+		// shown on the others.
+		if (dontShowIfAny)
+			show = !show;
 		// With destroyIfShow the active state is left alone, since a shown object is destroyed
 		// below.
 		if (!destroyIfShow)

@@ -266,6 +266,11 @@ public class Portal : MonoBehaviour
 
         var idx = PortalMovableGetIndex();
         if (idx == -1) yield break;
+        // The slot is held through the wait, as an ejection not yet moving, so no other ship
+        // takes it.
+        moveShips[idx].ship = go;
+        moveShips[idx].moving = false;
+        moveShips[idx].jumpOut = true;
 
         // The ship stays hidden for 0.5 s while the tunnel opens.
         go.SetActive(false);
@@ -388,8 +393,11 @@ public class Portal : MonoBehaviour
         // 120 with moveSpeed 60 gives 1 + 2 = 3.
         if (!moveShips[idx].jumpOut)
         {
-            sEngine.SetAcceleration(1);
-            sEngine.enabled = true;
+            if (sEngine)
+            {
+                sEngine.SetAcceleration(1);
+                sEngine.enabled = true;
+            }
             moveShips[idx].ship.SetActive(false);
         }
         else
@@ -398,8 +406,11 @@ public class Portal : MonoBehaviour
             if (!moveShips[idx].rb.isKinematic) accelleration = moveShips[idx].rb.velocity.magnitude / moveSpeed;
             else accelleration = (moveShips[idx].speedMul + speedSub) * moveSpeed * Time.deltaTime;
 
-            sEngine.SetAcceleration(1 + accelleration);
-            sEngine.enabled = true;
+            if (sEngine)
+            {
+                sEngine.SetAcceleration(1 + accelleration);
+                sEngine.enabled = true;
+            }
         }
 
         // The original scale is restored before the slot is freed.
@@ -436,9 +447,10 @@ public class Portal : MonoBehaviour
                     // The player is pulled in at most once while allowPlayerJump stays false.
                     allowPlayerJump = false;
 
+                    // TriggerEffect clears isPlayer, so the player's flag is set after it.
+                    TriggerEffect(Player.Forward());
                     isPlayer = true;
                     moveRigidbody = (Rigidbody) Player.gameObj.GetComponent(typeof(Rigidbody));
-                    TriggerEffect(Player.Forward());
                     currentMovingShips++;
                     Player.FaceTowardPosition(innerTunnel.transform.position + innerTunnel.transform.forward * 20f);
                     Player.SetAutoSpeed(false);

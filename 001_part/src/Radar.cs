@@ -165,9 +165,9 @@ public class Radar : MonoBehaviour
 			}
 			else
 			{
-				// Contacts outside the cone are pinned to the rim; a near-zero x+y gives no
+				// Contacts outside the cone are pinned to the rim; a near-zero x and y give no
 				// direction to normalize, so it is hidden.
-				if( Mathf.Abs(x+y) > 0.015f )
+				if( Mathf.Abs(x) + Mathf.Abs(y) > 0.015f )
 				{
 					position = new Vector3(x,y, 0).normalized * scale;
 					alpha = 1;

@@ -236,7 +236,12 @@ public class ShipAI : MonoBehaviour {
 		if(idx != -1) 
 			SetPathIndex(idx);
 		
-		StartCoroutine(StartPath());
+		// StartPath would set the index back to the route's start, so the following is started
+		// here.
+		if(!pathCoroutine) {
+			StartCoroutine(PathFollowing());
+			pathCoroutine = true;
+		}
 	}
 	
 	/// <summary>

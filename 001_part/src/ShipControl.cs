@@ -166,16 +166,15 @@ public class ShipControl : MonoBehaviour
             // exactly at the world origin never gets a lead.
             if (targetAimLastPosition.magnitude != 0 && !fixedFrameUsed)
             {
-                // The position is sampled once per physics step, so the difference is divided by
-                // fixedDeltaTime rather than deltaTime.
-                lastAimVelocity = (g.transform.position - targetAimLastPosition) / Time.fixedDeltaTime;
+                // The last position is taken on every call, so the difference spans one frame and
+                // is divided by deltaTime.
+                lastAimVelocity = (g.transform.position - targetAimLastPosition) / Time.deltaTime;
 
 
-                // Bullet speed is the cannon's forward direction scaled by 600 plus the ship's own
-                // velocity, so a ship flying forward at 50 fires at about 650.
-                float Vbullet = (frontCannon.transform.forward * 600f + shipRb.velocity).magnitude;
+                // Bullet speed relative to the ship: 600 along the cannon's forward direction.
+                float Vbullet = (frontCannon.transform.forward * 600f).magnitude;
 
-                // The target's velocity is taken relative to the ship, since the bullets inherit
+                // The target's velocity is taken relative to the ship too, since the bullets inherit
                 // the ship's velocity.
                 Vector3 predictVector = Player.PredictTarget(frontCannon.transform.position, g.transform.position, lastAimVelocity - shipRb.velocity, Vbullet);
 

@@ -133,7 +133,7 @@ public class ShipEngine : MonoBehaviour {
 			currentAcceleration = Mathf.Lerp(currentAcceleration,cAccel,(Time.deltaTime*this.acceleration));
 			if (engineType == 0 && currentAcceleration > 0.01f)
 			{
-				engineSFX.pitch = enginePitch * Mathf.Abs(currentAcceleration);
+				if (engineSFX) engineSFX.pitch = enginePitch * Mathf.Abs(currentAcceleration);
 				engineMat.SetFloat("_Thrust",currentAcceleration);
 			}
 		}
@@ -454,14 +454,14 @@ public class ShipEngine : MonoBehaviour {
 		int i = 0;
 		for (i=0; i< engine.Length; ++i) engine[i].gameObject.SetActive(true);
 		
-		this.engineSFX.Play();
+		if (this.engineSFX) this.engineSFX.Play();
 
 	}
 	
 	public void EngineOff()
 	{
 		this._hold = this.hold = true;
-		this.engineSFX.Stop();
+		if (this.engineSFX) this.engineSFX.Stop();
 	}
 	
 	public void SetAcceleration(float val)

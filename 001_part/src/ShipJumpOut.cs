@@ -36,9 +36,8 @@ public class ShipJumpOut : MonoBehaviour {
 			yield return new WaitForSeconds(waitSec);
 		// The effect is placed 132 units ahead of the ship, scaled by jumpScale.
 		centerPoint = transform.position +  transform.forward * 132 * jumpScale;
-		// This multiplies the stored field, so each further jump on the same instance compounds
-		// the scale.
-		distanceBetween *= jumpScale;
+		// Taken afresh from the 132 units on each jump, so a reused ship's scale does not compound.
+		distanceBetween = 132 * jumpScale;
 		GameObject jumpFX = (GameObject)Instantiate(jumpOutFXprefab ,centerPoint, transform.rotation);
 		jumpFX.SetActive(true);
 		Vector3 fxScale = jumpFX.transform.localScale;
@@ -53,6 +52,7 @@ public class ShipJumpOut : MonoBehaviour {
 		ShipEngine se = (ShipEngine)GetComponent(typeof(ShipEngine));
 		if(se)
 			se.enabled = false;
+		speedMul = 1.0f;
 		activeJump = true;
 		jumpFX.transform.parent = null;
 		if(col)
@@ -74,7 +74,7 @@ public class ShipJumpOut : MonoBehaviour {
 			if(!rb.isKinematic)
 				rb.velocity = transform.forward * moveSpeed * speedMul * jumpScale;
 			else
-				transform.position += transform.forward * moveSpeed * speedMul * jumpScale * Time.fixedDeltaTime;
+				transform.position += transform.forward * moveSpeed * speedMul * jumpScale * Time.deltaTime;
 			
 			speedMul += speedSub;
 			// speedMul grows by 0.5 per frame from 1, so this denominator falls toward zero and

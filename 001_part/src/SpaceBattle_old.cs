@@ -125,8 +125,7 @@ void  SpawnEnemies (){
 	for ( i = 0; i < minor.length; i++ ) smallI[i] = (int) minor[i];
 	for ( i = 0; i < capital.length; i++ ) capitalI[i] = (int) capital[i];
 	int spawned = 0;
-	// Stops once less than smallestPower of budget is left; if no unlocked type fits, s stays
-	// null.
+	// Stops once less than smallestPower of budget is left, or when no unlocked type fits.
 	while ( ( currentEnemyPower + smallestPower ) < totalEnemyPower ) {
 		GameObject s = null;
 		smallI = Rnd.Shuffle (smallI);
@@ -147,6 +146,7 @@ void  SpawnEnemies (){
 				break;
 			}
 		}
+		if ( s == null ) break;
 		s.transform.position = new Vector3 ( Rnd.R(-1500, 1500), Rnd.R(-500, 500), Rnd.R(-1500, 1500) );
 		s.transform.LookAt( Player.Pos() );
 		enemies.Push ( s );
@@ -159,6 +159,8 @@ void  SpawnEnemies (){
 void  CalculateEnemyPower (){
 	// Budget grows as wave^1.5 times 150: wave 1 gives 150, wave 4 gives 1200.
 	totalEnemyPower = (int)( wave * Mathf.Sqrt(wave) * 150 );
+	// Each wave spends its own budget.
+	currentEnemyPower = 0;
 }
 
 public virtual IEnumerator  TheEnd (){

@@ -123,6 +123,7 @@ public virtual void  ForceTarget ( GameObject target){
 	foreach ( GameObject s in ship ) if ( s ) s.SendMessage ( "ForceTarget", target );
 }
 public virtual void  OnDestroy (){
+	if ( ship == null ) return;
 	foreach ( GameObject s in ship ) if ( s != null ) { 
 		Object.Destroy ( s ); 
 	}

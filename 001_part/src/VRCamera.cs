@@ -49,9 +49,11 @@ public class VRCamera : MonoBehaviour
   public virtual void Start ()
   {
     // Saved values are used only after a save of this version; otherwise the inspector defaults
-    // apply.
+    // apply, and the eye offset is computed from them.
     if (PlayerPrefs.GetInt ("VR-Camera-CallibrationDone") == versionNum)
       LoadData ();
+    else
+      CalulateEyeOffset ();
     UpdateCameras ();
   }
   public static void Rotate180 ()
@@ -88,9 +90,8 @@ public class VRCamera : MonoBehaviour
   }
   public virtual void UpdateCameras ()
   {
-    // Recomputed from eyeDistance on every update, so a value set by ChangeOffset or LoadData is
-    // overwritten before use.
-    CalulateEyeOffset ();
+    // eyeOffset is computed from eyeDistance at the start and on each change of it (ChangeIPD),
+    // so a value set by ChangeOffset or LoadData is kept.
     //левый глаз
     this.pCameraL.ResetProjectionMatrix ();
     this.pCameraL.fieldOfView = this.FOV;
@@ -193,6 +194,7 @@ public class VRCamera : MonoBehaviour
   {
     // Eye distance is kept within 52 to 78 mm.
     eyeDistance = Mathf.Clamp (eyeDistance + f, 0.052f, 0.078f);
+    CalulateEyeOffset ();
     UpdateCameras ();
   }
   public virtual void moveProjectionMatrix (Camera cam, float offset)

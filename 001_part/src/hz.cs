@@ -73,7 +73,8 @@ public class hz : MonoBehaviour {
 	}
 
 	public void OnDisable () {
-		DestroyImmediate( cam );
+		// The camera's hidden object goes with it, so each render cycle does not leave one behind.
+		if (cam) DestroyImmediate( cam.gameObject );
 		DestroyImmediate( cubemap );
 	}
 }

@@ -302,7 +302,13 @@ public class SceneHelperTests : EngineTest
 		Assert.Equal("StartGame", SceneManager.GetActiveScene().name);
 		Assert.False(Engine.quitRequested);
 
+		// The next scene's back button waits for a new press: the key still held does nothing.
 		Obj("BackButton").AddComponent<BackButton>();
+		Engine.Frames(2);
+		Assert.False(Engine.quitRequested);
+		Engine.SetKey(KeyCode.Escape, false);
+		Engine.Frames(1);
+		Engine.SetKey(KeyCode.Escape, true);
 		Engine.Frames(1);
 		Assert.True(Engine.quitRequested);
 	}
