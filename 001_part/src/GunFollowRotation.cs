@@ -9,6 +9,7 @@ public class GunFollowRotation : MonoBehaviour {
 	Transform currentHead;
 	Cannon cannon;
 	Vector3 targetAimLastPosition;
+	float targetAimLastTime;
 	GameObject lastAimTarget;
 	bool fixedFrameUsed;
 	Vector3 lastAimVelocity;
@@ -76,8 +77,8 @@ public class GunFollowRotation : MonoBehaviour {
 
 		//Combine turn with target aim
 		if (targetAimLastPosition.magnitude != 0 && !fixedFrameUsed) {
-			//Assume target velocity (the last position is taken every frame)
-			lastAimVelocity = (target.transform.position-targetAimLastPosition)/Time.deltaTime;
+			//Assume target velocity (sampled after a physics step, over the time since the last sample)
+			lastAimVelocity = (target.transform.position-targetAimLastPosition)/(Time.time-targetAimLastTime);
 			//Predict target (the projectile's speed relative to the ship, as the target's velocity)
 			float projSpeed = (pBarrel.forward*600).magnitude;
 			Vector3 pPos = Player.PredictTarget(cannon.transform.position, target.transform.position, lastAimVelocity-shipRb.velocity, projSpeed);
@@ -98,7 +99,10 @@ public class GunFollowRotation : MonoBehaviour {
 		}
 
 		//Reset
-		targetAimLastPosition = target.transform.position;
+		if (!fixedFrameUsed) {
+			targetAimLastPosition = target.transform.position;
+			targetAimLastTime = Time.time;
+		}
 		fixedFrameUsed = true;
 	}
 //------------------------------------------------------------------------------

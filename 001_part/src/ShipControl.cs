@@ -166,9 +166,9 @@ public class ShipControl : MonoBehaviour
             // exactly at the world origin never gets a lead.
             if (targetAimLastPosition.magnitude != 0 && !fixedFrameUsed)
             {
-                // The last position is taken on every call, so the difference spans one frame and
-                // is divided by deltaTime.
-                lastAimVelocity = (g.transform.position - targetAimLastPosition) / Time.deltaTime;
+                // Ships move in physics steps, so the position is sampled on the first call after
+                // one, and the difference is divided by the time since the last sample.
+                lastAimVelocity = (g.transform.position - targetAimLastPosition) / (Time.time - targetAimLastTime);
 
 
                 // Bullet speed relative to the ship: 600 along the cannon's forward direction.
@@ -197,7 +197,11 @@ public class ShipControl : MonoBehaviour
             }
 
 
-            targetAimLastPosition = g.transform.position;
+            if (!fixedFrameUsed)
+            {
+                targetAimLastPosition = g.transform.position;
+                targetAimLastTime = Time.time;
+            }
         }
         // Set on every call, so the aim velocity is updated at most once between two FixedUpdate
         // calls.
@@ -690,6 +694,7 @@ public class ShipControl : MonoBehaviour
 
     //Aim assistent
     private Vector3 targetAimLastPosition = Vector3.zero;
+    private float targetAimLastTime;
     private GameObject lastAimTarget = null;
     private Vector3 lastAimVelocity;
     //Aim assistent end
