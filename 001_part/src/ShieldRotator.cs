@@ -33,10 +33,10 @@ public class ShieldRotator : MonoBehaviour
 	
 	public virtual void Update ()
 	{
-	        // The lerp only nears its target, so the twist turns back within a tenth of the limit,
-	        // and of the range at the minimum; with max 10 and min 0 it turns at 9 and at 1.
+	        // The lerp only nears its target, so the twist turns back within a tenth of the range
+	        // of each limit; with max 10 and min 0 it turns at 9 and at 1.
 	        twist = Mathf.Lerp ( twist, twistDir, (Time.deltaTime * twistSpeed) );
-	        if ( twist >= (twistMax - twistMax / 10f ) )
+	        if ( twist >= (twistMax - (twistMax - twistMin) / 10f ) )
 	        {
 	                twistDir = twistMin;
 	        }

@@ -13,7 +13,7 @@ public class FlightTests : EngineTest
 		PlayerUpgrade.Clear();
 		ShipConsole.instance = null;
 		VRCamera.instance = null;
-		HorizontalAngle.frontAngle = HorizontalAngle.myAngle = 0f;
+		HorizontalAngle.frontAngle = HorizontalAngle.myAngle = HorizontalAngle.gyroDrift = 0f;
 		MUI_Input.MUIObject = null;
 		typeof(CrewMenu).GetField("visible", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 	}
@@ -212,6 +212,21 @@ public class FlightTests : EngineTest
 		Object.DestroyImmediate(slow.gameObject);
 	}
 
+	[Fact]
+	public void LateInPlayAShipToldToFaceAPointTurnsToItGraduallyInsteadOfSnapping()
+	{
+		Engine.Run(100f); // a hundred seconds of play before the ship is told to turn
+		Player player = Ship(false);
+		Engine.Frames(2);
+		var aside = new Vector3(1000f, 0f, 0f);
+		Player.FaceTowardPosition(aside);
+		Engine.Frames(1);
+		float Facing() => Vector3.Dot(player.shipPivot.forward, (aside - player.transform.position).normalized);
+		Assert.True(Facing() < 0.2f); // turned a little, not snapped round
+		Engine.Run(6f);
+		Assert.True(Facing() > 0.999f);
+	}
+
 	/// <summary>A gaze button as Host's gaze menu has it: a box collider tagged "Button" where the eyes meet it.</summary>
 	static UI_Button GazeButton(string name, GameObject screen, float y, GameObject target, string command)
 	{
@@ -274,6 +289,10 @@ public class FlightTests : EngineTest
 		cameras.SwitchMono();
 		Assert.Equal(0.078f, cameras.eyeDistance);
 		Assert.Equal(cameras.pCameraL.transform.localPosition, cameras.pCameraR.transform.localPosition);
+		float offset = cameras.eyeOffset + 0.1f;
+		cameras.ChangeOffset(0.1f); // the images moved apart by hand: kept, on the cameras and in the save
+		Assert.Equal(offset, cameras.eyeOffset, 4);
+		Assert.Equal(offset, cameras.pCameraL.projectionMatrix.m02, 4);
 		PlayerPrefs.Save();
 
 		Engine.Reset(dataFolder);
@@ -282,6 +301,8 @@ public class FlightTests : EngineTest
 		Assert.Equal(65f, again.pCameraL.fieldOfView);
 		Assert.Equal(0.078f, again.eyeDistance);
 		Assert.Equal(again.pCameraL.transform.localPosition, again.pCameraR.transform.localPosition);
+		Assert.Equal(offset, again.eyeOffset, 4);
+		Assert.Equal(offset, again.pCameraL.projectionMatrix.m02, 4);
 
 		// A calibration saved by another version of the camera is not loaded.
 		PlayerPrefs.SetInt("VR-Camera-CallibrationDone", 6);
@@ -323,6 +344,31 @@ public class FlightTests : EngineTest
 		VRCamera.Rotate180();
 		Engine.Frames(1);
 		Assert.Equal(-150f, Yaw(), 1);
+	}
+
+	[Fact]
+	public void OnAPhoneAHeadTurnAcrossNorthWhileTheDeviceIsStillCountsAsASmallDrift()
+	{
+		RuntimePlatform platform = Application.platform;
+		Application.platform = RuntimePlatform.Android; // the compensator runs on phones only
+		try
+		{
+			Player.SetVRMode(true);
+			GameObject head = Obj("Head", null, false);
+			head.AddComponent<HorizontalAngle>().headRotation = head.transform; // it writes the head's yaw here
+			head.AddComponent<MouseFakeGyro>();
+			head.AddComponent<GyroDriftCompensator>().pHead = head.transform;
+			head.SetActive(true);
+			Engine.Run(1f); // past the start's recentring
+			void Turn(float yaw) { HorizontalAngle.frontAngle = HorizontalAngle.myAngle = yaw; Engine.Frames(1); }
+			Turn(-1f); // yaw 359
+			Engine.SetAcceleration(new Vector3(0f, 0f, -1f)); // the device moved: the measure starts at 359
+			Engine.Frames(1);
+			Turn(1f); // 2 degrees on, across 0, the device still
+			Engine.Run(2.1f);
+			Assert.InRange(HorizontalAngle.gyroDrift, -1.5f, -0.5f); // a drift of 1 degree a second (kept negated), not -30
+		}
+		finally { Application.platform = platform; }
 	}
 
 	[Fact]
@@ -375,6 +421,16 @@ public class FlightTests : EngineTest
 		head.transform.localEulerAngles = new Vector3(0f, 200f, 0f);
 		Engine.Run(3f);
 		Assert.Equal(yaw, menu.transform.localEulerAngles.y);
+
+		// Woken with the head between two quarters (40 degrees), a menu takes the nearest and follows from there.
+		head.transform.localEulerAngles = new Vector3(0f, 40f, 0f);
+		GameObject other = Obj("Menu2", null, false);
+		other.transform.position = new Vector3(0f, 0f, 3f);
+		other.AddComponent<MenuVRRotate>().head = head.transform;
+		other.SetActive(true);
+		head.transform.localEulerAngles = new Vector3(0f, 135f, 0f);
+		Engine.Run(3f);
+		Assert.InRange(other.transform.localEulerAngles.y, 88f, 90f);
 	}
 
 	[Fact]

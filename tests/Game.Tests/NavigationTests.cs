@@ -120,29 +120,46 @@ public class NavigationTests : EngineTest
 		Assert.Equal(103, Player.GetLocation());
 	}
 
+	/// <summary>An open portal as Host's (Prefabs.Missions.cs, LocationWithPortal): aura, tunnel and sound; its jump leads to 102.</summary>
+	static Portal OpenPortal(Vector3 position, bool allowPlayerJump = false)
+	{
+		GameObject p = Obj("Portal", null, false);
+		p.transform.position = position;
+		p.AddComponent<AudioSource>();
+		var portal = p.AddComponent<Portal>();
+		portal.auraObject = Obj("Aura", p);
+		portal.tunnelPrefab = Obj("Tunnel");
+		(portal.allowPlayerJump, portal.location, portal.isEnabled) = (allowPlayerJump, 102, true);
+		p.SetActive(true);
+		return portal;
+	}
+
+	/// <summary>A transporter of scale 30 facing +z, with its engine unless told otherwise.</summary>
+	static GameObject Transporter(Vector3 position, bool withEngine = true)
+	{
+		Engine.AddResource("Ships/Engines/Engine_1", () => new GameObject("Engine_1"));
+		GameObject ship = Obj("Transporter", null, false);
+		ship.transform.position = position;
+		ship.transform.localScale = Vector3.one * 30f;
+		ship.AddComponent<Rigidbody>();
+		if (withEngine)
+		{
+			var engine = ship.AddComponent<ShipEngine>();
+			engine.speed = 15f;
+			engine.engine = new[] { Rendered("EngineMount", ship).transform };
+		}
+		ship.SetActive(true);
+		return ship;
+	}
+
 	[Fact]
 	public void APortalPullsAShipInAndLetsItOutAgain()
 	{
 		Space();
 		Ship();
-		GameObject p = Obj("Portal", null, false);
-		p.transform.position = new Vector3(0f, 0f, 500f);
-		p.AddComponent<AudioSource>();
-		var portal = p.AddComponent<Portal>();
-		portal.auraObject = Obj("Aura", p);
-		portal.tunnelPrefab = Obj("Tunnel");
-		portal.allowPlayerJump = false;
-		portal.isEnabled = true;
-		p.SetActive(true);
-		Engine.AddResource("Ships/Engines/Engine_1", () => new GameObject("Engine_1"));
-		GameObject ship = Obj("Transporter", null, false);
-		ship.transform.position = new Vector3(0f, 0f, 450f);
-		ship.transform.localScale = Vector3.one * 30f;
-		ship.AddComponent<Rigidbody>();
-		var engine = ship.AddComponent<ShipEngine>();
-		engine.speed = 15f;
-		engine.engine = new[] { Rendered("EngineMount", ship).transform };
-		ship.SetActive(true);
+		Portal portal = OpenPortal(new Vector3(0f, 0f, 500f));
+		GameObject ship = Transporter(new Vector3(0f, 0f, 450f));
+		var engine = ship.GetComponent<ShipEngine>();
 		Engine.Frames(2);
 
 		portal.ShipIn(ship); // within 70 of the portal: it is pulled in, shrinks and is gone
@@ -156,6 +173,61 @@ public class NavigationTests : EngineTest
 		Engine.Run(2f);
 		Assert.True(ship.activeSelf && engine.enabled);
 		Assert.Equal(Vector3.one * 30f, ship.transform.localScale);
+	}
+
+	/// <summary>Each ship let out holds its slot through the tunnel's wait; a ship without an engine ends its jump in like any other.</summary>
+	[Fact]
+	public void TwoShipsLetOutTogetherBothComeOutWholeAndAShipWithoutAnEngineIsTakenIn()
+	{
+		Space();
+		Ship();
+		Portal portal = OpenPortal(new Vector3(0f, 0f, 500f));
+		GameObject[] ships = { Transporter(new Vector3(0f, 0f, 450f)), Transporter(new Vector3(0f, 0f, 450f)) };
+		GameObject engineless = Transporter(new Vector3(0f, 0f, 450f), false);
+		Engine.Frames(2);
+
+		portal.ShipOut(ships[0], false);
+		portal.ShipOut(ships[1], false);
+		Engine.Run(3f);
+		Assert.All(ships, ship => Assert.True(ship.activeSelf && ship.GetComponent<ShipEngine>().enabled && ship.transform.localScale == Vector3.one * 30f));
+
+		Engine.errors.Clear(); // the test ship's cockpit lacks the receivers of a few messages
+		portal.ShipIn(engineless);
+		Engine.Run(3f);
+		Assert.False(engineless.activeSelf); // hidden at its jump's end, as ships taken in are
+		Assert.Equal(Vector3.one * 30f, engineless.transform.localScale);
+		Assert.Empty(Engine.errors);
+	}
+
+	/// <summary>Once the player is within 70 of an open portal, the ship speeds up to 500 until its hyperjump.</summary>
+	[Fact]
+	public void APortalTakingThePlayerInSpeedsTheShipUpUntilItsJump()
+	{
+		Space();
+		var (player, _) = Ship();
+		Player.SetSpeed(1f);
+		Engine.Run(3f);
+		Rigidbody body = player.GetComponent<Rigidbody>();
+		float cruise = body.velocity.magnitude;
+		OpenPortal(Player.Pos() + Player.Forward() * 40f, true);
+		float fastest = 0f;
+		for (int i = 0; i < 35; i++, Engine.Frame()) fastest = Mathf.Max(fastest, body.velocity.magnitude);
+		Assert.True(cruise > 10f && fastest >= 500f, "cruise " + cruise + ", fastest " + fastest);
+		Engine.Run(6f);
+		Assert.Equal(102, Player.GetLocation());
+	}
+
+	/// <summary>However far from its star a nebula lies, its size stays within nebulaScale.</summary>
+	[Fact]
+	public void EveryNebulaIsSizedWithinTheManagersScaleRange()
+	{
+		Space();
+		var manager = (LocationsManager)Object.FindObjectOfType(typeof(LocationsManager));
+		manager.nebulaNum = 30; // read by Start, on the first frame
+		Engine.Frames(2);
+		Transform[] nebulas = System.Array.FindAll(manager.GetComponentsInChildren<Transform>(true), t => t.name == "Nebula(Clone)");
+		Assert.Equal(30, nebulas.Length);
+		Assert.All(nebulas, nebula => Assert.InRange(nebula.localScale.x, manager.nebulaScale.x, manager.nebulaScale.y));
 	}
 
 	// ---- the space battle
@@ -299,5 +371,27 @@ public class NavigationTests : EngineTest
 		foreach (GameObject box in boxes) Object.Destroy(box); // the magnetic hook takes each box in
 		Engine.Run(5f);
 		Assert.Equal(Trl.Get("tMissionAccomplished"), Shown());
+	}
+
+	/// <summary>The older battle mode (SpaceBattle_old): a wave's spawn stops once no ship type fits what is left of its budget.</summary>
+	[Fact]
+	public void AnOldBattlesWaveStopsSpawningWhenNoShipFitsItsBudget()
+	{
+		Space();
+		Ship();
+		Engine.AddResource("Fighter", () => { GameObject f = Obj("Fighter"); f.tag = "Enemy"; return f; });
+		GameObject go = Obj("SpaceBattle", null, false);
+		var battle = go.AddComponent<SpaceBattle_old>();
+		battle.location = new[] { 101, 102 };
+		battle.start = Obj("Start", go).transform;
+		(battle.locInitial, battle.locBattle, battle.locOutpost) = (Obj("Initial", go), Obj("Battle", go), Obj("Outpost", go));
+		(battle.minorShips, battle.minorFromWave, battle.minorPower) = (new[] { (GameObject)Resources.Load("Fighter") }, new[] { 1 }, new[] { 100 });
+		(battle.capitalShips, battle.capitalFromWave, battle.capitalPower) = (new GameObject[0], new int[0], new int[0]);
+		go.SetActive(true);
+		Engine.errors.Clear(); // the test ship's cockpit lacks the receivers of a few messages
+
+		go.SendMessage("SpawnEnemies"); // wave 1: a budget of 150, one fighter of 100 fits, a second does not
+		Assert.Empty(Engine.errors);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
 	}
 }

@@ -178,6 +178,18 @@ public class SceneHelperTests : EngineTest
 		Engine.SetTouches(new Touch { fingerId = 0, deltaPosition = new Vector2(100f, 0f) });
 		Engine.Frames(10);
 		Assert.InRange(Quaternion.Angle(swipe.objectToRotate.rotation, Quaternion.Euler(0f, -20f, 0f)), 0f, 0.1f);
+
+		// A shield's twist swings between its limits: up near 10, back near 0 and up again.
+		var shield = Rendered("Shield").AddComponent<ShieldRotator>();
+		shield.twistMax = 10;
+		shield.twistSpeed = 2f;
+		float Twist() => shield.GetComponent<Renderer>().material.GetFloat("_Twist");
+		Engine.Run(1f);
+		Assert.InRange(Twist(), 8f, 10f);
+		Engine.Run(1.2f);
+		Assert.InRange(Twist(), 0f, 1.5f);
+		Engine.Run(1f);
+		Assert.InRange(Twist(), 5f, 10f);
 	}
 
 	[Fact]
@@ -368,6 +380,17 @@ public class SceneHelperTests : EngineTest
 		Assert.False(ey.engines.activeSelf);
 		frigate.SendMessage("ShowEngines");
 		Assert.True(ey.engines.activeSelf);
+
+		// Hidden on the builds listed (dontShowIfAny): on this Google Play build, shown unless Google is listed.
+		var elsewhere = Obj("OtherStores", null, false).AddComponent<PlatformCondition>();
+		elsewhere.dontShowIfAny = true;
+		elsewhere.showIfGoogle = false;
+		var everywhere = Obj("AllStores", null, false).AddComponent<PlatformCondition>();
+		everywhere.dontShowIfAny = true;
+		elsewhere.gameObject.SetActive(true);
+		everywhere.gameObject.SetActive(true);
+		Assert.True(elsewhere.gameObject.activeSelf);
+		Assert.False(everywhere.gameObject.activeSelf);
 	}
 
 	[Fact]
