@@ -245,12 +245,19 @@ public class CombatTests : EngineTest
 		Assert.False(launcher.targetingPrt.gameObject.activeSelf);
 		Assert.Equal(1f, next.GetHPPercent());
 
-		// Over the crate, the magnetic hook under the ship draws it in: six rockets.
+		// Over the crate, the magnetic hook under the ship draws it in (0.8 s, then 1 s to the drop
+		// point): six rockets. A second crate caught on the way does not hurry the first.
 		Player.SetPos(new Vector3(0f, -28f, 120f));
-		Engine.Run(2.5f);
+		Engine.Run(1.2f);
+		Object.Instantiate(Resources.Load("Drops/Rockets"), new Vector3(0f, -40f, 120f), Quaternion.identity);
+		Engine.Run(0.4f);
+		Assert.True(crate);
+		Engine.Run(0.4f);
 		Assert.False(crate);
 		Assert.Equal("6", launcher.rocket2Text.text);
-		Assert.False(r.GetComponent<MeshRenderer>().enabled); // the ship and then the crate left the radar
+		Engine.Run(1.5f);
+		Assert.Equal("8", launcher.rocket2Text.text); // the second's six, up to the most it holds
+		Assert.False(r.GetComponent<MeshRenderer>().enabled); // the ship and then the crates left the radar
 	}
 
 	[Fact]
@@ -417,6 +424,27 @@ public class CombatTests : EngineTest
 		RunUntil(() => to.Count() == 1, 90f);
 		Assert.Equal((0, 1, 0), (from.Count(), to.Count(), transporter.GetComponent<CargoHolder>().Count()));
 		Assert.Same(to.transform, to.GetCargoAt(0).transform.parent);
+
+		// Back for three more, the job stopped once the first is taken on takes no more.
+		Assert.True(from.AddCargo(2, 3));
+		transporter.SetCargoAttachCount(3);
+		CargoHolder hold = transporter.GetComponent<CargoHolder>();
+		while (hold.Count() == 0 && Time.time < 200f) Engine.Frames(1);
+		transporter.StopCargo();
+		Engine.Run(1f);
+		Assert.Equal(1, hold.Count());
+
+		// Dropped with no holder to take it, a container goes one level up: from a magazine at the
+		// scene's root to the root, from one in a location to the location.
+		Cargo dropped = from.GetCargoAt(0);
+		from.DetachCargo(1);
+		Assert.Equal((null, 0), (dropped.transform.parent, from.Count()));
+		GameObject location = Obj("Location");
+		var rack = Obj("Rack", location).AddComponent<CargoHolder>();
+		rack.AddCargo(3, 1);
+		dropped = rack.GetCargoAt(0);
+		rack.DetachCargo(1);
+		Assert.Same(location.transform, dropped.transform.parent);
 	}
 
 	[Fact]
@@ -445,11 +473,107 @@ public class CombatTests : EngineTest
 		ship.transform.position = new Vector3(500f, 0f, 3500f);
 		Engine.Run(5.5f);
 		Assert.Equal(ShipFlyState.back, ship.engine.state);
-		// A mission's "JumpOut" with the constant 0f comes without its argument: the ship jumps at once.
-		ship.gameObject.SendMessage("JumpOut", 0f);
-		Engine.Run(2.5f);
+		// A mission's "JumpOut" with the constant 0f comes without its argument: the ship jumps at once,
+		// pushed off (its collider off) for the last 0.4 s.
+		Collider body = ship.GetComponent<Collider>();
+		float JumpOut()
+		{
+			ship.gameObject.SendMessage("JumpOut", 0f);
+			for (int i = 0; i < 100 && body.enabled; i++) Engine.Frames(1);
+			Vector3 from = ship.transform.position;
+			Engine.Run(0.5f);
+			return Vector3.Distance(from, ship.transform.position);
+		}
+		float first = JumpOut();
 		Assert.False(ship.gameObject.activeSelf);
 		Assert.DoesNotContain(Engine.errors, e => e.Contains("JumpOut"));
+		// Taken from the pool and sent out again, it is pushed off as far as the first time.
+		ship.gameObject.SetActive(true);
+		Assert.InRange(JumpOut(), first * 0.95f, first * 1.05f);
+	}
+
+	[Fact]
+	public void AShipTakingUpItsPathMidRouteHeadsForTheClosestNodeNotTheFirst()
+	{
+		ShipAI ship = AIShip("Patrol", Vector3.zero, eParty.enemy);
+		ship.findTargets = false;
+		ship.followPath = true;
+		ship.pathParent = Obj("Path").AddComponent<ShipPath>();
+		for (int i = 0; i < 3; i++) Obj("Node" + i, ship.pathParent.gameObject).transform.position = new Vector3(0f, 0f, 200f + 300f * i);
+		ship.pathParent.CalculatePath();
+		ship.gameObject.SetActive(true);
+		Engine.Run(2f);
+		// Set down by the third node, it goes on to it and ends its route there.
+		ship.transform.position = new Vector3(0f, 0f, 740f);
+		ship.FollowClosestPathNode();
+		RunUntil(() => ship.engine.hold, 5f);
+		Assert.True(ship.engine.hold);
+		Assert.InRange(ship.engine.frontCollidePoint.position.z, 760f, 850f);
+	}
+
+	[Fact]
+	public void AnAIGunThatShootsAtItsTargetAimsItsShotStraightAtIt()
+	{
+		var (player, _, _) = PlayerShip(0);
+		Player.SetPos(new Vector3(-20f, 0f, 300f));
+		ShipAI ship = AIShip("Gunship", Vector3.zero, eParty.enemy);
+		ship.findTargets = false;
+		ship.GetComponent<ShipEngine>().hold = true;
+		ship.cannon.shotAtTarget = true;
+		ship.gameObject.SetActive(true);
+		// Its target given as ShipAI and CannonAI give it: in reach, 4 degrees off the barrel's line.
+		GameObject target = player.shipPivot.gameObject;
+		ship.cannon.SetTarget(target);
+		Engine.Run(0.5f);
+		Assert.DoesNotContain(Engine.errors, e => e.Contains("Exception"));
+		Transform shot = GameObject.Find("Green(Clone)").transform;
+		Vector3 aim = (target.transform.position - ship.cannon.barrel[0].position).normalized;
+		Assert.InRange(Vector3.Dot(shot.forward, aim), 0.99999f, 1.00001f);
+	}
+
+	[Fact]
+	public void AShipEngineWithoutASoundStartsHeldGoesAndHoldsAgain()
+	{
+		ShipAI ship = AIShip("Drone", new Vector3(0f, 0f, 500f), eParty.enemy);
+		ship.findTargets = false;
+		var engine = ship.GetComponent<ShipEngine>();
+		engine.engineSFX = null;
+		engine.engineType = 0; // its own flame, whose thrust follows the speed
+		engine.engine[0].gameObject.AddComponent<MeshRenderer>();
+		engine.hold = true;
+		ship.gameObject.SetActive(true);
+		Engine.Run(1f);
+		Assert.Equal(new Vector3(0f, 0f, 500f), ship.transform.position);
+		engine.hold = false;
+		Engine.Run(2f);
+		Assert.True(engine.GetCurrentSpeed() > 30f);
+		engine.hold = true;
+		Engine.Run(3f);
+		Assert.True(engine.GetCurrentSpeed() < 3f);
+		Assert.Empty(Engine.errors);
+	}
+
+	/// <summary>Takes the objectives whose destruction it is told of, as a mission does.</summary>
+	class Objectives : MonoBehaviour
+	{
+		public GameObject destroyed;
+		public void OnDestroyObjective(GameObject go) { destroyed = go; }
+	}
+
+	[Fact]
+	public void AnObjectiveWithOnlyASecondListenerTellsItOfItsDestruction()
+	{
+		var mission = Obj("Mission").AddComponent<Objectives>();
+		GameObject beacon = Obj("Beacon", null, false);
+		beacon.AddComponent<Party>().party = eParty.enemy;
+		var hull = beacon.AddComponent<Hull>();
+		hull.type = hullType.Objective;
+		hull.expl = Effect("Expl_Fighter");
+		hull.secondListener = mission.gameObject;
+		beacon.SetActive(true);
+		Engine.Frames(1);
+		hull.Hit(new DamageInfo { damage = 500f });
+		Assert.Same(beacon, mission.destroyed);
 	}
 
 	[Fact]

@@ -1,12 +1,14 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
 /// Playing a mission (job 9): the tutorial (Mission_2) from its start to its end in a space scene
-/// built as Host builds it (Host/SpaceScenes.cs, Host/Prefabs.Missions.cs), and the rules the
-/// missions rest on: unlocking, the loader, the checkpoint and leaving a mission.
+/// built as Host builds it (Host/SpaceScenes.cs, Host/Prefabs.Missions.cs), the turns of missions 8,
+/// 10 and 11 that hang on the ships lost in their battles, and the rules the missions rest on:
+/// unlocking, the loader, the checkpoint and leaving a mission.
 /// </summary>
 public class MissionTests : EngineTest
 {
@@ -48,9 +50,12 @@ public class MissionTests : EngineTest
 		var navigation = root.AddComponent<Navigation>();
 		player.shipPivot = fly.ship = navigation.shipPivot = Obj("Ship", root).transform;
 		player.cannonComponent = new Cannon[0];
+		player.weapon = new[] { null, Obj("RocketLauncher", root, false), Obj("Laser", root, false) }; // the missions fill its rockets
+		player.weapon[1].AddComponent<Cannon>();
 		fly.truster = new[] { Obj("Flame", root).transform };
 		fly.throttleSlider = Obj("Throttle", root).AddComponent<ThrottleSlider>();
 		fly.enabled = false; // the flight itself is the flying job's; here the mission moves the ship
+		Obj("Main Camera", root).AddComponent<Camera>().tag = "MainCamera";
 		navigation.flyPrt = root.AddComponent<ParticleSystem>();
 		navigation.text = Text("JumpTarget", root);
 		navigation.progress = Rendered("Progress", root);
@@ -87,6 +92,74 @@ public class MissionTests : EngineTest
 		}
 		go.SetActive(true);
 		return (mission, satellites);
+	}
+
+	/// <summary>An AI ship as Host's Ship builds it (Host/Prefabs.Space.cs), saved as the asset "Ships/" + name.</summary>
+	static GameObject ShipAsset(string name, hullType type = hullType.Fighter)
+	{
+		Engine.AddResource("Ships/Engines/Engine_1", () => new GameObject("Engine_1"));
+		Engine.AddResource("Effects/Expl_Fighter", () =>
+		{
+			GameObject fx = Obj("Expl_Fighter");
+			fx.AddComponent<AudioSource>();
+			fx.AddComponent<FX_Effect>().particle = new ParticleSystem[0];
+			return fx;
+		});
+		Engine.AddResource("Effects/JumpOut", () => new GameObject("JumpOut"));
+		Engine.AddResource("Missiles/Green", () =>
+		{
+			GameObject missile = Rendered("Green");
+			missile.AddComponent<Collider>().isTrigger = true;
+			missile.AddComponent<Rigidbody>().isKinematic = true;
+			missile.AddComponent<Missile>().type = eMissileType.green;
+			return missile;
+		});
+		Engine.AddResource("Ships/" + name, () =>
+		{
+			GameObject go = Rendered(name);
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<Party>().party = eParty.enemy;
+			go.AddComponent<Hull>().type = type;
+			var engine = go.AddComponent<ShipEngine>();
+			engine.speed = 40f;
+			engine.frontCollidePoint = Obj("Front", go).transform;
+			engine.engine = new[] { Obj("EngineMount", go).transform };
+			var cannon = go.AddComponent<ShipAI>().cannon = Obj("Cannon", go).AddComponent<Cannon>();
+			cannon.barrel = new[] { Obj("Barrel", cannon.gameObject).transform };
+			cannon.missile = Resources.Load("Missiles/Green") as GameObject;
+			go.AddComponent<ShipJumpOut>().jumpOutFXprefab = Resources.Load("Effects/JumpOut") as GameObject;
+			return go;
+		});
+		return Resources.Load("Ships/" + name) as GameObject;
+	}
+
+	/// <summary>A spawner of the prefab (Host's Spawner, Ally for the player's side).</summary>
+	static Spawner Spawner(GameObject parent, GameObject prefab, eParty party = eParty.none, bool active = true)
+	{
+		var spawner = Obj(prefab.name, parent, active).AddComponent<Spawner>();
+		spawner.prefab = prefab;
+		spawner.assignParty = party;
+		return spawner;
+	}
+
+	/// <summary>A held squadron of two ships in one wave.</summary>
+	static Squadron Squadron(GameObject parent, GameObject ship)
+	{
+		var squadron = Obj("Squadron", parent).AddComponent<Squadron>();
+		squadron.prefab = new[] { ship, ship };
+		squadron.waves = 1f;
+		squadron.hold = true;
+		return squadron;
+	}
+
+	/// <summary>Plays for some seconds or until done, closing each console as the pilot does.</summary>
+	static void Play(float seconds, System.Func<bool> done = null)
+	{
+		for (float t = 0f; t < seconds && !(done != null && done()); t += 0.1f)
+		{
+			if (ShipConsole.IsVisible()) ShipConsole.CloseConsole();
+			Engine.Run(0.1f);
+		}
 	}
 
 	[Fact]
@@ -157,6 +230,127 @@ public class MissionTests : EngineTest
 		Engine.Run(2f);
 		Assert.Equal("StartGame", SceneManager.GetActiveScene().name);
 		Assert.Equal(2, Profile.maxMission);
+	}
+
+	[Fact]
+	public void TheEscortGoesOnToThePortalJumpWhenTheFrigateFallsInItsAttack()
+	{
+		SpaceScene();
+		GameObject go = Obj("Mission11(Clone)", null, false);
+		var m = go.AddComponent<Mission_11>();
+		m.location = new[] { 102, 200, 101 };
+		m.loc1 = Obj("Loc1", go);
+		m.loc2 = Obj("Loc2", go);
+		m.loc3 = Obj("Loc3", go);
+		m.start = Obj("Start", m.loc1).transform;
+		m.enforcer = Spawner(go, ShipAsset("Corvette", hullType.Corvette), eParty.friend);
+		GameObject transporter = ShipAsset("Transporter", hullType.Transporter);
+		transporter.AddComponent<CargoHolder>();
+		m.transporter = Spawner(go, transporter, eParty.friend);
+		GameObject frigate = ShipAsset("Frigate", hullType.Corvette);
+		frigate.AddComponent<ey>().engines = Obj("Engines", frigate);
+		m.sFrigate = Spawner(m.loc1, frigate, active: false);
+		go.SetActive(true);
+		Play(20f, () => m.sFrigate.ship && !m.sFrigate.ship.GetComponent<ey>().engines.activeSelf); // out of the portal, its console read
+		Player.SetPos(m.sFrigate.ship.transform.position); // the pilot closes in; the frigate attacks
+		Engine.Run(2f);
+		m.sFrigate.ship.GetComponent<Hull>().Hit(new DamageInfo { damage = 1000f, weapon = Weapon.plasmaCannon, issuer = WeaponIssuer.player });
+		Portal portal = LocationsManager.GetPortal();
+		Play(60f, () => portal.allowPlayerJump); // the transporter goes through, the pilot reads the console
+		Assert.True(portal.allowPlayerJump);
+		Assert.DoesNotContain(Engine.errors, e => e.Contains("Mission_11"));
+	}
+
+	[Fact]
+	public void TheGateBattleCallsTheAlliesOnlyOnceFewerThanHalfTheEnemiesLive()
+	{
+		Player player = SpaceScene();
+		GameObject go = Obj("Mission8(Clone)", null, false);
+		var m = go.AddComponent<Mission_8>();
+		m.location = new[] { 101, 102, 101 };
+		m.loc1 = Obj("Loc1", go);
+		m.loc2 = Obj("Loc2", go);
+		m.loc3 = Obj("Loc3", go);
+		m.beams = new GameObject[0];
+		m.start = Obj("Start", m.loc1).transform;
+		GameObject fighter = ShipAsset("Fighter");
+		m.sqEnemy = new[] { Squadron(m.loc2, fighter), Squadron(m.loc2, fighter) };
+		m.sqAlly = Squadron(m.loc2, ShipAsset("AllyFighter"));
+		m.portal300 = Spawner(m.loc2, ShipAsset("PortalShip", hullType.Corvette), eParty.friend);
+		go.SetActive(true);
+		Play(1f);
+		player.SendMessage("ProceedHiperjump", 102); // what Navigation starts once the ship faces the open gate
+		Play(30f, () => m.sqEnemy[1].IsDeployed()); // the battle's console read, both squadrons out
+		Engine.Run(2f);
+		var enemies = new Queue<GameObject>(Object.FindObjectsOfType(typeof(Hull)).Select(h => ((Hull)h).gameObject).Where(s => s.name.StartsWith("Fighter")));
+		Assert.Equal(4, enemies.Count);
+		for (int alive = 3; alive >= 1; alive--)
+		{
+			Object.Destroy(enemies.Dequeue());
+			Engine.Run(2f);
+			Assert.Equal(alive >= 2, m.sqAlly.hold); // the allies come once fewer than half of the four live
+		}
+	}
+
+	[Fact]
+	public void TheRescueSendsTheSecondPilotToTheGravitorOnceTheFirstIsLost()
+	{
+		Player player = SpaceScene();
+		Obj("PilotVoiceManager").AddComponent<PilotVoiceManager>();
+		Obj("CrewButton").AddComponent<CrewButton>();
+		GameObject radar = Rendered("Radar");
+		radar.AddComponent<MeshFilter>().mesh = new Mesh();
+		var contacts = radar.AddComponent<Radar>();
+		contacts.eye = radar.transform;
+		contacts.colorTable = new[] { Color.white, Color.green, Color.red, Color.yellow };
+		Engine.AddResource("QuadPrefab", () => Rendered("Quad"));
+		GameObject go = Obj("Mission10(Clone)", null, false);
+		var m = go.AddComponent<Mission_10>();
+		m.location = new[] { 101, 102, 200 };
+		m.loc1 = Obj("Loc1", go);
+		m.loc2 = Obj("Loc2", go);
+		m.loc3 = Obj("Loc3", go);
+		m.start = Obj("Start", m.loc1).transform;
+		var crew = new ShipAI[2];
+		for (int id = 1; id <= 2; id++) // Host's CrewShip: a friendly fighter, its cannon on the hull
+		{
+			ShipAI ai = crew[id - 1] = Object.Instantiate(ShipAsset("Fighter"), go.transform).GetComponent<ShipAI>();
+			ai.name = "army_Recruit" + id;
+			ai.transform.position = new Vector3(id * 100f - 150f, 0f, 300f);
+			ai.GetComponent<Party>().party = eParty.friend;
+			ai.crewMemberID = id;
+			ai.cannon = ai.gameObject.AddComponent<Cannon>();
+			ai.cannon.barrel = new[] { Obj("Barrel", ai.gameObject).transform };
+			ai.cannon.missile = Resources.Load("Missiles/Green") as GameObject;
+			ai.gameObject.AddComponent<ScreenQuad>();
+			var member = ai.gameObject.AddComponent<CrewMemberBehaviour>();
+			member.memberID = id;
+			member.recrute = true;
+			ai.gameObject.SetActive(false);
+		}
+		(m.crewMember1, m.crewMember2) = (crew[0], crew[1]);
+		m.sqEnemy = Squadron(m.loc2, ShipAsset("Fighter"));
+		m.sqEnemy.hold = false;
+		m.frigate = Spawner(m.loc2, ShipAsset("Corvette", hullType.Corvette));
+		m.gravitor = Spawner(m.loc2, ShipAsset("Gravitor", hullType.Corvette));
+		m.gravitorFriend = Spawner(m.loc2, m.gravitor.prefab, eParty.friend, false);
+		m.shotSfx = m.loc2.AddComponent<AudioSource>();
+		go.SetActive(true);
+		Play(1f);
+		Player.SetPos(m.crewMember1.transform.position); // both stranded pilots join the crew
+		Play(2f);
+		player.SendMessage("ProceedHiperjump", 102); // to the battle
+		Play(20f, () => m.sqEnemy.IsDeployed());
+		m.crewMember1.GetComponent<Hull>().Hit(new DamageInfo { damage = 1000f, weapon = Weapon.plasmaCannon, issuer = WeaponIssuer.enemy });
+		foreach (Object hull in Object.FindObjectsOfType(typeof(Hull)))
+			if (hull.name.StartsWith("Fighter") || hull.name.StartsWith("Corvette")) Object.Destroy(((Hull)hull).gameObject);
+		Engine.Run(3f);
+		Player.SetPos(m.gravitor.ship.transform.position - new Vector3(0f, 0f, 300f)); // the pilot closes in on the Gravitor
+		Play(5f, () => !m.gravitor.ship.activeSelf); // it surrenders: the friendly one takes its place
+		Engine.Frames(2);
+		Assert.False(m.crewMember1.gameObject.activeSelf);
+		Assert.InRange(Vector3.Distance(m.crewMember2.transform.position, Player.Pos() - Player.Up() * 100f), 0f, 10f);
+		Assert.DoesNotContain(Engine.errors, e => e.Contains("Mission_10"));
 	}
 
 	[Fact]
@@ -233,6 +427,24 @@ public class MissionTests : EngineTest
 		MissionCheckpoint.Clear();
 		briefing.Prepare();
 		Assert.False(briefing.checkpointText.gameObject.activeSelf);
+
+		// A narrow panel (Host gives the text a MUI_LineBreak) breaks the same text into more than two pages:
+		// Previous steps back one page from each of them.
+		briefing.text.gameObject.AddComponent<MUI_LineBreak>().width = 4f; // 20 characters a line
+		Profile.currentMissionIndex = 1;
+		briefing.Prepare();
+		var pages = new List<string> { briefing.text.text };
+		while (!briefing.buttonClose.activeSelf)
+		{
+			briefing.Next();
+			pages.Add(briefing.text.text);
+		}
+		Assert.True(pages.Count > 2 && pages[1] != pages[2]);
+		for (int page = pages.Count - 2; page >= 0; page--)
+		{
+			briefing.Previous();
+			Assert.Equal(pages[page], briefing.text.text);
+		}
 	}
 
 	[Fact]
