@@ -63,6 +63,7 @@ public class FlightTests : EngineTest
 		control.engineB = Obj("EngineB", pivot).transform;
 		fly.truster = new[] { control.engineB };
 		var cannon = Obj("PlasmaCannon", pivot).AddComponent<Cannon>();
+		cannon.barrel = new[] { Obj("Barrel", cannon.gameObject).transform };
 		cannon.enabled = false;
 		player.cannonComponent = new[] { cannon };
 		control.guns = new[] { cannon.transform };
@@ -225,6 +226,53 @@ public class FlightTests : EngineTest
 		Assert.True(Facing() < 0.2f); // turned a little, not snapped round
 		Engine.Run(6f);
 		Assert.True(Facing() > 0.999f);
+	}
+
+	/// <summary>
+	/// The aim assist's lead: ships move only in physics steps, so a slow device that runs two of
+	/// them per rendered frame must not see the target's speed doubled, nor a fast one see it halved.
+	/// </summary>
+	[Fact]
+	public void AimAssistLeadsACrossingShipByItsTrueSpeedWhetherFramesAreSlowerOrFasterThanPhysics()
+	{
+		float step = Engine.frameStep;
+		try
+		{
+			Player player = Ship(false);
+			Cannon cannon = player.cannonComponent[0];
+			var cursor = Obj("InfoCursor", null, false).AddComponent<InfoCursor>(); // inactive: it keeps the target given
+			GameObject target = Obj("Fighter", null, false);
+			target.transform.position = new Vector3(-90f, 0f, 1000f); // crossing 1000 ahead at 60
+			target.AddComponent<Party>().party = eParty.enemy;
+			var body = target.AddComponent<Rigidbody>();
+			body.velocity = new Vector3(60f, 0f, 0f);
+			cursor.pTarget = target.AddComponent<Hull>();
+			cursor.pTarget.enabled = false; // no Start: off ShipsManager's list
+			target.SetActive(true);
+			cannon.aimAssists = true; // as the player's plasma cannon prefab has it
+			cannon.infoCursorTargetter = cursor;
+			cannon.enabled = true;
+			Rigidbody ship = player.GetComponent<Rigidbody>();
+
+			// The angle between the guns and the intercept of a 600 bullet with the true relative velocity.
+			float Miss()
+			{
+				Transform gun = cannon.transform;
+				Vector3 aim = Player.PredictTarget(gun.position, target.transform.position, body.velocity - ship.velocity, 600f);
+				return System.MathF.Acos(Mathf.Min(1f, Vector3.Dot(gun.forward, (aim - gun.position).normalized))) * Mathf.Rad2Deg;
+			}
+
+			Engine.frameStep = 0.04f; // two physics steps of 0.02 a frame
+			Engine.Run(1.5f);
+			Assert.Same(target, cannon.GetAimAssistentTarget());
+			Assert.InRange(Miss(), 0f, 2f); // the lead is 5.7 degrees; twice the speed gives 11.5
+			Engine.frameStep = 0.01f; // a physics step every other frame
+			Engine.Run(1.5f);
+			Assert.Same(target, cannon.GetAimAssistentTarget());
+			Assert.InRange(Miss(), 0f, 2f); // half the speed would lead by 2.9
+			Assert.Empty(Engine.errors);
+		}
+		finally { Engine.frameStep = step; }
 	}
 
 	/// <summary>A gaze button as Host's gaze menu has it: a box collider tagged "Button" where the eyes meet it.</summary>
