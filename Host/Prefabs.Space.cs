@@ -190,11 +190,11 @@ static partial class Prefabs
 		return go;
 	}
 
-	/// <summary>A frigate: a corvette whose engines (ey) a mission hides and shows.</summary>
+	/// <summary>A frigate: a corvette whose engines (ShowHideEngines) a mission hides and shows.</summary>
 	static GameObject Frigate()
 	{
 		GameObject go = Ship("Frigate", hullType.Corvette, RadarType.corvette, 400, 20f, 40f);
-		go.AddComponent<ey>().engines = Make.Add<MeshRenderer>("Engines", go).gameObject;
+		go.AddComponent<ShowHideEngines>().engines = Make.Add<MeshRenderer>("Engines", go).gameObject;
 		return go;
 	}
 

@@ -248,10 +248,10 @@ public class MissionTests : EngineTest
 		transporter.AddComponent<CargoHolder>();
 		m.transporter = Spawner(go, transporter, eParty.friend);
 		GameObject frigate = ShipAsset("Frigate", hullType.Corvette);
-		frigate.AddComponent<ey>().engines = Obj("Engines", frigate);
+		frigate.AddComponent<ShowHideEngines>().engines = Obj("Engines", frigate);
 		m.sFrigate = Spawner(m.loc1, frigate, active: false);
 		go.SetActive(true);
-		Play(20f, () => m.sFrigate.ship && !m.sFrigate.ship.GetComponent<ey>().engines.activeSelf); // out of the portal, its console read
+		Play(20f, () => m.sFrigate.ship && !m.sFrigate.ship.GetComponent<ShowHideEngines>().engines.activeSelf); // out of the portal, its console read
 		Player.SetPos(m.sFrigate.ship.transform.position); // the pilot closes in; the frigate attacks
 		Engine.Run(2f);
 		m.sFrigate.ship.GetComponent<Hull>().Hit(new DamageInfo { damage = 1000f, weapon = Weapon.plasmaCannon, issuer = WeaponIssuer.player });

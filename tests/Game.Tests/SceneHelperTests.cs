@@ -374,12 +374,12 @@ public class SceneHelperTests : EngineTest
 
 		// Mission 11's frigate stops and starts its engines by message.
 		GameObject frigate = Obj("Frigate");
-		var ey = frigate.AddComponent<ey>();
-		ey.engines = Obj("Engines", frigate);
+		var showHide = frigate.AddComponent<ShowHideEngines>();
+		showHide.engines = Obj("Engines", frigate);
 		frigate.SendMessage("HideEngines");
-		Assert.False(ey.engines.activeSelf);
+		Assert.False(showHide.engines.activeSelf);
 		frigate.SendMessage("ShowEngines");
-		Assert.True(ey.engines.activeSelf);
+		Assert.True(showHide.engines.activeSelf);
 
 		// Hidden on the builds listed (dontShowIfAny): on this Google Play build, shown unless Google is listed.
 		var elsewhere = Obj("OtherStores", null, false).AddComponent<PlatformCondition>();

@@ -1,12 +1,11 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 /// <summary>
 /// Toggles the engines object; it must be assigned or these calls throw.
 /// </summary>
 [Serializable]
-public class ey : MonoBehaviour {
+public class ShowHideEngines : MonoBehaviour {
 	public GameObject engines;
 
 	public virtual void HideEngines()
