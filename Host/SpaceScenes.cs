@@ -71,7 +71,7 @@ static partial class Scenes
 		manager.spaceBox = Make.Obj("SpaceBox", m);
 		for (int id = 0; id < 2; id++)
 		{
-			var cubemap = manager.spaceBox.AddComponent<hz>();
+			var cubemap = manager.spaceBox.AddComponent<CubemapRenderer>();
 			cubemap.id = id;
 			cubemap.cubeCamera = manager.cubeCamera;
 			cubemap.mat = new[] { new Material("SpaceBox" + id) };

@@ -29,7 +29,7 @@ public class NavigationTests : EngineTest
 	}
 
 	/// <summary>The map (hub 100 with 101, 102, 103 around it and a star), the LocationsManager with its two cubemaps, the cockpit's console, message line and radar.</summary>
-	static hz[] Space()
+	static CubemapRenderer[] Space()
 	{
 		LocationsManager manager = LocationsMap((100, Vector3.zero), (101, new Vector3(0f, 0f, -40f)), (102, new Vector3(0f, 0f, 40f)), (103, new Vector3(-40f, 0f, 0f)));
 		GameObject m = manager.gameObject;
@@ -37,10 +37,10 @@ public class NavigationTests : EngineTest
 		star.transform.position = new Vector3(0f, 150f, 0f);
 		var colors = star.GetComponent<Star>();
 		(colors.nebulaColor1, colors.nebulaColor2) = (Color.black, Color.white);
-		var sky = new hz[2];
+		var sky = new CubemapRenderer[2];
 		for (int i = 0; i < 2; i++)
 		{
-			sky[i] = manager.spaceBox.AddComponent<hz>();
+			sky[i] = manager.spaceBox.AddComponent<CubemapRenderer>();
 			sky[i].id = i;
 			sky[i].cubeCamera = manager.cubeCamera;
 			sky[i].mat = new[] { new Material("SpaceBox" + i) };
@@ -93,7 +93,7 @@ public class NavigationTests : EngineTest
 	[Fact]
 	public void AGateAimedAtSpeedChargesTheJumpWhichLoadsTheNextLocationAndItsSky()
 	{
-		hz[] sky = Space();
+		CubemapRenderer[] sky = Space();
 		var (player, navigation) = Ship();
 		Engine.Frames(2);
 		Navigation.AddLocations(new[] { 102, 103 });

@@ -5,7 +5,7 @@ using UnityEngine;
 
 [System.Serializable]
 [ExecuteInEditMode]
-public class hz : MonoBehaviour {
+public class CubemapRenderer : MonoBehaviour {
 
 	public Transform cubeCamera;	
 	public int cubemapSize = 128;
