@@ -1,10 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript;
-using UnityScript.Lang;
-using Boo.Lang;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 [Serializable]
 public class ArtificialHorizon : MonoBehaviour

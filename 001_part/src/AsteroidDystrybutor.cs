@@ -1,10 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript;
-using UnityScript.Lang;
-using Boo.Lang;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 [Serializable]
 public class AsteroidDystrybutor : MonoBehaviour
@@ -23,7 +18,7 @@ public class AsteroidDystrybutor : MonoBehaviour
 
 	public GameObject prefab;
 
-	private Transform[] go;
+	private Transform[] asteroids;
 
 	public AsteroidDystrybutor()
 	{
@@ -37,25 +32,24 @@ public class AsteroidDystrybutor : MonoBehaviour
 
 	public virtual void Start()
 	{
-		go = new Transform[num];
-		Transform[] array = go;
+		asteroids = new Transform[num];
 		int i = 0;
-		int length = array.Length;
+		int length = asteroids.Length;
 		while (i < length)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab, transform.position, transform.rotation);
-			array[i] = gameObject.transform;
-			array[i].parent = transform;
-			float num = Rnd.R(1f);
+			GameObject asteroid = UnityEngine.Object.Instantiate(prefab, transform.position, transform.rotation);
+			asteroids[i] = asteroid.transform;
+			asteroids[i].parent = transform;
+			float distanceFraction = Rnd.R(1f);
 			// Scales the elevation spread by distance: at minRadius the factor is 1, at maxRadius
 			// 3500/5000 = 0.7, so far asteroids sit flatter.
-			float num2 = minRadius / ((maxRadius - minRadius) * num + minRadius);
-			array[i].Rotate(UnityEngine.Random.Range(-heightDeg / 2, heightDeg / 2) * num2, Rnd.R(360f), Rnd.R(360f));
+			float elevationScale = minRadius / ((maxRadius - minRadius) * distanceFraction + minRadius);
+			asteroids[i].Rotate(UnityEngine.Random.Range(-heightDeg / 2, heightDeg / 2) * elevationScale, Rnd.R(360f), Rnd.R(360f));
 			// Moves along the rotated forward, giving a random point in a spherical shell between
 			// minRadius and maxRadius.
-			array[i].position += array[i].forward * Rnd.R(minRadius, maxRadius);
-			float num3 = Rnd.R(minScale, maxScale);
-			array[i].localScale = new Vector3(num3, num3, num3);
+			asteroids[i].position += asteroids[i].forward * Rnd.R(minRadius, maxRadius);
+			float scale = Rnd.R(minScale, maxScale);
+			asteroids[i].localScale = new Vector3(scale, scale, scale);
 			i++;
 		}
 	}

@@ -1,8 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript;
-using UnityScript.Lang;
-using Boo.Lang;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

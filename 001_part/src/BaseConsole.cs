@@ -1,10 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript;
-using UnityScript.Lang;
-using Boo.Lang;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 [Serializable]
 public class BaseConsole : MonoBehaviour
@@ -36,7 +31,7 @@ public class BaseConsole : MonoBehaviour
 
 	public static void CloseConsole()
 	{
-		if ((bool)instance)
+		if (instance)
 		{
 			instance.CloseConsoleNow();
 		}
@@ -44,7 +39,7 @@ public class BaseConsole : MonoBehaviour
 
 	public static void Show(string s)
 	{
-		if ((bool)instance)
+		if (instance)
 		{
 			instance.gameObject.SetActive(true);
 			instance.SetTextInternal(s);
@@ -53,7 +48,7 @@ public class BaseConsole : MonoBehaviour
 
 	public static bool IsVisible()
 	{
-		return (bool)instance && instance.gameObject.activeSelf;
+		return instance && instance.gameObject.activeSelf;
 	}
 
 	private void SetTextInternal(string t)
