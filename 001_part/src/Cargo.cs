@@ -34,18 +34,18 @@ public class Cargo : MonoBehaviour
 		if (attached == false && inHolder == false)
 		{
 			transform.position = Vector3.Lerp(transform.position, holderPosition, Time.deltaTime * speed);
-			Quaternion quaternion = cargoHolder.transform.rotation;
+			Quaternion targetRotation = cargoHolder.transform.rotation;
 			// Containers face backwards relative to their holder, hence the 180 degree turn about
 			// up.
-			quaternion *= Quaternion.AngleAxis(180f, Vector3.up);
-			transform.rotation = Quaternion.Lerp(transform.rotation, quaternion, Time.deltaTime * speed);
+			targetRotation *= Quaternion.AngleAxis(180f, Vector3.up);
+			transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * speed);
 			if ((transform.position - holderPosition).magnitude < 1f)
 			{
 				inHolder = true;
 				transform.position = holderPosition;
-				quaternion = cargoHolder.transform.rotation;
-				quaternion *= Quaternion.AngleAxis(180f, Vector3.up);
-				transform.rotation = quaternion;
+				targetRotation = cargoHolder.transform.rotation;
+				targetRotation *= Quaternion.AngleAxis(180f, Vector3.up);
+				transform.rotation = targetRotation;
 				cargoHolder.Complete(this);
 			}
 		}

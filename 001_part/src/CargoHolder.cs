@@ -60,12 +60,12 @@ public class CargoHolder : MonoBehaviour
 		Vector3 result;
 		if (addPosition != 0)
 		{
-			float num = 0;
+			float halfLength = 0;
 			if (forCargo != null)
 			{
-				num = forCargo.cargoSize;
+				halfLength = forCargo.cargoSize;
 			}
-			result = transform.position + transform.forward * (addPosition + num);
+			result = transform.position + transform.forward * (addPosition + halfLength);
 		}
 		else
 		{
@@ -80,16 +80,16 @@ public class CargoHolder : MonoBehaviour
 	/// </summary>
 	public virtual Vector3 GetCargoHolderPosition(Cargo forCargo, bool forTransporter)
 	{
-		Vector3 vector = GetCargoHolderPosition(forCargo);
+		Vector3 position = GetCargoHolderPosition(forCargo);
 		if (forCargo != null)
 		{
-			vector -= (forCargo.cargoSize + 16f) * transform.forward;
+			position -= (forCargo.cargoSize + 16f) * transform.forward;
 		}
 		if (addPosition == 0)
 		{
-			vector -= transform.forward * 3f;
+			position -= transform.forward * 3f;
 		}
-		return vector;
+		return position;
 	}
 
 	public virtual Vector3 GetCargoDetachPosition()
@@ -126,15 +126,15 @@ public class CargoHolder : MonoBehaviour
 	{
 		cargosInHolder++;
 		GrowSector(cargo.type, 1);
-		int num = 0;
-		while (num < cargos.Length)
+		int i = 0;
+		while (i < cargos.Length)
 		{
-			if (cargos[num] == null)
+			if (cargos[i] == null)
 			{
-				cargos[num] = cargo;
+				cargos[i] = cargo;
 				break;
 			}
-			num++;
+			i++;
 		}
 	}
 
@@ -143,35 +143,35 @@ public class CargoHolder : MonoBehaviour
 		// Decremented even when no container is found, so the counter can drop below the real
 		// count.
 		cargosInHolder--;
-		int num = cargos.Length - 1;
-		while (num >= 0)
+		int i = cargos.Length - 1;
+		while (i >= 0)
 		{
-			if (cargos[num] != null)
+			if (cargos[i] != null)
 			{
-				Cargo cargo = cargos[num];
-				cargos[num] = null;
+				Cargo cargo = cargos[i];
+				cargos[i] = null;
 				GrowSector(cargo.type, -1);
 				return cargo;
 			}
-			num--;
+			i--;
 		}
 		return null;
 	}
 
 	public virtual GameObject[] GetObjects()
 	{
-		GameObject[] array = new GameObject[cargos.Length];
-		int num = 0;
-		int num2 = 0;
-		while (num2 < cargos.Length)
+		GameObject[] objects = new GameObject[cargos.Length];
+		int count = 0;
+		int i = 0;
+		while (i < cargos.Length)
 		{
-			if (cargos[num2] != null)
+			if (cargos[i] != null)
 			{
-				array[num++] = cargos[num2].gameObject;
+				objects[count++] = cargos[i].gameObject;
 			}
-			num2++;
+			i++;
 		}
-		return array;
+		return objects;
 	}
 
 	public virtual Cargo GetCargoAt(int idx)
@@ -181,17 +181,17 @@ public class CargoHolder : MonoBehaviour
 
 	public virtual int Count()
 	{
-		int num = 0;
-		int num2 = 0;
-		while (num2 < cargos.Length)
+		int count = 0;
+		int i = 0;
+		while (i < cargos.Length)
 		{
-			if (cargos[num2] != null)
+			if (cargos[i] != null)
 			{
-				num++;
+				count++;
 			}
-			num2++;
+			i++;
 		}
-		return num;
+		return count;
 	}
 
 	public virtual bool AddCargo(int type, int count)
@@ -215,26 +215,26 @@ public class CargoHolder : MonoBehaviour
 			lastType = type;
 			for (int i = 0; i < count; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(CargoManager.GetCargoPrefab(type - 1), transform.position, Quaternion.identity);
-				gameObject.transform.parent = transform;
-				gameObject.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-				Cargo cargo = (Cargo)gameObject.GetComponent(typeof(Cargo));
+				GameObject cargoObject = UnityEngine.Object.Instantiate(CargoManager.GetCargoPrefab(type - 1), transform.position, Quaternion.identity);
+				cargoObject.transform.parent = transform;
+				cargoObject.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+				Cargo cargo = (Cargo)cargoObject.GetComponent(typeof(Cargo));
 				cargo.cargoSize = CargoManager.GetCargoSize(type - 1).z / 2f;
 				if (!engine)
 				{
 					if (addPosition == 0)
 					{
-						gameObject.transform.localPosition = new Vector3(0f, 0f, 6f);
+						cargoObject.transform.localPosition = new Vector3(0f, 0f, 6f);
 					}
 					else
 					{
-						gameObject.transform.localPosition = new Vector3(0f, 0f, addPosition + cargo.cargoSize);
+						cargoObject.transform.localPosition = new Vector3(0f, 0f, addPosition + cargo.cargoSize);
 					}
 				}
 				else
 				{
 					// With an engine the row starts tractorOffset further out, plus a 3-unit gap.
-					gameObject.transform.localPosition = new Vector3(0f, 0f, CargoManager.tractorOffset + addPosition + cargo.cargoSize + 3f);
+					cargoObject.transform.localPosition = new Vector3(0f, 0f, CargoManager.tractorOffset + addPosition + cargo.cargoSize + 3f);
 				}
 				PushCargo(cargo);
 			}
@@ -247,8 +247,8 @@ public class CargoHolder : MonoBehaviour
 	{
 		// Clamped to the holder count; a null pop still ends the loop and clears lastType.
 		count = Mathf.Min(count, cargosInHolder);
-		int num = 0;
-		while (num < count)
+		int i = 0;
+		while (i < count)
 		{
 			Cargo cargo = PopBackCargo();
 			if (cargo == null)
@@ -260,7 +260,7 @@ public class CargoHolder : MonoBehaviour
 			if (_knownCargo) cargo.gameObject.transform.parent = transform.parent;
 			cargo.Detach(_knownCargo);
 			lastType = cargo.type;
-			num++;
+			i++;
 		}
 		// The receiving holder applies to one DetachCargo call only.
 		_knownCargo = null;
@@ -278,8 +278,8 @@ public class CargoHolder : MonoBehaviour
 	public virtual void RemoveCargo(int count, bool destroy)
 	{
 		count = Mathf.Min(count, cargosInHolder);
-		int num = 0;
-		while (num < count)
+		int i = 0;
+		while (i < count)
 		{
 			Cargo cargo = PopBackCargo();
 			if (cargo == null)
@@ -296,7 +296,7 @@ public class CargoHolder : MonoBehaviour
 			{
 				cargo.gameObject.SetActive(false);
 			}
-			num++;
+			i++;
 		}
 		_knownCargo = null;
 	}

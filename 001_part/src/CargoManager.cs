@@ -34,7 +34,7 @@ public class CargoManager : MonoBehaviour
 		{
 			// Prefabs load as Cargo_1 to Cargo_N and are stored at index i - 1; each one needs a
 			// MeshFilter.
-			cargoPrefabs[i - 1] = UnityEngine.Resources.Load("Ships/Transporter/Cargo_" + i) as GameObject;
+			cargoPrefabs[i - 1] = Resources.Load("Ships/Transporter/Cargo_" + i) as GameObject;
 			sizeByType[i - 1] = ((MeshFilter)cargoPrefabs[i - 1].GetComponent(typeof(MeshFilter))).sharedMesh.bounds.size;
 			i++;
 		}

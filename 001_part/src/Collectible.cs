@@ -69,9 +69,9 @@ public class Collectible : MonoBehaviour
 		}
 		if (!hooked && quad)
 		{
-			Vector3 vector = transform.position - Camera.main.transform.position;
-			quad.position = Camera.main.transform.position + vector.normalized * 25f;
-			quad.rotation = Quaternion.LookRotation(vector);
+			Vector3 fromCamera = transform.position - Camera.main.transform.position;
+			quad.position = Camera.main.transform.position + fromCamera.normalized * 25f;
+			quad.rotation = Quaternion.LookRotation(fromCamera);
 		}
 		// Lets markerVisible be set from outside; Update passes the change through the property.
 		if (markerVisible != lastDisplayMarker)
