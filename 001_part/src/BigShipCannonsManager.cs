@@ -54,13 +54,13 @@ public class BigShipCannonsManager : MonoBehaviour {
 		while(true) {
 			yield return new WaitForSeconds(0.5f);
 
-			bool nv;
-			if(Vector3.SqrMagnitude(Player.Pos() - transform.position) < viewDistance) nv = true;
-			else nv = false;
+			bool inRange;
+			if(Vector3.SqrMagnitude(Player.Pos() - transform.position) < viewDistance) inRange = true;
+			else inRange = false;
 
 
-			if(visible != nv) {
-				visible = nv;
+			if(visible != inRange) {
+				visible = inRange;
 				foreach(GameObject cannonOne in cannon) if(cannonOne) cannonOne.SetActive(visible);
 			}
 		}

@@ -28,19 +28,19 @@ public class CheckAppInstalled : MonoBehaviour
 	public virtual void Start()
 	{
 		isInstalled = false;
-		AndroidJavaObject androidJavaObject = null;
+		AndroidJavaObject launchIntent = null;
 		try
 		{
-			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject androidJavaObject2 = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaObject androidJavaObject3 = androidJavaObject2.Call<AndroidJavaObject>("getPackageManager", new object[0]);
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager", new object[0]);
 			// A null intent or any exception leaves isInstalled false.
-			androidJavaObject = androidJavaObject3.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { bundleID });
+			launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { bundleID });
 		}
 		catch (Exception)
 		{
 		}
-		if ((object)androidJavaObject != null)
+		if (launchIntent != null)
 		{
 			isInstalled = true;
 		}

@@ -70,7 +70,7 @@ public class CloudSave_Game : CloudSave_GameInterface
     /// </summary>
     public override bool CanSendChangedLocalSaveInCurrentLevel ()
 	{
-		return !String.Equals (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, "loading", StringComparison.OrdinalIgnoreCase);
+		return !String.Equals (SceneManager.GetActiveScene().name, "loading", StringComparison.OrdinalIgnoreCase);
     }
 
 
@@ -81,7 +81,7 @@ public class CloudSave_Game : CloudSave_GameInterface
 	/// </summary>
 	public override bool ShowCloudSavesConflictMessageBox ()
 	{
-		if (!String.Equals (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, LoadingLevel.levelMainMenu, StringComparison.OrdinalIgnoreCase))
+		if (!String.Equals (SceneManager.GetActiveScene().name, LoadingLevel.levelMainMenu, StringComparison.OrdinalIgnoreCase))
 		{
 			return false;
 		}

@@ -14,20 +14,16 @@ public class CrewUpgradeMenu : MonoBehaviour {
 	
 	virtual public void ShowMember (int id) {
 
-		var menu = this;
-
 		memberID = id;
 		memberName.text = Trl.Get("tCrewMember"+id);
 
-		menu.UpdatePointsText();
-		menu.UpdateProgressBar();
+		UpdatePointsText();
+		UpdateProgressBar();
 	}
 
 
 	
 	virtual public void Upgrade (int skill) {
-
-		var menu = this;
 
 		Crew crew = Profile.GetCrew();
 
@@ -36,8 +32,8 @@ public class CrewUpgradeMenu : MonoBehaviour {
 		crew.GetMemberByIndex(memberID - 1).Upgrade(skill);
 		Crew.upgradePoints--;
 
-		menu.UpdatePointsText();
-		menu.UpdateProgressBar();
+		UpdatePointsText();
+		UpdateProgressBar();
 	}
 
 

@@ -48,14 +48,14 @@ public class DebrisManager : MonoBehaviour {
 
 		if(player)
 		{
-			var asta = debris[debrisIndex];
+			var piece = debris[debrisIndex];
 
 			debrisIndex = (debrisIndex + 1) % debrisNum;
 
 
 			// A piece is kept while it lies within range of a point half the range ahead of the
 			// player; otherwise it is moved ahead again.
-			if(Vector3.SqrMagnitude(player.transform.position + player.transform.forward * range / 2 - asta.transform.position) <= range * range)
+			if(Vector3.SqrMagnitude(player.transform.position + player.transform.forward * range / 2 - piece.transform.position) <= range * range)
 			{
 				return;
 			}
@@ -63,7 +63,7 @@ public class DebrisManager : MonoBehaviour {
 			float size = range/4;
 
 			// The piece is placed range units ahead, jittered by ±25 on each axis.
-			asta.transform.position = player.transform.position + player.transform.forward * range + new Vector3(Rnd.R(-size, size), Rnd.R(-size, size), Rnd.R(-size, size));
+			piece.transform.position = player.transform.position + player.transform.forward * range + new Vector3(Rnd.R(-size, size), Rnd.R(-size, size), Rnd.R(-size, size));
 
 		}
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 
 /// <summary>
@@ -98,8 +96,8 @@ public class HUDIconPosition : MonoBehaviour {
 	public virtual Vector2 GetFrustrumSizeAt(Camera cam, float dist)
 	{
 		// Full frustum height at dist from the vertical FOV; width is height times aspect.
-		float num = 2f * dist * Mathf.Tan(cam.fieldOfView * 0.5f * ((float)Math.PI / 180f));
-		return new Vector2(num * cam.aspect, num);
+		float height = 2f * dist * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+		return new Vector2(height * cam.aspect, height);
 	}
 
 	public virtual void ValidateHand(bool isLeftHand)
@@ -129,9 +127,9 @@ public class HUDIconPosition : MonoBehaviour {
 		{
 			for (int i = 0; i < transform.childCount; i++)
 			{
-				float x2 = transform.GetChild(i).localPosition.x * -1f;
+				float childX = transform.GetChild(i).localPosition.x * -1f;
 				Vector3 childPos = transform.GetChild(i).localPosition;
-				childPos.x = x2;
+				childPos.x = childX;
 				transform.GetChild(i).localPosition = childPos;
 			}
 		}
