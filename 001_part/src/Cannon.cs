@@ -349,7 +349,7 @@ public virtual IEnumerator SingleShoot(GameObject target)
 	
 	// Kept so the coroutine hides the barrel that fired even though bIndex has moved on by the
 	// time it resumes.
-	var tmp = bIndex;
+	var firedBarrel = bIndex;
 	bIndex = (bIndex+1)%barrel.Length;
 	
 	if(ammo > 0)
@@ -361,7 +361,7 @@ public virtual IEnumerator SingleShoot(GameObject target)
 	// The barrel object acts as the muzzle flash and stays visible for 0.07 s.
 	yield return new WaitForSeconds(0.07f);
 	
-	barrel[tmp].gameObject.SetActive(false);
+	barrel[firedBarrel].gameObject.SetActive(false);
 	if(fire2)	fire2.SetActive(false);
 }
 
@@ -479,9 +479,8 @@ public virtual void Update ()
         var dir2 = target.transform.position - Camera.main.transform.position;
         rocketCursor.transform.position = Camera.main.transform.position + dir2.normalized * 4;
         rocketCursor.transform.rotation = Quaternion.LookRotation(dir2);
-        var oo = 0;
         var angles = rocketCursor.transform.localEulerAngles;
-        angles.z = oo;
+        angles.z = 0;
         rocketCursor.transform.localEulerAngles = angles;
         rocketCursor.SetActive(true);
       }
@@ -501,9 +500,8 @@ public virtual void Update ()
 
         rocketCursor.transform.position = Camera.main.transform.position + dir5.normalized * 4;
         rocketCursor.transform.rotation = Quaternion.LookRotation(dir5);
-        var oo2 = 0;
         var angles2 = rocketCursor.transform.localEulerAngles;
-        angles2.z = oo2;
+        angles2.z = 0;
         rocketCursor.transform.localEulerAngles = angles2;
         if(Buttons.GetFireButton(fireButton))
         {
@@ -524,9 +522,9 @@ public virtual void Update ()
 		Vector3 t;
 		
       t = pTarget.transform.position - barrel[0].position;
-      var ac = t.magnitude;
+      var distance = t.magnitude;
       
-      if(ac < 500)
+      if(distance < 500)
       {
         // Double fire waits one delay per barrel because all barrels fire together.
         if(singleFire)	time = Time.time + shootDelay;
@@ -541,7 +539,7 @@ public virtual void Update ()
       
         // Fires only when the target lies within the accuracy cone; otherwise it checks again
         // after half a second.
-        if(Vector3.Dot(t/ac, barrel[0].forward) > accuracy)
+        if(Vector3.Dot(t/distance, barrel[0].forward) > accuracy)
           Shoot(pTarget);
         else	time += 0.5f;
       }

@@ -13,9 +13,9 @@ public class FX_Manager : MonoBehaviour {
 	public FX_Effect[] data;
 	
 //	----------------------------------------------------------------------------------------------
-	private FX_Effect GetPrivate (GameObject mis, Vector3 pos, Vector3 scale, Vector3 bounds){
+	private FX_Effect GetPrivate (GameObject prefab, Vector3 pos, Vector3 scale, Vector3 bounds){
 		//if a missing prefab reference is suspected
-		if (!mis){
+		if (!prefab){
 			Debug.LogError("FX_Manager - request for null");
 			return null;
 		}		
@@ -27,7 +27,7 @@ public class FX_Manager : MonoBehaviour {
 		}
 
 		//Calculate which range to use for the array
-		int index = (int)((FX_Effect)mis.GetComponent( typeof(FX_Effect) )).type;
+		int index = (int)((FX_Effect)prefab.GetComponent( typeof(FX_Effect) )).type;
 		// The FX_Effect type value picks the slot range; values outside 0..7 would index another
 		// type's range or past the array.
 		if (index < 0 || index>=types){ Debug.LogError("Error wrong FX type: "+index); return null; }
@@ -43,7 +43,7 @@ public class FX_Manager : MonoBehaviour {
 			if (f==null) {
 				// The first empty slot means no free pooled instance came before it, so a new
 				// clone fills it.
-				GameObject clone = Instantiate(mis) as GameObject;
+				GameObject clone = Instantiate(prefab) as GameObject;
 				clone.transform.localScale = scale;
 
 				//If a surface is given calculate burursts
@@ -103,21 +103,21 @@ public class FX_Manager : MonoBehaviour {
 	}
 		
 //	----------------------------------------------------------------------------------------------
-	public static FX_Effect Get(GameObject mis, Vector3 pos){
+	public static FX_Effect Get(GameObject prefab, Vector3 pos){
 		// The manager creates itself on first use, so no scene setup is needed.
 		if (!instance) FX_Manager.Init();
 		// Unit scale and zero bounds skip the particle-surface setup.
-		return instance.GetPrivate(mis, pos, new Vector3(1,1,1), new Vector3(0,0,0));
+		return instance.GetPrivate(prefab, pos, new Vector3(1,1,1), new Vector3(0,0,0));
 	}
 	
-	public static FX_Effect Get(GameObject mis, Vector3 pos, Vector3 scale){
+	public static FX_Effect Get(GameObject prefab, Vector3 pos, Vector3 scale){
 		if (!instance) FX_Manager.Init();
-		return instance.GetPrivate(mis, pos, scale, new Vector3(0,0,0));
+		return instance.GetPrivate(prefab, pos, scale, new Vector3(0,0,0));
 	}
 
-	public static FX_Effect Get(GameObject mis, Vector3 pos, Vector3 scale, Vector3 bounds){
+	public static FX_Effect Get(GameObject prefab, Vector3 pos, Vector3 scale, Vector3 bounds){
 		if (!instance) FX_Manager.Init();
-		return instance.GetPrivate(mis, pos, scale, bounds);
+		return instance.GetPrivate(prefab, pos, scale, bounds);
 	}
 
 //	----------------------------------------------------------------------------------------------
