@@ -113,9 +113,9 @@ public virtual void Update ()
 	if(limitYAngle.magnitude > 0)
 	{
 		float y = Mathf.Clamp(pTurret.localEulerAngles.y, limitYAngle.x, limitYAngle.y);
-		Vector3 t = pTurret.localEulerAngles;
-    t.y = y;
-    pTurret.localEulerAngles = t;
+		Vector3 turretAngles = pTurret.localEulerAngles;
+    turretAngles.y = y;
+    pTurret.localEulerAngles = turretAngles;
 	}
 	
 	dot = Vector3.Dot(pBarrel.up, ePos);
@@ -123,9 +123,9 @@ public virtual void Update ()
 	pBarrel.Rotate(-dot*Time.deltaTime*rotateSpeed, 0, 0);
   // Euler angles wrap at 360, so 280 to 355 is a pitch from 80 to 5 degrees upward.
   float x = Mathf.Clamp(pBarrel.localEulerAngles.x, 280, 355);
-  Vector3 t2 = pBarrel.localEulerAngles;
-  t2.x = x;
-  pBarrel.localEulerAngles = t2;
+  Vector3 barrelAngles = pBarrel.localEulerAngles;
+  barrelAngles.x = x;
+  pBarrel.localEulerAngles = barrelAngles;
 }
 
 

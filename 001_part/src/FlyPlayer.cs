@@ -209,12 +209,12 @@ public class FlyPlayer : MonoBehaviour {
 		
 		//Check for upcoming obsticales
 		if (Player.autoThrottle){
-			Vector3 o = ship.position+ship.forward*3;
+			Vector3 origin = ship.position+ship.forward*3;
 			RaycastHit hit = new RaycastHit();
 			// A thinner probe is used inside a base. The cast starts 3 units ahead and reaches
 			// farther at higher speed; at 80 it reaches 18.
-			int s = Player.inBase ? 1 : 4;
-			if (Physics.SphereCast( o, s, ship.forward, out hit, 10+chNewSpeed/10, layerMask)) {
+			int radius = Player.inBase ? 1 : 4;
+			if (Physics.SphereCast( origin, radius, ship.forward, out hit, 10+chNewSpeed/10, layerMask)) {
 				speedPercent = 0;
 				chNewSpeed = 0;
 			}
