@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -11,7 +10,7 @@ public class HideMeshOnStart : MonoBehaviour {
 	public virtual void Awake()
 	{
 		// Hides the mesh from the first frame if a renderer exists.
-		if((bool) GetComponent<Renderer>()){
+		if(GetComponent<Renderer>()){
 			GetComponent<Renderer>().enabled = false;
 		}
 	}

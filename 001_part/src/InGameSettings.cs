@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -7,13 +6,13 @@ public class InGameSettings : MonoBehaviour {
 	public virtual void SaveSettings()
 	{
 		MUI_data.Save();
-		bool lh = MUI_data.Get(eSettingsCheck.handsLeft);
+		bool leftHanded = MUI_data.Get(eSettingsCheck.handsLeft);
 		HUDIconPosition[] icons = ((HUDIconPosition[])UnityEngine.Object.FindObjectsOfType(typeof(HUDIconPosition)));
 
 		for (int i = 0; i < icons.Length; i++)
 		{
 			HUDIconPosition icon = icons[i];
-			icon.ValidateHand(lh);
+			icon.ValidateHand(leftHanded);
 		}
 		Player.UpdateSettings();
 	}

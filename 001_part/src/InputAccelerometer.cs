@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -26,7 +25,7 @@ public class InputAccelerometer : MonoBehaviour {
 		// doubled then clamped to unit length.
 		currentDir.y = Input.acceleration.y * Input.acceleration.y - 0.5f;
 		currentDir *= 2f;
-		currentDir = Vector3.ClampMagnitude(currentDir, (float)1);
+		currentDir = Vector3.ClampMagnitude(currentDir, 1f);
 	}
 
 	public static Vector2 GetAxis()

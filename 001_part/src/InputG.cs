@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -9,10 +8,6 @@ public class InputG : MonoBehaviour {
 
 	[NonSerialized]
 	public static bool L;
-
-	static InputG()
-	{
-	}
 
 	public static void Check()
 	{
@@ -36,7 +31,7 @@ public class InputG : MonoBehaviour {
 	{
 		// Left half of the screen sets L, right half including the middle sets R; multiple touches
 		// can set both.
-		if (!(pos.x >= (float)Screen.width * 0.5f))
+		if (!(pos.x >= Screen.width * 0.5f))
 		{
 			L = true;
 		}
