@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -34,7 +33,7 @@ public class MissileManager : MonoBehaviour {
 		
 		int type = (int)((Missile)mis.GetComponent(typeof(Missile))).type;
 		if( type < 0 || type >= 10 ){
-			Debug.LogError(RuntimeServices.op_Addition("Error wrong missile type: ",type));
+			Debug.LogError("Error wrong missile type: " + type);
 			return null;
 		}
 		
@@ -48,13 +47,13 @@ public class MissileManager : MonoBehaviour {
 			// yet.
 			if( item == null ){
 				
-				var instance = UnityEngine.Object.Instantiate(mis) as GameObject;
-				item = (Missile) instance.GetComponent(typeof(Missile));
+				var missileObject = UnityEngine.Object.Instantiate(mis) as GameObject;
+				item = (Missile) missileObject.GetComponent(typeof(Missile));
 				
 				// A property block tints each copy without creating a new material per missile.
 				MaterialPropertyBlock block = new MaterialPropertyBlock();
 				block.SetColor("_Color", item.color);
-				((Renderer) instance.GetComponent(typeof(Renderer))).SetPropertyBlock(block);
+				((Renderer) missileObject.GetComponent(typeof(Renderer))).SetPropertyBlock(block);
 				
 				data[idx+c] = item;
 				

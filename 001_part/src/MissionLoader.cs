@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -33,10 +32,10 @@ public class MissionLoader : MonoBehaviour {
 		
 		// The prefab path is "Missions/Mission" followed by the number; mission 15 loads
 		// "Missions/Mission15".
-		UnityEngine.Object _missionObj = Resources.Load(RuntimeServices.op_Addition("Missions/Mission",_mission));
+		UnityEngine.Object _missionObj = Resources.Load("Missions/Mission" + _mission);
 		
 		if( !_missionObj ){
-			Debug.LogError(RuntimeServices.op_Addition("Mission not found: Missions/Mission", _mission ));
+			Debug.LogError("Mission not found: Missions/Mission" + _mission );
 			return ;
 		}
 		

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -59,12 +58,12 @@ public class MissionSelectBuilder : MonoBehaviour {
 					}
 				}
 				
-				GameObject _item = Instantiate(prefab, this.transform);		
+				GameObject itemObject = Instantiate(prefab, this.transform);		
 				
-				LinePath path = (LinePath) _item.GetComponent(typeof(LinePath));
-				MissionItem item = (MissionItem) _item.GetComponent(typeof(MissionItem));
+				LinePath path = (LinePath) itemObject.GetComponent(typeof(LinePath));
+				MissionItem item = (MissionItem) itemObject.GetComponent(typeof(MissionItem));
 				
-				_item.transform.position = positions.GetChild(index).position;
+				itemObject.transform.position = positions.GetChild(index).position;
 				
 				// A connecting line is drawn only when a next item will also be shown; in the
 				// locked game this stops at index 3.
@@ -83,7 +82,7 @@ public class MissionSelectBuilder : MonoBehaviour {
 					}
 				}
 				
-				_item.SendMessage("MUI_SetFunctionParam",index);
+				itemObject.SendMessage("MUI_SetFunctionParam",index);
 				
 				item.textNumber.text = String.Empty+(index+1);
 				item.textTitle.text = "tMission"+MissionSelect.GetMissionNumber(index);
