@@ -26,12 +26,10 @@ public class MenuControl : MonoBehaviour {
 	}
 	
 	public virtual void Start () {
-		MenuControl _self = this ;
-		
 		MusicManager.Menu();
 		
 		if( Profile.gameMode == 1 ){
-			StartCoroutine( _self.DisplayNextMission() );
+			StartCoroutine( DisplayNextMission() );
 		}
 		
 		FadeInOut.In(0.5f);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 
 
 [System.Serializable]
@@ -46,7 +45,7 @@ public class MenuVRRotate : MonoBehaviour
 
 		// Integer division snaps the head yaw down to a multiple of 90, for example 135 becomes
 		// 90.
-		var angle = UnityBuiltins.parseInt(head.localEulerAngles.y) / 90 * 90;
+		var angle = (int)head.localEulerAngles.y / 90 * 90;
 		var rotateNow = false;
 		// Yaws above 180 are mapped to 180 minus the yaw, so they come out negative; for example
 		// 270 gives -90.

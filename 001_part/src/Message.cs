@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text.RegularExpressions;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -53,7 +52,7 @@ public partial class Message : MonoBehaviour {
 	}
 	
 	public static void Show(string t, int param){
-		instance.SetTextInternal(t, RuntimeServices.op_Addition(String.Empty, param));
+		instance.SetTextInternal(t, param.ToString());
 		instance.hideTime = Time.time + 1000000;
 	}
 	
@@ -136,19 +135,17 @@ public partial class Message : MonoBehaviour {
 		
 		transform.eulerAngles = lastRotation;
 
-		var tmp = bgSize.x / transform.lossyScale.x;
-		var tmp2 = bgSize.y / transform.lossyScale.y;
+		var width = bgSize.x / transform.lossyScale.x;
+		var height = bgSize.y / transform.lossyScale.y;
 
-		Vector3 _scale = new Vector3( tmp, tmp2, 1) ;
-		_scale += new Vector3(5,5,0);
+		Vector3 scale = new Vector3( width, height, 1) ;
+		scale += new Vector3(5,5,0);
 		
-		background.transform.localScale = _scale;
+		background.transform.localScale = scale;
 		background.SendMessage("Calculate");
 	}
 	
 	private void AnimateTextChange(string t){
-		Message _self = this ;
-		
 		t = t.Trim();
 				
 		if(t == text.text) return;
@@ -162,11 +159,11 @@ public partial class Message : MonoBehaviour {
 		if( busyShow )
 		{
 			text.text = t;
-			_self.RefreshBackground();
+			RefreshBackground();
 		} else
 		{
 			showQueued = true;
-			StartCoroutine(_self.Coroutine_TextChange( t ) );
+			StartCoroutine(Coroutine_TextChange( t ) );
 		}
 		
 		MUI_Sound.Play( 1 );
@@ -174,10 +171,10 @@ public partial class Message : MonoBehaviour {
 	
 	private IEnumerator Coroutine_TextChange(string t) {	
 		// Texts that differ only in digits, such as counters, update without animation.
-		string consoleText = Regex.Replace(text.text,"[0-9]",String.Empty);
-		string currentText = Regex.Replace(t,"[0-9]",String.Empty);
+		string shownWithoutDigits = Regex.Replace(text.text,"[0-9]",String.Empty);
+		string newWithoutDigits = Regex.Replace(t,"[0-9]",String.Empty);
 		
-		if( consoleText == currentText )
+		if( shownWithoutDigits == newWithoutDigits )
 		{
 			text.text = t; 
 			RefreshBackground();
