@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -22,10 +20,6 @@ public class HorizontalAngle : MonoBehaviour {
 	[NonSerialized]
 	public static HorizontalAngle instance;
 
-	static HorizontalAngle()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		// Removed outside VR mode and on Oculus, so instance stays null there and AddDrift would
@@ -43,7 +37,7 @@ public class HorizontalAngle : MonoBehaviour {
 
 	public virtual void Start()
 	{
-		if ((bool)headRotation && Player.VR)
+		if (headRotation && Player.VR)
 		{
 			StartCoroutine(Co_Start());
 		}
@@ -70,17 +64,16 @@ public class HorizontalAngle : MonoBehaviour {
 
 	public virtual void Update()
 	{
-		frontAngle += (float)gyroDrift * Time.deltaTime;
-		myAngle += (float)gyroDrift * Time.deltaTime;
+		frontAngle += gyroDrift * Time.deltaTime;
+		myAngle += gyroDrift * Time.deltaTime;
 		// The shown angle eases toward the target only when they differ by more than half a
 		// degree, avoiding constant tiny corrections.
 		if (Mathf.Abs(frontAngle - myAngle) > 0.5f)
 		{
 			myAngle = Mathf.Lerp(myAngle, frontAngle, Time.deltaTime * 3f);
 		}
-		float num = myAngle;
 		Vector3 euler = transform.localEulerAngles;
-		euler.y = num;
+		euler.y = myAngle;
 		transform.localEulerAngles = euler;
 	}
 
@@ -88,9 +81,8 @@ public class HorizontalAngle : MonoBehaviour {
 	{
 		frontAngle = 0;
 		myAngle = frontAngle;
-		float num = frontAngle;
 		Vector3 euler = transform.localEulerAngles;
-		euler.y = num;
+		euler.y = frontAngle;
 		transform.localEulerAngles = euler;
 	}
 
@@ -98,19 +90,19 @@ public class HorizontalAngle : MonoBehaviour {
 	{
 		// Each snap turn shifts the target yaw by 22 degrees; the shown angle then eases toward
 		// it.
-		frontAngle -= (float)22;
+		frontAngle -= 22;
 	}
 
 	public virtual void Left()
 	{
-		frontAngle += (float)22;
+		frontAngle += 22;
 	}
 
 	public static void AddDrift(float f)
 	{
 		// Drift accumulates with inverted sign and is applied per second in Update.
-		gyroDrift -= (float)f;
-		if ((bool)instance.driftText)
+		gyroDrift -= f;
+		if (instance.driftText)
 		{
 			instance.driftText.text = "Drift: " + gyroDrift;
 		}

@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -41,20 +39,20 @@ public class InfoCursor : MonoBehaviour {
 		// Retargets roughly every 0.8 s; between picks the same target is refreshed four times at
 		// 0.2 s.
 		pPivot.gameObject.SetActive(false);
-		yield return new WaitForSeconds((int)1);
+		yield return new WaitForSeconds(1);
 		while (true)
 		{
 			int count = 0;
 			pTarget = ShipsManager.GetBestHullForInfoCursor(pHead.position, pHead.forward, 0.71f, eParty.all);
 			// Only hulls of the watched party are shown; others are treated as no target.
-			if ((bool)pTarget && pTarget.GetParty() != party)
+			if (pTarget && pTarget.GetParty() != party)
 			{
 				pTarget = null;
 			}
 			while (count < 4)
 			{
 				count++;
-				if ((bool)pTarget)
+				if (pTarget)
 				{
 					pPivot.gameObject.SetActive(true);
 					progress.material.SetFloat("_progress", pTarget.GetHPPercent());
@@ -82,13 +80,12 @@ public class InfoCursor : MonoBehaviour {
 
 	public virtual void Update()
 	{
-		if ((bool)pTarget)
+		if (pTarget)
 		{
 			pPivot.LookAt(pTarget.transform);
 			// Keeps the cursor level by clearing roll after LookAt.
-			float num = 0;
 			Vector3 euler = pPivot.localEulerAngles;
-			euler.z = num;
+			euler.z = 0;
 			pPivot.localEulerAngles = euler;
 		}
 	}
