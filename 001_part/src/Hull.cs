@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -88,10 +86,10 @@ public class Hull : MonoBehaviour {
 		screenQuad = (ScreenQuad)GetComponent(typeof(ScreenQuad));
 		crewMember = (CrewMemberBehaviour)GetComponent(typeof(CrewMemberBehaviour));
 		_party = Party.GetParty(transform);
-		if ((bool)expl)
+		if (expl)
 		{
-			FX_Effect component = (FX_Effect)expl.GetComponent(typeof(FX_Effect));
-			if (!component)
+			FX_Effect effect = (FX_Effect)expl.GetComponent(typeof(FX_Effect));
+			if (!effect)
 			{
 				Debug.LogError(gameObject.name + " wrong expl " + expl);
 				// The fallback path here differs from the "Effects/" path used when expl is unset.
@@ -149,23 +147,23 @@ public class Hull : MonoBehaviour {
 		}
 	}
 
-	public virtual void Hit(DamageInfo obj)
+	public virtual void Hit(DamageInfo damageInfo)
 	{
 		// Ignores hits once dead (HP below 1), so Bum runs at most once per death from damage;
 		// weaponIssue restricts which weapon can hurt it.
-		if (!immune && HP >= 1 && (weaponIssue == Weapon.all || weaponIssue == obj.weapon))
+		if (!immune && HP >= 1 && (weaponIssue == Weapon.all || weaponIssue == damageInfo.weapon))
 		{
-			lastDamageInfo = obj;
-			HP = (int)(HP - obj.damage);
-			if ((bool)crewMember)
+			lastDamageInfo = damageInfo;
+			HP = (int)(HP - damageInfo.damage);
+			if (crewMember)
 			{
 				PilotVoiceManager.Play(ePilotVoiceType.hit);
 			}
 			if (HP < 1)
 			{
-				if (obj.issuer == WeaponIssuer.player)
+				if (damageInfo.issuer == WeaponIssuer.player)
 				{
-					if ((bool)shipAI)
+					if (shipAI)
 					{
 						// Only ships with a ShipAI count toward player kill points.
 						Crew.pointsToAdd++;
@@ -177,9 +175,9 @@ public class Hull : MonoBehaviour {
 						Voice.Play(key);
 					}
 				}
-				else if (obj.issuer == WeaponIssuer.ally)
+				else if (damageInfo.issuer == WeaponIssuer.ally)
 				{
-					if ((bool)shipAI)
+					if (shipAI)
 					{
 						PilotVoiceManager.Play(ePilotVoiceType.kill);
 					}
@@ -190,7 +188,7 @@ public class Hull : MonoBehaviour {
 				}
 				// Crew members handle their own death instead of exploding; OnDeath is skipped if
 				// already dead.
-				if ((bool)crewMember)
+				if (crewMember)
 				{
 					if (!crewMember.IsDead())
 					{
@@ -202,7 +200,7 @@ public class Hull : MonoBehaviour {
 					Bum();
 				}
 			}
-			else if ((bool)screenQuad && screenQuad.type == eQuadType.protect && !protectSentenceSaid && HP <= maxHP / 2)
+			else if (screenQuad && screenQuad.type == eQuadType.protect && !protectSentenceSaid && HP <= maxHP / 2)
 			{
 				protectSentenceSaid = true;
 				Voice.Play("u Protect target");
@@ -222,15 +220,15 @@ public class Hull : MonoBehaviour {
 	public virtual void Bum()
 	{
 		gameObject.SendMessage("Drop", SendMessageOptions.DontRequireReceiver);
-		if ((bool)expl)
+		if (expl)
 		{
 			FX_Manager.Get(expl, transform.position);
 		}
-		if ((bool)hitParent)
+		if (hitParent)
 		{
 			hitParent.ChildrenDestroyed();
 		}
-		if ((bool)destructionParent)
+		if (destructionParent)
 		{
 			destructionParent.SetActive(true);
 			// Wreckage is reparented to our parent so it survives the Destroy below.
@@ -283,7 +281,7 @@ public class Hull : MonoBehaviour {
 	public virtual float GetHPPercent()
 	{
 		// Can go negative after overkill, since HP is not clamped.
-		return 1f * (float)HP / (float)maxHP;
+		return 1f * HP / maxHP;
 	}
 
 	public virtual void AddMaxHP(int hp)

@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 
 /// <summary>
@@ -41,11 +39,11 @@ public class Hull_Player : MonoBehaviour {
 		{
 			// Upgrades scale by a percentage and truncate to int; shieldReg 1 with a 50% upgrade
 			// becomes 1 again.
-			maxShield = (int)((float)maxShield * (1f + PlayerUpgrade.GetUpgradeValue(1) / 100f));
+			maxShield = (int)(maxShield * (1f + PlayerUpgrade.GetUpgradeValue(1) / 100f));
 		}
 		if (PlayerUpgrade.GetUpgrade(2) != 0)
 		{
-			shieldReg = (int)((float)shieldReg * (1f + PlayerUpgrade.GetUpgradeValue(2) / 100f));
+			shieldReg = (int)(shieldReg * (1f + PlayerUpgrade.GetUpgradeValue(2) / 100f));
 		}
 		HP = maxHP;
 		shield = maxShield;
@@ -102,9 +100,8 @@ public class Hull_Player : MonoBehaviour {
 		}
 	}
 
-	public virtual void Hit(DamageInfo obj)
+	public virtual void Hit(DamageInfo damageInfo)
 	{
-		int num = 0;
 		if (HP >= 1)
 		{
 			if (shield > 0)
@@ -112,7 +109,7 @@ public class Hull_Player : MonoBehaviour {
 				soundObject.Play();
 			}
 			int oldShield = shield;
-			shield = (int)((float)shield - obj.damage);
+			shield = (int)(shield - damageInfo.damage);
 			if (oldShield > 0 && shield <= 0)
 			{
 				Voice.PlayOne("u Shield down");
@@ -133,7 +130,7 @@ public class Hull_Player : MonoBehaviour {
 			if (shield < 0)
 			{
 				HP -= -shield;
-				shield = num;
+				shield = 0;
 			}
 			if (HP < 1)
 			{
