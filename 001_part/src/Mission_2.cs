@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Runs one scripted mission as a single coroutine. location holds three location ids: start, the
@@ -79,7 +76,7 @@ public class Mission_2 : MonoBehaviour
 		{
 			yield return new WaitForSeconds(1f);
 		}
-		Message.Show(Trl.GetFormat("tM2_1", RuntimeServices.op_Addition(string.Empty, satellites.Length)));
+		Message.Show(Trl.GetFormat("tM2_1", satellites.Length.ToString()));
 		int count = satellites.Length;
 		// Polls every second until at least one satellite is gone. Destroyed objects test false,
 		// so count drops below the original length.
@@ -87,17 +84,16 @@ public class Mission_2 : MonoBehaviour
 		{
 			yield return new WaitForSeconds(1f);
 			count = 0;
-			GameObject[] array = satellites;
-			int num = 0;
-			int num2 = array.Length;
-			while (num < num2)
+			int i = 0;
+			int total = satellites.Length;
+			while (i < total)
 			{
-				GameObject gameObject = array[num];
-				if ((bool)(UnityEngine.Object)gameObject)
+				GameObject satellite = satellites[i];
+				if (satellite)
 				{
 					count++;
 				}
-				num++;
+				i++;
 			}
 		}
 		MusicManager.Battle();
@@ -113,19 +109,18 @@ public class Mission_2 : MonoBehaviour
 		while (count > 0)
 		{
 			count = 0;
-			GameObject[] array2 = satellites;
-			int num3 = 0;
-			int num4 = array2.Length;
-			while (num3 < num4)
+			int i = 0;
+			int total = satellites.Length;
+			while (i < total)
 			{
-				GameObject gameObject2 = array2[num3];
-				if ((bool)(UnityEngine.Object)gameObject2)
+				GameObject satellite = satellites[i];
+				if (satellite)
 				{
 					count++;
 				}
-				num3++;
+				i++;
 			}
-			Message.Show(Trl.GetFormat("tM2_1", RuntimeServices.op_Addition(string.Empty, count)));
+			Message.Show(Trl.GetFormat("tM2_1", count.ToString()));
 			yield return new WaitForSeconds(1f);
 		}
 		Message.Hide();

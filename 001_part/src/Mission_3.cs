@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Escort mission. The corvette held by rosynant must survive three squadron waves, and losing it
@@ -60,8 +57,8 @@ public class Mission_3 : MonoBehaviour
 
 	public virtual void DropRockets(Vector3 pos)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(rockets, pos, Quaternion.identity);
-		gameObject.transform.parent = loc2.transform;
+		GameObject drop = (GameObject)UnityEngine.Object.Instantiate(rockets, pos, Quaternion.identity);
+		drop.transform.parent = loc2.transform;
 	}
 
 	public virtual IEnumerator Flow()
@@ -121,7 +118,7 @@ public class Mission_3 : MonoBehaviour
 		squadron[0].hold = false;
 		MusicManager.Battle();
 		Player.SetSpeed(1);
-		addMessage = RuntimeServices.op_Addition(Trl.Get("tM3_2_1"), " 4");
+		addMessage = Trl.Get("tM3_2_1") + " 4";
 		yield return new WaitForSeconds(30f);
 		squadron[1].hold = false;
 		addMessage = Trl.Get("tM3_3");
@@ -136,16 +133,15 @@ public class Mission_3 : MonoBehaviour
 		{
 			yield return new WaitForSeconds(2f);
 			count = 0;
-			Squadron[] array = squadron;
-			int num = 0;
-			int num2 = array.Length;
-			while (num < num2)
+			int i = 0;
+			int total = squadron.Length;
+			while (i < total)
 			{
-				Squadron squad = array[num];
+				Squadron squad = squadron[i];
 				count += squad.CountCurrentShips();
-				num++;
+				i++;
 			}
-			addMessage = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tM3_2_1"), " "), count);
+			addMessage = Trl.Get("tM3_2_1") + " " + count;
 		}
 		addMessage = string.Empty;
 		// Stops CorvetteCheck, so losing the corvette after the battle no longer fails the
@@ -160,7 +156,7 @@ public class Mission_3 : MonoBehaviour
 			yield return new WaitForSeconds(0.3f);
 		}
 		yield return new WaitForSeconds(3f);
-		rosynant.ship.SendMessage("JumpOut", (object)(float)0);
+		rosynant.ship.SendMessage("JumpOut", 0f);
 		Navigation.EnableOne(location[2]);
 		Message.Show("tM3_5");
 		Voice.Play("u Execute hiperjump");
@@ -223,12 +219,12 @@ public class Mission_3 : MonoBehaviour
 				// messages are shown.
 				break;
 			}
-			float num = hull.GetHPPercent() * 100f;
-			string text = Trl.GetFormat("tM3_2", RuntimeServices.op_Addition(num.ToString("F1"), "%"));
+			float percent = hull.GetHPPercent() * 100f;
+			string text = Trl.GetFormat("tM3_2", percent.ToString("F1") + "%");
 			// Wave text goes on its own line only when set, which avoids a trailing empty line.
 			if (addMessage.Length > 0)
 			{
-				text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition("\n", addMessage));
+				text = text + "\n" + addMessage;
 			}
 			Message.Show(text);
 			yield return new WaitForSeconds(1f);
