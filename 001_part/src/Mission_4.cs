@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using UnityScript.Lang;
-using Boo.Lang.Runtime;
-using Boo.Lang;
 
 [Serializable]
 public class Mission_4 : MonoBehaviour
@@ -53,7 +49,7 @@ public class Mission_4 : MonoBehaviour
         }
         else
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
         }
     }
 
@@ -70,7 +66,7 @@ public class Mission_4 : MonoBehaviour
     public virtual IEnumerator Flow()
     {
         // One frame passes before the spawners' ships are read below.
-        yield return (object)null;
+        yield return null;
         MusicManager.Exploration();
         Player.SetMaxRockets();
         Navigation.Disable();
@@ -91,36 +87,36 @@ public class Mission_4 : MonoBehaviour
         ShipConsole.Show("tM4_C1");
         while (ShipConsole.IsVisible())
         {
-            yield return (object)new WaitForSeconds(0.3f);
+            yield return new WaitForSeconds(0.3f);
         }
         Message.Show("tM4_1");
         while (Player.docked)
         {
-            yield return (object)new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(0.1f);
         }
         rosynantAI.engine.Forward();
         rosynantAI.engine.hold = false;
         rosynantAI.hull.immune = true;
-        yield return (object)new WaitForSeconds(5f);
-        this.rosynant.ship.SendMessage("JumpOut", (object)0.0f);
-        yield return (object)new WaitForSeconds(3f);
+        yield return new WaitForSeconds(5f);
+        this.rosynant.ship.SendMessage("JumpOut", 0.0f);
+        yield return new WaitForSeconds(3f);
         Message.Show("tExecuteJump");
         Voice.Play("u Execute hiperjump");
         Navigation.EnableOne(this.location[1]);
         while (Player.GetLocation() != this.location[1])
         {
-            yield return (object)new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(0.1f);
         }
         Message.Hide();
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.loc1);
+        UnityEngine.Object.Destroy(this.loc1);
         this.loc2.SetActive(true);
         // One frame passes after loc2 is activated and before achilles.ship is read.
-        yield return (object)null;
-        ShipAI dAI = (ShipAI)this.achilles.ship.GetComponent(typeof(ShipAI));
-        dAI.hull.myName = Trl.Get("tAchilles");
-        dAI.engine.hold = true;
-        dAI.hull.childrens = 100;
-        yield return (object)new WaitForSeconds(0.3f);
+        yield return null;
+        ShipAI achillesAI = (ShipAI)this.achilles.ship.GetComponent(typeof(ShipAI));
+        achillesAI.hull.myName = Trl.Get("tAchilles");
+        achillesAI.engine.hold = true;
+        achillesAI.hull.childrens = 100;
+        yield return new WaitForSeconds(0.3f);
         this.rosynant.ship.SetActive(true);
         // The Rosynant reappears 300 units ahead of the player, 90 below and 30 to the right,
         // facing the same way as the player.
@@ -129,11 +125,11 @@ public class Mission_4 : MonoBehaviour
         // hold is set again after the jump. It is released only once the second console closes.
         rosynantAI.engine.hold = true;
         rosynantAI.engine.Forward();
-        yield return (object)new WaitForSeconds(0.9f);
+        yield return new WaitForSeconds(0.9f);
         ShipConsole.Show("tM4_C2");
         while (ShipConsole.IsVisible())
         {
-            yield return (object)new WaitForSeconds(0.3f);
+            yield return new WaitForSeconds(0.3f);
         }
         rosynantAI.engine.hold = false;
         MusicManager.Battle();
@@ -154,14 +150,14 @@ public class Mission_4 : MonoBehaviour
                 // 1%, so 30% takes 30 ticks, or 60 s within range. A hackingSpeed below 1 would
                 // truncate back to the same value and progress would stop.
                 progress = (int)(progress + this.hackingSpeed);
-                Message.Show("tM4_3", RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)progress), "%"));
+                Message.Show("tM4_3", progress + "%");
             }
-            yield return (object)new WaitForSeconds(this.hackingDelay);
+            yield return new WaitForSeconds(this.hackingDelay);
         }
         Message.Show("tM4_3_1");
         this.sqEnemy[0].hold = false;
         this.frigate.gameObject.SetActive(true);
-        yield return (object)new WaitForSeconds(5f);
+        yield return new WaitForSeconds(5f);
         while (progress < 50)
         {
             if (!((Player.Pos() - this.achilles.ship.transform.position).magnitude <= 500))
@@ -171,26 +167,24 @@ public class Mission_4 : MonoBehaviour
             else
             {
                 progress = (int)(progress + this.hackingSpeed);
-                Message.Show("tM4_3", RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)progress), "%"));
+                Message.Show("tM4_3", progress + "%");
             }
-            yield return (object)new WaitForSeconds(this.hackingDelay);
+            yield return new WaitForSeconds(this.hackingDelay);
         }
         Message.Show("tM4_4");
         // At 50% every CannonAI on the Achilles is switched off, both the component and its
         // cannon, so the captured ship stops firing.
         Component[] cannons = this.achilles.ship.GetComponentsInChildren(typeof(CannonAI));
         int i = 0;
-        Component[] components = cannons;
-        int length = ((System.Array)components).Length;
+        int length = cannons.Length;
         while (i < length)
         {
-            Component component = components[i];
-            CannonAI cannonAI = (CannonAI)component;
+            CannonAI cannonAI = (CannonAI)cannons[i];
             cannonAI.cannon.enabled = false;
             cannonAI.enabled = false;
             i++;
         }
-        yield return (object)new WaitForSeconds(5f);
+        yield return new WaitForSeconds(5f);
         while (progress < 70)
         {
             if (!((Player.Pos() - this.achilles.ship.transform.position).magnitude <= 500))
@@ -200,13 +194,13 @@ public class Mission_4 : MonoBehaviour
             else
             {
                 progress = (int)(progress + this.hackingSpeed);
-                Message.Show("tM4_3", RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)progress), "%"));
+                Message.Show("tM4_3", progress + "%");
             }
-            yield return (object)new WaitForSeconds(this.hackingDelay);
+            yield return new WaitForSeconds(this.hackingDelay);
         }
         this.sqEnemy[1].hold = false;
         Message.Show("tM4_3_1");
-        yield return (object)new WaitForSeconds(5f);
+        yield return new WaitForSeconds(5f);
         while (progress < 100)
         {
             if (!((Player.Pos() - this.achilles.ship.transform.position).magnitude <= 500))
@@ -216,18 +210,18 @@ public class Mission_4 : MonoBehaviour
             else
             {
                 progress = (int)(progress + this.hackingSpeed);
-                Message.Show("tM4_3", RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)progress), "%"));
+                Message.Show("tM4_3", progress + "%");
             }
-            yield return (object)new WaitForSeconds(this.hackingDelay);
+            yield return new WaitForSeconds(this.hackingDelay);
         }
         Message.Show("tM4_5");
-        yield return (object)new WaitForSeconds(5f);
+        yield return new WaitForSeconds(5f);
         this.transporter.gameObject.SetActive(true);
         // The four cargo items match SetCargoAttachCount(4) below. Loading is finished only when
         // achillesCargo is empty.
         this.achillesCargo.AddCargo(1, 4);
         // One frame passes after the transporter is activated and before its ship is used.
-        yield return (object)null;
+        yield return null;
         // Six drops, 30 s apart, span about 150 s. The coroutine stops early if the transporter is
         // destroyed or deactivated.
         this.StartCoroutine(this.DropRockets(this.transporter.ship.transform, 6, 30f));
@@ -237,43 +231,43 @@ public class Mission_4 : MonoBehaviour
         tAI.hull.immune = true;
         ((ScreenQuad)this.transporter.ship.AddComponent(typeof(ScreenQuad))).type = eQuadType.protect;
         Message.Show("tM4_6");
-        yield return (object)new WaitForSeconds(5f);
+        yield return new WaitForSeconds(5f);
         Message.Show("tM4_7");
         while (this.achillesCargo.Count() != 0)
         {
-            yield return (object)new WaitForSeconds(1f);
+            yield return new WaitForSeconds(1f);
         }
         // The cargo job ends once loading is done, so the engine can be sent to the jump point.
         tAI.StopCargo();
-        yield return (object)null;
+        yield return null;
         // The job may stop while it holds the engine for loading, so the flow releases it.
         tAI.engine.hold = false;
         tAI.engine.TowardPosition(this.jumpPoint.position);
         Message.Show("tM4_3_1");
         this.briseis.gameObject.SetActive(true);
-        yield return (object)null;
+        yield return null;
         Voice.Play("u Enemy spotted u Destroyer ahead");
         ((ShipAI)this.briseis.ship.GetComponent(typeof(ShipAI))).hull.myName = Trl.Get("tBriseis");
-        yield return (object)new WaitForSeconds(5f);
+        yield return new WaitForSeconds(5f);
         Message.Show("tM4_7");
         // Distance is measured from the transporter's front collide point, not from its centre. It
         // jumps out within 200 units.
         while ((tAI.engine.frontCollidePoint.position - this.jumpPoint.position).magnitude > 200f)
         {
             Debug.Log((tAI.engine.frontCollidePoint.position - this.jumpPoint.position).magnitude);
-            yield return (object)new WaitForSeconds(1f);
+            yield return new WaitForSeconds(1f);
         }
-        this.transporter.ship.SendMessage("JumpOut", (object)0.0f);
-        yield return (object)new WaitForSeconds(2f);
+        this.transporter.ship.SendMessage("JumpOut", 0.0f);
+        yield return new WaitForSeconds(2f);
         Message.Show("tM4_8");
         Voice.Play("u Execute hiperjump");
         Navigation.EnableOne(this.location[2]);
         while (Player.GetLocation() != this.location[2])
         {
-            yield return (object)new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(0.1f);
         }
         Message.Hide();
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.loc2);
+        UnityEngine.Object.Destroy(this.loc2);
         this.StartCoroutine(this.TheEnd());
     }
 
@@ -281,13 +275,13 @@ public class Mission_4 : MonoBehaviour
     {
         while (count > 0)
         {
-            if (!((UnityEngine.Object)t) || !t.gameObject.activeSelf)
+            if (!t || !t.gameObject.activeSelf)
                 break;
 
             count += -1;
             // Rockets spawn 50 units below the carrier along its own up axis, with no rotation.
             UnityEngine.Object.Instantiate(this.dropRockets, t.position - t.up * 50f, Quaternion.identity);
-            yield return (object)new WaitForSeconds(delay);
+            yield return new WaitForSeconds(delay);
         }
     }
 
@@ -298,7 +292,7 @@ public class Mission_4 : MonoBehaviour
         MissionSelect.ActivateNextMission();
         Profile.Save();
         FadeInOut.Out(1f);
-        yield return (object)new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         SceneManager.LoadScene(LoadingLevel.levelBackFromMission);
     }
 }
