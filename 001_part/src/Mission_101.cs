@@ -37,12 +37,12 @@ public class Mission_101 : MonoBehaviour
 			Debug.Log(locNum[0] + "  " + locNum[1] + "  " + locNum[2]);
 			// The player starts in one of the three chosen areas at random, and only that area's
 			// objects are active.
-			int lNum = Rnd.R(0, 3);
-			LocationsManager.startLocation = location[locNum[lNum]];
+			int startArea = Rnd.R(0, 3);
+			LocationsManager.startLocation = location[locNum[startArea]];
 
-			loc1.SetActive(lNum == 0);
-			loc2.SetActive(lNum == 1);
-			loc3.SetActive(lNum == 2);
+			loc1.SetActive(startArea == 0);
+			loc2.SetActive(startArea == 1);
+			loc3.SetActive(startArea == 2);
 
 		}
 		else
@@ -94,8 +94,8 @@ public class Mission_101 : MonoBehaviour
 
 			// Sums all squadrons; the mission ends only when none has any ship left.
 			count = 0;
-			foreach (var w in squadron)
-				count += w.CountAllShips();
+			foreach (var sq in squadron)
+				count += sq.CountAllShips();
 			
 			yield return new WaitForSeconds(0.5f);
 		}

@@ -84,15 +84,15 @@ public class Mission_17 : MonoBehaviour {
 		}
 
 		// дождемся уничтожения пушек
-		int cannonsEnd=cannons.Length;
+		int cannonsLeft=cannons.Length;
 		// Waits until no spawner has a live ship. With an empty cannons array the loop is skipped.
-		while(cannonsEnd>0)
+		while(cannonsLeft>0)
 		{
 			yield return new WaitForSeconds(1f);
-			cannonsEnd=0;
+			cannonsLeft=0;
 			foreach(Spawner item in cannons)
 			{
-				if(item.ship!=null) cannonsEnd++;
+				if(item.ship!=null) cannonsLeft++;
 			}
 		}
 
@@ -194,7 +194,7 @@ public class Mission_17 : MonoBehaviour {
 		// Only every second path end makes the transport jump out (the 2nd, 4th, and so on). Odd
 		// calls leave it on the path.
 		if(pathEndCalled%2==0)
-			t1.ship.SendMessage("JumpOut",(float)0);
+			t1.ship.SendMessage("JumpOut",0f);
 		
 
 	}
@@ -263,8 +263,8 @@ public class Mission_17 : MonoBehaviour {
 			{
 				continue;
 			}
-			Party hp=(Party)g.AddComponent(typeof(Party));
-			hp.party=eParty.friend;
+			Party party=(Party)g.AddComponent(typeof(Party));
+			party.party=eParty.friend;
 			Hull hull=(Hull)g.AddComponent(typeof(Hull));
 			hull.radarType=RadarType.cargo;
 			hull.type=hullType.Cargo;

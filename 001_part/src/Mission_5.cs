@@ -168,11 +168,11 @@ public class Mission_5 : MonoBehaviour
 
 			yield return new WaitForSeconds(3);
 
-			var c_dead = 0;
-			for(var i = 0; i < convoy.Length; i++) if (convoy[i].ship) c_dead++;
-			// Counts convoy ships still alive despite its name; losing any convoy ship or the
+			var convoyAlive = 0;
+			for(var i = 0; i < convoy.Length; i++) if (convoy[i].ship) convoyAlive++;
+			// Counts convoy ships still alive; losing any convoy ship or the
 			// transporter fails the mission and reloads the death level.
-			if (c_dead < convoy.Length || !transporter.ship)
+			if (convoyAlive < convoy.Length || !transporter.ship)
 			{
 				ShipConsole.Show("tM5_CFail");
 				while (ShipConsole.IsVisible()) yield return new WaitForSeconds(0.3f);
