@@ -106,14 +106,14 @@ public class MainMenu : MonoBehaviour
 			
 			if (versionUnderscore && versionUnderscore.gameObject.activeSelf) {
 				versionUnderscore.text = "_";
-				var ii = 0;
+				var added = 0;
 				Renderer rendUnderscore = versionUnderscore.GetComponent(typeof(Renderer)) as Renderer;
 				Renderer rendVersionText = versionText.GetComponent(typeof(Renderer)) as Renderer;
 				// Underscores are added until the line is as wide as the version text, with at
 				// most 15 extra, so the loop always ends.
-				while (rendUnderscore.bounds.size.x < rendVersionText.bounds.size.x && ii < 15) {
+				while (rendUnderscore.bounds.size.x < rendVersionText.bounds.size.x && added < 15) {
 					versionUnderscore.text += "_";
-					ii++;
+					added++;
 				}
 			}
 		}
@@ -383,9 +383,9 @@ public class MainMenu : MonoBehaviour
 		// Any earlier callback that was never answered is replaced.
 		messageBoxCallback = callback;
 		
-		foreach (var i in messageBoxHideWindows)
-			if (i)
-				i.SetActive(false);
+		foreach (var window in messageBoxHideWindows)
+			if (window)
+				window.SetActive(false);
 		messageBoxWindow.SetActive(true);
 		
 		messageBoxText.SendMessage("TextChanged", SendMessageOptions.DontRequireReceiver);
