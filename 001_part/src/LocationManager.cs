@@ -282,7 +282,7 @@ public class LocationsManager : MonoBehaviour {
 		// first cubemap pass.
 		yield return null;
 		
-		spaceBox.SendMessage("RenderCubemap", 0);
+		spaceBox.SendMessage("RenderCubemap", (object)0);
 		
 		yield return null;
 		
