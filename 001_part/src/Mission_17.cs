@@ -194,7 +194,7 @@ public class Mission_17 : MonoBehaviour {
 		// Only every second path end makes the transport jump out (the 2nd, 4th, and so on). Odd
 		// calls leave it on the path.
 		if(pathEndCalled%2==0)
-			t1.ship.SendMessage("JumpOut",0f);
+			t1.ship.SendMessage("JumpOut",(float)0);
 		
 
 	}

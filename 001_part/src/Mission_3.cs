@@ -156,7 +156,7 @@ public class Mission_3 : MonoBehaviour
 			yield return new WaitForSeconds(0.3f);
 		}
 		yield return new WaitForSeconds(3f);
-		rosynant.ship.SendMessage("JumpOut", 0f);
+		rosynant.ship.SendMessage("JumpOut", (object)(float)0);
 		Navigation.EnableOne(location[2]);
 		Message.Show("tM3_5");
 		Voice.Play("u Execute hiperjump");

@@ -98,7 +98,7 @@ public class Mission_4 : MonoBehaviour
         rosynantAI.engine.hold = false;
         rosynantAI.hull.immune = true;
         yield return new WaitForSeconds(5f);
-        this.rosynant.ship.SendMessage("JumpOut", 0.0f);
+        this.rosynant.ship.SendMessage("JumpOut", (object)0.0f);
         yield return new WaitForSeconds(3f);
         Message.Show("tExecuteJump");
         Voice.Play("u Execute hiperjump");
@@ -257,7 +257,7 @@ public class Mission_4 : MonoBehaviour
             Debug.Log((tAI.engine.frontCollidePoint.position - this.jumpPoint.position).magnitude);
             yield return new WaitForSeconds(1f);
         }
-        this.transporter.ship.SendMessage("JumpOut", 0.0f);
+        this.transporter.ship.SendMessage("JumpOut", (object)0.0f);
         yield return new WaitForSeconds(2f);
         Message.Show("tM4_8");
         Voice.Play("u Execute hiperjump");
