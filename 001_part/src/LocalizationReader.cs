@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 
 //Class for holding language data retrieved from i.e. a file

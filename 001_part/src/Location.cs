@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Xml.Serialization;
 
 [System.Serializable]
 public class Location {

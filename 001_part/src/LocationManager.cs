@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Xml.Serialization;
 
 [System.Serializable]
 public class PlanetU {
