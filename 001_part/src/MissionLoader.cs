@@ -14,13 +14,13 @@ public class MissionLoader : MonoBehaviour {
 	}
 	
 	public virtual void Awake () {
-		bool _debug = false;
+		bool startedDirectly = false;
 		
 		// An uninitialized profile means the scene was started directly, so the mission number
 		// from the inspector is used.
 		if( !Profile.initialized ){
 			Profile.currentMissionIndex = MissionSelect.GetMissionIndex(mission);
-			_debug = true;
+			startedDirectly = true;
 		}
 		
 		// A checkpoint saved for a different mission is dropped before loading.
@@ -28,17 +28,17 @@ public class MissionLoader : MonoBehaviour {
 			MissionCheckpoint.Clear();
 		}
 		
-		int _mission = (_debug)? mission: MissionSelect.GetMissionNumber(Profile.currentMissionIndex);
+		int missionNumber = (startedDirectly)? mission: MissionSelect.GetMissionNumber(Profile.currentMissionIndex);
 		
 		// The prefab path is "Missions/Mission" followed by the number; mission 15 loads
 		// "Missions/Mission15".
-		UnityEngine.Object _missionObj = Resources.Load("Missions/Mission" + _mission);
+		UnityEngine.Object missionPrefab = Resources.Load("Missions/Mission" + missionNumber);
 		
-		if( !_missionObj ){
-			Debug.LogError("Mission not found: Missions/Mission" + _mission );
+		if( !missionPrefab ){
+			Debug.LogError("Mission not found: Missions/Mission" + missionNumber );
 			return ;
 		}
 		
-		missionObject = UnityEngine.Object.Instantiate(_missionObj) as GameObject;
+		missionObject = UnityEngine.Object.Instantiate(missionPrefab) as GameObject;
 	}
 }

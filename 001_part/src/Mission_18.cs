@@ -53,13 +53,13 @@ public class Mission_18 : MonoBehaviour {
 
 		MusicManager.SetType(MusicType.exploration);
 		Player.SetMaxRockets();
-		var ch = (CargoHolder)transporter.ship.GetComponent (typeof(CargoHolder));
+		var cargo = (CargoHolder)transporter.ship.GetComponent (typeof(CargoHolder));
 
 		transporterAI = (ShipAI)transporter.ship.GetComponent(typeof(ShipAI));
 		enforcerAI = (ShipAI)enforcer.ship.GetComponent(typeof(ShipAI));
 		enforcerAI.hull.immune = true;
 
-		ch.AddCargo(2, 4);
+		cargo.AddCargo(2, 4);
 
 		enforcerAI.engine.hold = true;
 		transporterAI.engine.hold = true;
