@@ -45,7 +45,7 @@ public class Mission_7 : MonoBehaviour
 	{
 		// Only an instance whose name contains "(Clone)" runs the mission; any other copy destroys
 		// itself here.
-		if (((UnityEngine.Object)gameObject).name.Contains("(Clone)"))
+		if (gameObject.name.Contains("(Clone)"))
 		{
 			LocationsManager.startLocation = location[0];
 			loc1.SetActive(true);
@@ -87,53 +87,53 @@ public class Mission_7 : MonoBehaviour
 
 	public virtual IEnumerator CheckEnemies()
 	{
-		int num = default(int);
-		string text = default(string);
-		int num2 = default(int);
-		int num3 = default(int);
+		int enemiesLeft = 0;
+		string text = null;
+		int distance1 = 0;
+		int distance2 = 0;
 		while (true)
 		{
-			num = enemySquadron[1].CountCurrentShips();
+			enemiesLeft = enemySquadron[1].CountCurrentShips();
 			if (!waitMessage)
 			{
 				text = string.Empty;
 				// The distance line is shown while either destroyer still exists.
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(spawnerDestroyer[0].ship) || Boo.Lang.Runtime.RuntimeServices.ToBool(spawnerDestroyer[1].ship))
+				if (spawnerDestroyer[0].ship || spawnerDestroyer[1].ship)
 				{
-					text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Trl.Get("tM7_5"));
-					num2 = 0;
-					num3 = 0;
-					if (Boo.Lang.Runtime.RuntimeServices.ToBool(destroyerAI_1))
+					text += Trl.Get("tM7_5");
+					distance1 = 0;
+					distance2 = 0;
+					if (destroyerAI_1)
 					{
-						num2 = ((int)UnityEngine.Mathf.Floor(destroyerAI_1.GetPathRemainingDistance()));
+						distance1 = ((int)Mathf.Floor(destroyerAI_1.GetPathRemainingDistance()));
 					}
-					if (Boo.Lang.Runtime.RuntimeServices.ToBool(destroyerAI_2))
+					if (destroyerAI_2)
 					{
-						num3 = ((int)UnityEngine.Mathf.Floor(destroyerAI_2.GetPathRemainingDistance()));
+						distance2 = ((int)Mathf.Floor(destroyerAI_2.GetPathRemainingDistance()));
 					}
 					// A zero means there is no AI for that destroyer yet, so the other distance is
 					// shown. Otherwise the nearer one is shown; for example, 120 and 80 give
 					// "80m".
-					if (num3 == 0)
+					if (distance2 == 0)
 					{
-						text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\n", num2), "m"));
+						text += "\n" + distance1 + "m";
 					}
-					else if (num2 == 0)
+					else if (distance1 == 0)
 					{
-						text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\n", num3), "m"));
+						text += "\n" + distance2 + "m";
 					}
-					else if (num2 < num3)
+					else if (distance1 < distance2)
 					{
-						text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\n", num2), "m"));
+						text += "\n" + distance1 + "m";
 					}
 					else
 					{
-						text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\n", num3), "m"));
+						text += "\n" + distance2 + "m";
 					}
 				}
-				if (num > 0)
+				if (enemiesLeft > 0)
 				{
-					text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\n", Trl.Get("tDestroyEnemies")), " "), num));
+					text += "\n" + Trl.Get("tDestroyEnemies") + " " + enemiesLeft;
 				}
 				if (text.Length > 0)
 				{
@@ -142,7 +142,7 @@ public class Mission_7 : MonoBehaviour
 			}
 			// The loop ends only when the second enemy squadron is empty and both destroyers are
 			// gone.
-			if (num <= 0 && !Boo.Lang.Runtime.RuntimeServices.ToBool(spawnerDestroyer[0].ship) && !Boo.Lang.Runtime.RuntimeServices.ToBool(spawnerDestroyer[1].ship))
+			if (enemiesLeft <= 0 && !spawnerDestroyer[0].ship && !spawnerDestroyer[1].ship)
 			{
 				break;
 			}
@@ -266,7 +266,7 @@ public class Mission_7 : MonoBehaviour
 		waitMessage = false;
 		Message.Hide();
 		// Success needs both destroyers gone and then the second squadron empty.
-		while (Boo.Lang.Runtime.RuntimeServices.ToBool(spawnerDestroyer[0].ship) || Boo.Lang.Runtime.RuntimeServices.ToBool(spawnerDestroyer[1].ship))
+		while (spawnerDestroyer[0].ship || spawnerDestroyer[1].ship)
 		{
 			yield return new WaitForSeconds(2f);
 		}
