@@ -74,17 +74,17 @@ public class Mission_8 : MonoBehaviour
         while (true)
         {
                 var playerPos = Player.Pos();
-                 for (int num = 0; num < activationPoint.Length; num++) //for each point to activate 
+                 for (int i = 0; i < activationPoint.Length; i++) //for each point to activate 
                  {
                      // A point counts once, because its beam stays active. The player must come
                      // within 100 units of it.
-                     if (!beams[num].activeInHierarchy && Vector3.Distance(playerPos, activationPoint[num].position) < 100f)
+                     if (!beams[i].activeInHierarchy && Vector3.Distance(playerPos, activationPoint[i].position) < 100f)
                      {
 
-                         beams[num].SetActive(true);
-                         beams[num].SendMessage("OnSpawned");
-                         Radar.Remove(gateObjective[num]);
-                         gateObjective[num].gameObject.GetComponent<ScreenQuad>().enabled = false;
+                         beams[i].SetActive(true);
+                         beams[i].SendMessage("OnSpawned");
+                         Radar.Remove(gateObjective[i]);
+                         gateObjective[i].gameObject.GetComponent<ScreenQuad>().enabled = false;
                          gateNums++; //number of activated gates
                          // gateNums only rises when an inactive beam switches on, so it reaches
                          // activationPoint.Length exactly once.
