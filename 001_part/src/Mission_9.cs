@@ -1,10 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang.Runtime;
-using UnityScript;
-using UnityScript.Lang;
-using Boo.Lang;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -120,7 +115,7 @@ public class Mission_9 : MonoBehaviour
 				// stays visible for its 4 seconds.
 				waitMessage = true;
 				Message.Show("tM9_2");
-				drop = (GameObject)UnityEngine.Object.Instantiate(rocketPrefab, allyBase.transform.position - allyBase.transform.up * 100f, Quaternion.identity);
+				drop = UnityEngine.Object.Instantiate(rocketPrefab, allyBase.transform.position - allyBase.transform.up * 100f, Quaternion.identity);
 				yield return new WaitForSeconds(4f);
 				waitMessage = false;
 				Message.Hide();
@@ -255,11 +250,10 @@ public class Mission_9 : MonoBehaviour
 		// null, lowering GetCannonsCount.
 		dreadnoughtObjectives = sDreadnought.ship.GetComponentsInChildren<ScreenQuad>();
 		int i3 = 0;
-		Component[] array = dreadnoughtObjectives;
-		int length3 = array.Length;
+		int length3 = dreadnoughtObjectives.Length;
 		while (i3 < length3)
 		{
-			((Behaviour)(ScreenQuad)array[i3]).enabled = true;
+			((ScreenQuad)dreadnoughtObjectives[i3]).enabled = true;
 			i3++;
 		}
 		allies.gameObject.transform.position = Player.Pos() - Player.Forward() * 5f;
@@ -302,7 +296,7 @@ public class Mission_9 : MonoBehaviour
 				j++;
 				continue;
 			}
-			((Behaviour)(ScreenQuad)destructionObjects[j].GetComponent(typeof(ScreenQuad))).enabled = true;
+			((ScreenQuad)destructionObjects[j].GetComponent(typeof(ScreenQuad))).enabled = true;
 			Hull hull = (Hull)destructionObjects[j].GetComponent(typeof(Hull));
 			hull.immune = false;
 			hull.addToInfoCursor = true;
@@ -332,10 +326,10 @@ public class Mission_9 : MonoBehaviour
 							k++;
 							continue;
 						}
-						Hull hull2 = (Hull)destructionObjects[k].GetComponent(typeof(Hull));
-						hull2.immune = true;
-						hull2.addToInfoCursor = false;
-						((Behaviour)(ScreenQuad)destructionObjects[k].GetComponent(typeof(ScreenQuad))).enabled = false;
+						Hull hull = (Hull)destructionObjects[k].GetComponent(typeof(Hull));
+						hull.immune = true;
+						hull.addToInfoCursor = false;
+						((ScreenQuad)destructionObjects[k].GetComponent(typeof(ScreenQuad))).enabled = false;
 						Radar.Remove(destructionObjects[k]);
 						k++;
 					}
@@ -366,10 +360,10 @@ public class Mission_9 : MonoBehaviour
 								l++;
 								continue;
 							}
-							Hull hull3 = (Hull)destructionObjects[l].GetComponent(typeof(Hull));
-							hull3.immune = false;
-							hull3.addToInfoCursor = true;
-							((Behaviour)(ScreenQuad)destructionObjects[l].GetComponent(typeof(ScreenQuad))).enabled = true;
+							Hull hull = (Hull)destructionObjects[l].GetComponent(typeof(Hull));
+							hull.immune = false;
+							hull.addToInfoCursor = true;
+							((ScreenQuad)destructionObjects[l].GetComponent(typeof(ScreenQuad))).enabled = true;
 							Radar.Add(destructionObjects[l], 1, eParty.enemy);
 							l++;
 						}
@@ -432,41 +426,41 @@ public class Mission_9 : MonoBehaviour
 	/// </summary>
 	private int GetObjectiveCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < destructionObjects.Length; i++)
 		{
 			if (destructionObjects[i])
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private int GetCannonsCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < dreadnoughtObjectives.Length; i++)
 		{
 			if (dreadnoughtObjectives[i])
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private void SetupTransporter()
 	{
 		// Cargo ids and amounts are passed as pairs; the transporter is made immune so it survives
 		// the spy fight.
-		CargoHolder obj = sTransporter.ship.GetComponent(typeof(CargoHolder)) as CargoHolder;
-		obj.AddCargo(1, 2);
-		obj.AddCargo(3, 1);
-		obj.AddCargo(4, 2);
-		ShipAI component = sTransporter.ship.GetComponent(typeof(ShipAI)) as ShipAI;
-		component.hull.immune = true;
-		transporterEngine = component.engine;
+		CargoHolder cargo = sTransporter.ship.GetComponent(typeof(CargoHolder)) as CargoHolder;
+		cargo.AddCargo(1, 2);
+		cargo.AddCargo(3, 1);
+		cargo.AddCargo(4, 2);
+		ShipAI ai = sTransporter.ship.GetComponent(typeof(ShipAI)) as ShipAI;
+		ai.hull.immune = true;
+		transporterEngine = ai.engine;
 		transporterEngine.Forward();
 		transporterEngine.hold = false;
 	}
