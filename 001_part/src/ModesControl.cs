@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 [System.Serializable]
@@ -19,7 +18,7 @@ public class ModesControl : MonoBehaviour {
 	/// <summary>
 	/// Only the direct children of each mode are touched; null entries in modes are skipped.
 	/// </summary>
-	public virtual void ToggleColliders ( bool val  ) {
+	public virtual void ToggleColliders ( bool enable  ) {
 		
 		foreach( GameObject go in modes ){
 			
@@ -32,7 +31,7 @@ public class ModesControl : MonoBehaviour {
 				Collider _col = (Collider) go.transform.GetChild(i).gameObject.GetComponent(typeof(Collider));
 				
 				if( _col ){
-					_col.enabled = val;
+					_col.enabled = enable;
 				}
 			}		
 		}
