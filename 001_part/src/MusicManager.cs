@@ -53,12 +53,12 @@ public class MusicManager : MonoBehaviour {
     }
 
 /// <summary>
-/// With several clips, rerolls until the pick differs from the last one. On the first call a is -1
+/// With several clips, rerolls until the pick differs from the last one. On the first call previousClip is -1
 /// and lastClip becomes 0, so the loop is skipped and clip 0 plays first. An empty array plays
 /// nothing.
 /// </summary>
 public virtual void Play()	{
-        int a = lastClip;
+        int previousClip = lastClip;
         if (lastClip == -1)
             lastClip = 0;
         if (clip.Length < 1)
@@ -66,7 +66,7 @@ public virtual void Play()	{
         if (clip.Length == 1)
             lastClip = 0;
         else
-            while (a == lastClip)
+            while (previousClip == lastClip)
         {
             lastClip = Random.Range(0, clip.Length);
         }
@@ -140,17 +140,17 @@ public virtual void Resume()	{
     /// <summary>
     /// Asking for the type already set does nothing, so the playing track is not faded out.
     /// </summary>
-    public static void SetTypeIfDifferent(MusicType i)
+    public static void SetTypeIfDifferent(MusicType type)
 
     {
-        if (clipType != i)
-            SetType(i);
+        if (clipType != type)
+            SetType(type);
     }
 
-    public static void SetType(MusicType i)
+    public static void SetType(MusicType type)
 
     {
-        clipType = i;
+        clipType = type;
         if (instance)
             instance.UpdateClip();
     }
