@@ -178,12 +178,12 @@ public static void ForceJump(int id)	{
 		instance.SetupWarpTunnel();
 	}
 
-public static void SkipLoading(bool val)	{
-		instance.skipLoading = val;
+public static void SkipLoading(bool skip)	{
+		instance.skipLoading = skip;
 	}
 
-public static void SetFailure(bool val)	{
-		instance.failure = val;
+public static void SetFailure(bool failed)	{
+		instance.failure = failed;
 		instance.jumpReady = false;
 	}
 
@@ -197,9 +197,9 @@ public static bool IsAwaitingJump()	{
 
 public virtual IEnumerator CheckFlight () {
 
-		float pr = 0;
+		float jumpProgress = 0;
 
-		string name = string.Empty;
+		string gateName = string.Empty;
 
 		yield return new WaitForSeconds(2);
 
@@ -209,9 +209,9 @@ public virtual IEnumerator CheckFlight () {
 			// drops the target and cancels any progress. A forced jump ignores all of these.
 			if ((ShipConsole.IsVisible() || !canJump || busy || Player.lookBehind) && !forceJump) {
 					locIndex = -1;
-					if (pr != 0) {
+					if (jumpProgress != 0) {
 						CancelJump();
-						pr = 0;
+						jumpProgress = 0;
 					}
 				} else {
 					if (locIndex >= 0 || forceJump) {
@@ -220,18 +220,18 @@ public virtual IEnumerator CheckFlight () {
 						// 0.015 per tick it passes 0.3 after 21 ticks, 0.7 after 47 and 1 after
 						// 67, about 3.4 s.
 						if (!skipLoading) if (forceJump || !(Vector3.Dot(shipPivot.forward, locAround[locIndex].dir) <= 0.99f)) {
-								pr += 0.015f;
+								jumpProgress += 0.015f;
 
-								if(pr > 0.3f && !forceJump)
+								if(jumpProgress > 0.3f && !forceJump)
 									SetupWarpTunnel();
 
 								progress.SetActive(true);
-								progressBarRenderer.material.SetFloat("_progress", pr);
+								progressBarRenderer.material.SetFloat("_progress", jumpProgress);
 								jumpReady = false;
 
 								// At 0.7 the tunnel is detached and control is taken, once per
 								// attempt.
-								if (pr > 0.7f  && !awaitJump) {
+								if (jumpProgress > 0.7f  && !awaitJump) {
 									warpTunnel.transform.parent = null;
 									Player.FaceTowardPosition(warpTunnel.transform.position);
 									Player.TurnOff();
@@ -241,18 +241,18 @@ public virtual IEnumerator CheckFlight () {
 								// Falling below half speed cancels the charge.
 								if (Player.GetCurrentSpeedPercent() < 0.5f) {
 									CancelJump();
-									pr = 0;
+									jumpProgress = 0;
 								}
 
 							}
 						else
 							if (!skipLoading) {
 								CancelJump();
-								pr = 0;
+								jumpProgress = 0;
 							}
 
 						// With skipLoading the jump completes at once, without building progress.
-						if (skipLoading || pr > 1) {
+						if (skipLoading || jumpProgress > 1) {
 							jumpReady = true;
 							// A failure flag is consumed here. It destroys the tunnel and disables
 							// navigation instead of jumping.
@@ -277,7 +277,7 @@ public virtual IEnumerator CheckFlight () {
 							progress.SetActive(false);
 							text.text = string.Empty;
 							locIndex = -1;
-							pr = 0;
+							jumpProgress = 0;
 
 						}
 					} else {
@@ -295,9 +295,9 @@ public virtual IEnumerator CheckFlight () {
 
 									locIndex = i;
 
-									name = locAround[locIndex].GetName();
-									text.text = name;
-									pr = 0;
+									gateName = locAround[locIndex].GetName();
+									text.text = gateName;
+									jumpProgress = 0;
 
 									Voice.Play("u Warp Drive Activated");
 									break;
@@ -341,7 +341,6 @@ public virtual void SetupWarpTunnel()	{
 public virtual void GetLocationsAround()	{
 		locAround = LocationsManager.GetLocationsInRange(range);
 		gate = new GameObject[locAround.Length];
-		Transform pos = transform;
 
 		for (int i = 0; i < locAround.Length; i++) {
 			if (locAround[i].IsLongRange())
@@ -351,8 +350,8 @@ public virtual void GetLocationsAround()	{
 			gate[i].name = "Gate_" + i;
 			// Gate i matches locAround[i]. It sits 100 units out along that location's direction
 			// and is parented so it moves with this object.
-			gate[i].transform.position = pos.position + (locAround[i].dir * 100);
-			gate[i].transform.parent = pos;
+			gate[i].transform.position = transform.position + (locAround[i].dir * 100);
+			gate[i].transform.parent = transform;
 			// With onlyOne at -1 every gate follows canJump. Otherwise only the gate whose id
 			// matches can be active.
 			if (onlyOne < 0)
