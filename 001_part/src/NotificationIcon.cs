@@ -23,7 +23,7 @@ public class NotificationIcon : MonoBehaviour
 		eyeLastX = eye.transform.localPosition.x;
 		// The bounds sit iconSize beyond that depth, 0.3 units further out, centred on the view
 		// axis.
-		Vector3 c = new Vector3 ((float)0, (float)0, dist + iconSize);
+		Vector3 c = new Vector3 (0f, 0f, dist + iconSize);
 		boundings = new Bounds ();
 		boundings.center = c;
 		
@@ -64,7 +64,7 @@ public class NotificationIcon : MonoBehaviour
 	public virtual void  RecalculateFrustum ()
 	{
 		frustumSize = GetFrustrumSizeAt (eye, dist);
-		boundings.size = new Vector3 (frustumSize.x, frustumSize.y, (float)0);
+		boundings.size = new Vector3 (frustumSize.x, frustumSize.y, 0f);
 		boundings.extents = boundings.size / 2f;
 	}
 	
@@ -126,10 +126,10 @@ public class NotificationIcon : MonoBehaviour
 		float edgeX = extents.x * dir.y / dir.x;
 		if ((Mathf.Abs (edgeX) < extents.y)) {
 			float sign = Mathf.Sign (dir.x);
-			pointOnEdge = new Vector3 ((extents.x * sign), (edgeX * sign), (float)0);
+			pointOnEdge = new Vector3 ((extents.x * sign), (edgeX * sign), 0f);
 		} else {
 			float sign = Mathf.Sign (dir.y);
-			pointOnEdge = new Vector3 ((extents.y * dir.x / dir.y * sign), (extents.y * sign), (float)0);
+			pointOnEdge = new Vector3 ((extents.y * dir.x / dir.y * sign), (extents.y * sign), 0f);
 		}
 		pointOnEdge += bounds.center;
 		return pointOnEdge;

@@ -9,8 +9,8 @@ public class Pause : MonoBehaviour
 		// P toggles between stopped and normal speed; any non-zero time scale counts as running.
 		if (Input.GetKeyDown (KeyCode.P))
 			if ((Time.timeScale > 0))
-				Time.timeScale = (float)0; else
-				Time.timeScale = (float)1;
+				Time.timeScale = 0f; else
+				Time.timeScale = 1f;
 	}
 
 }
