@@ -17,23 +17,23 @@ public static class OculusGearVRController
 		float roll = 0;
 		
 		Vector3 forward3 = (rotation * Vector3.forward);
-		Vector3 right3 = Vector3.ProjectOnPlane (forward3, Vector3.right);
+		Vector3 forwardOnPitchPlane = Vector3.ProjectOnPlane (forward3, Vector3.right);
 		// When forward points almost straight along x, its projection is near zero, so another
 		// axis is used to get a stable pitch.
-		if ((right3.sqrMagnitude < 0.001f)) {
+		if ((forwardOnPitchPlane.sqrMagnitude < 0.001f)) {
 			forward3 = rotation * ((forward3.x <= 0) ? Vector3.right : Vector3.left);
-			right3 = Vector3.ProjectOnPlane (forward3, Vector3.right);
+			forwardOnPitchPlane = Vector3.ProjectOnPlane (forward3, Vector3.right);
 		}
-		float pitchAngle = Mathf.Atan2 (right3.y, right3.z);
+		float pitchAngle = Mathf.Atan2 (forwardOnPitchPlane.y, forwardOnPitchPlane.z);
 		// Pitch is removed first, then yaw, so each remaining angle is read from the rotation with
 		// the earlier one taken out.
-		rotation = Quaternion.Euler ((pitchAngle * 57.29578f), (float)0, (float)0) * rotation;
-		Vector3 forwardLenny = rotation * Vector3.forward;
-		Vector3 forwardLennyOnHorizontalPlane = Vector3.ProjectOnPlane (forwardLenny, Vector3.up);
-		float yawAngle = Mathf.Atan2 (forwardLennyOnHorizontalPlane.x, forwardLennyOnHorizontalPlane.z);
+		rotation = Quaternion.Euler ((pitchAngle * 57.29578f), 0f, 0f) * rotation;
+		Vector3 forwardWithoutPitch = rotation * Vector3.forward;
+		Vector3 forwardOnHorizontalPlane = Vector3.ProjectOnPlane (forwardWithoutPitch, Vector3.up);
+		float yawAngle = Mathf.Atan2 (forwardOnHorizontalPlane.x, forwardOnHorizontalPlane.z);
 		rotation = Quaternion.Euler (0, (-yawAngle * 57.29578f), 0) * rotation;
-		Vector3 upLenny = rotation * Vector3.up;
-		float rollAngle = Mathf.Atan2 (upLenny.x, upLenny.y);
+		Vector3 upWithoutPitchAndYaw = rotation * Vector3.up;
+		float rollAngle = Mathf.Atan2 (upWithoutPitchAndYaw.x, upWithoutPitchAndYaw.y);
 		float pitchLimit = 150f;
 		// Roll past 150 degrees means the controller is upside down; the angles are refolded so
 		// input does not flip.
@@ -43,13 +43,13 @@ public static class OculusGearVRController
 			rollAngle = ((Mathf.Sign (rollAngle) * Mathf.PI) - rollAngle);
 		}
 		// A pitch angle of 45 degrees gives 0; 105 degrees gives (45-105)/60 = -1.
-		pitch = Mathf.Clamp ((((PitchAngleOffset - (pitchAngle * 57.29578f))) / MaxAngle), (float)-1, (float)1);
+		pitch = Mathf.Clamp ((((PitchAngleOffset - (pitchAngle * 57.29578f))) / MaxAngle), -1f, 1f);
 		if ((Mathf.Abs (pitch) < DeadZone))
 			pitch = 0;
-		yaw = Mathf.Clamp (((yawAngle * 57.29578f) / MaxAngle), (float)-1, (float)1);
+		yaw = Mathf.Clamp (((yawAngle * 57.29578f) / MaxAngle), -1f, 1f);
 		if ((Mathf.Abs (yaw) < DeadZone))
 			yaw = 0;
-		roll = Mathf.Clamp ((-(rollAngle * 57.29578f) / MaxAngle), (float)-1, (float)1);
+		roll = Mathf.Clamp ((-(rollAngle * 57.29578f) / MaxAngle), -1f, 1f);
 		if ((Mathf.Abs (roll) < DeadZone))
 			roll = 0;
 		return new Vector3 (pitch, yaw, roll);
