@@ -239,9 +239,9 @@ public class OfferWall : MonoBehaviour {
 		string configNamePrefix = "Name_";
 		string configDescriptionPrefix = "Description_";
 		
-		TwoStringArrays array = GameConfig.GetConfigKeysAndValuesStartingWith(configPrefix);
-		string[] keys = array.array1;
-		string[] values = array.array2;
+		TwoStringArrays configEntries = GameConfig.GetConfigKeysAndValuesStartingWith(configPrefix);
+		string[] keys = configEntries.array1;
+		string[] values = configEntries.array2;
 		
 		OfferWallItem currentOffer = null;
 		List<OfferWallItem> offers = new List<OfferWallItem>();

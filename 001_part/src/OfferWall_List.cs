@@ -110,7 +110,7 @@ public class OfferWall_List : MonoBehaviour {
 		int n;
 		Vector3 nextPos = new Vector3();
 		Vector3 dif = new Vector3();
-		GameObject obj;
+		GameObject child;
 		OfferWallItemObject itemObj;
 
 
@@ -150,7 +150,7 @@ public class OfferWall_List : MonoBehaviour {
 			itemsObjects.Add(itemObj);
 			itemObj.offer = offers[n];
 			
-			itemObj.group = (GameObject)GameObject.Instantiate(itemPrefab.group, nextPos, itemPrefab.group.transform.rotation);
+			itemObj.group = GameObject.Instantiate(itemPrefab.group, nextPos, itemPrefab.group.transform.rotation);
 			// Each row sits one step below the last; for a step of (0, 2, 0) rows land at y, y-2,
 			// y-4.
 			nextPos -= dif;
@@ -161,11 +161,11 @@ public class OfferWall_List : MonoBehaviour {
 			itemObj.button = itemObj.group.transform.Find(itemPrefab.button.gameObject.name).gameObject;
 			itemObj.icon = itemObj.group.transform.Find(itemPrefab.icon.gameObject.name).gameObject;
 			
-			obj = itemObj.group.transform.Find(itemPrefab.name.gameObject.name).gameObject;
-			itemObj.name = obj.GetComponent(typeof(TextMesh)) as TextMesh;
+			child = itemObj.group.transform.Find(itemPrefab.name.gameObject.name).gameObject;
+			itemObj.name = child.GetComponent(typeof(TextMesh)) as TextMesh;
 			
-			obj = itemObj.group.transform.Find(itemPrefab.installInfo.gameObject.name).gameObject;
-			itemObj.installInfo = obj.GetComponent(typeof(TextMesh)) as TextMesh;
+			child = itemObj.group.transform.Find(itemPrefab.installInfo.gameObject.name).gameObject;
+			itemObj.installInfo = child.GetComponent(typeof(TextMesh)) as TextMesh;
 			
 			itemObj.descriptionButton = itemObj.group.transform.Find(itemPrefab.descriptionButton.gameObject.name).gameObject;
 
@@ -331,9 +331,9 @@ public class OfferWall_List : MonoBehaviour {
 			if (OfferWall.instance)
 			{
 				// set callback to update offer info after answer from check is received
-				Boo.Lang.ICallable c = new CallableAction(RefreshItems);
+				Boo.Lang.ICallable callback = new CallableAction(RefreshItems);
 	
-				StartCoroutine(OfferWall.instance.InstallApp(item.offer, c));
+				StartCoroutine(OfferWall.instance.InstallApp(item.offer, callback));
 			}
 		}
 	}
