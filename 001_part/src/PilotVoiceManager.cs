@@ -93,17 +93,17 @@ public class PilotVoiceManager : MonoBehaviour
 		// warning.
 		if (((lastTimeArray[(int)idx] - Time.time) <= 0)) {
 			lastTimeArray[(int)idx] = Time.time + delayTimeArray[(int)idx];
-			int _arrayIndex = -1;
-			int __itemsNumber__ = voicesArray[(int)idx].Length;
-			for (int loc_j = 0; loc_j < __itemsNumber__; loc_j++) {
-				if ((voicesArray[(int)idx][loc_j] == voice)) {
-					_arrayIndex = loc_j;
+			int voiceIndex = -1;
+			int voiceCount = voicesArray[(int)idx].Length;
+			for (int j = 0; j < voiceCount; j++) {
+				if ((voicesArray[(int)idx][j] == voice)) {
+					voiceIndex = j;
 					break;
 				}
 			}
-			if ((_arrayIndex != -1)) {
+			if ((voiceIndex != -1)) {
 				string sentence = "p " + voice;
-				lastVoice[(int)idx] = _arrayIndex;
+				lastVoice[(int)idx] = voiceIndex;
 				instance.StartCoroutine (instance._Play (idx, sentence));
 			} else
 				Debug.LogWarning ("PilotVoiceManager: Can't find voice [" + voice + "] in " + idx);
