@@ -20,7 +20,7 @@ public class Player : MonoBehaviour
 	public static bool immune;
 	private static float speedPercent = 1f;
 	private static bool turn = true;
-	public static float locationRadius = (float)4000;
+	public static float locationRadius = 4000f;
 	public static string levelToLoadOnDeath;
 	public Transform shipPivot;
 	public Transform virtualHead;
@@ -60,7 +60,7 @@ public class Player : MonoBehaviour
 		Player.jammed = false;
 		Player.inBase = false;
 		Player.lookBehind = false;
-		Player.speedPercent = (float)1.0;
+		Player.speedPercent = 1f;
 		
 		Player.gameObj = gameObject;
 		flyPlayer = (FlyPlayer) GetComponent (typeof(FlyPlayer));
@@ -243,7 +243,7 @@ public class Player : MonoBehaviour
 	
 	public static void  SetSpeed (float s)
 	{
-		speedPercent = Mathf.Clamp (s, (float)0, 1f);
+		speedPercent = Mathf.Clamp (s, 0f, 1f);
 	}
 	
 	public static float GetSpeed ()
@@ -303,7 +303,7 @@ public class Player : MonoBehaviour
 	
 	public static void  Flash ()
 	{
-		Player.instance.SendMessage ("FlashBlue", (float)0.5);
+		Player.instance.SendMessage ("FlashBlue", 0.5f);
 	}
 	
 	public static void  Dock ()
@@ -366,7 +366,7 @@ public class Player : MonoBehaviour
 	/// </summary>
 	public static Vector3 PredictTarget (Vector3 startPosition, Vector3 target, Vector3 velocity, float missileSpeed)
 	{
-		float t = (float)0;
+		float t = 0f;
 		float a = velocity.sqrMagnitude - (missileSpeed * missileSpeed);
 		float b = (2 * Vector3.Dot (velocity, target - startPosition));
 		float c = (target - startPosition).sqrMagnitude;
