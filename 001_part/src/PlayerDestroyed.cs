@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 [System.Serializable]
 public class PlayerDestroyed : MonoBehaviour
@@ -29,8 +28,8 @@ public class PlayerDestroyed : MonoBehaviour
 	{
 		Player.TurnOff();
 		
-		GameObject obj = Instantiate(expl, shipPivot.transform.position, shipPivot.transform.rotation) as GameObject;
-		obj.transform.parent = transform;
+		GameObject explosion = Instantiate(expl, shipPivot.transform.position, shipPivot.transform.rotation) as GameObject;
+		explosion.transform.parent = transform;
 		
 		yield return new WaitForSeconds(.5f);
 		

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -26,7 +25,7 @@ public class PlayerUpgrade
     /// This is indexed by upgradeFlags. Its length of 11 matches upgradeFlags.num.
     /// </summary>
     [NonSerialized]
-    private static int[] upgrades = new int[11];
+    private static int[] upgrades = new int[(int)upgradeFlags.num];
 
     /// <summary>
     /// This is the maximum level for each flag, in upgradeFlags order. Each flag's upgradeEffects
@@ -64,26 +63,26 @@ public class PlayerUpgrade
         new[] {50f} //upgradeFlags.rocketsDistance
     };
 
-    public static int GetUpgrade(int num)
+    public static int GetUpgrade(int flag)
     {
-        return upgrades[num];
+        return upgrades[flag];
     }
 
     /// <summary>
     /// The level is 1-based, so a flag at level 0 indexes -1 and throws. For example, shieldReg at
     /// level 2 returns 25.
     /// </summary>
-    public static float GetUpgradeValue(int num)
+    public static float GetUpgradeValue(int flag)
     {
-        return upgradeEffects[num][upgrades[num] - 1];
+        return upgradeEffects[flag][upgrades[flag] - 1];
     }
 
     /// <summary>
     /// upgradeCount is a 1-based level. For example, frontCannonSpeed with 3 returns 10.
     /// </summary>
-    public static float GetUpgradePreviewValue(int num, int upgradeCount)
+    public static float GetUpgradePreviewValue(int flag, int upgradeCount)
     {
-        return upgradeEffects[num][upgradeCount - 1];
+        return upgradeEffects[flag][upgradeCount - 1];
     }
 
     /// <summary>
@@ -121,12 +120,12 @@ public class PlayerUpgrade
     {
         Clear();
 
-        var f0 = json.GetField("upgrades");
-        if (f0 && f0.type == JSONObject.Type.ARRAY)
+        var saved = json.GetField("upgrades");
+        if (saved && saved.type == JSONObject.Type.ARRAY)
         {
-            for (var i = 0; i < f0.Count; i++)
+            for (var i = 0; i < saved.Count; i++)
             {
-                upgrades[i] = (int) f0.list[i].i;
+                upgrades[i] = (int) saved.list[i].i;
             }
         }
     }
@@ -157,7 +156,7 @@ public class PlayerUpgrade
         upgrades = upgradeFlags;
         var count = maxMission - CountUsedUpgrades();
         upgrades = own;
-        return String.Empty + count;
+        return count.ToString();
     }
 
     /// <summary>
