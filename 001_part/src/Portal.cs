@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// This holds the state of one slot for a ship being pulled in or ejected. A null ship means the
@@ -99,8 +96,6 @@ public class Portal : MonoBehaviour
 
     public virtual void Update()
     {
-        var cm = this;
-
         if (portalActivated)
         {
             transform.Rotate(Vector3.up * rotateSpeed * Time.deltaTime);
@@ -171,7 +166,7 @@ public class Portal : MonoBehaviour
                     // 2500 is 50 squared, so a ship finishes once it is within 50 units of its
                     // target.
                     if ((moveShips[idx].toPosition - moveShip.transform.position).sqrMagnitude < 2500)
-                        cm.ShipJumpEnd(idx);
+                        ShipJumpEnd(idx);
                 }
 
                 // While the player is in the tunnel, its velocity grows by 20% each frame until
@@ -187,8 +182,6 @@ public class Portal : MonoBehaviour
 
     public virtual void EnablePortal()
     {
-        var cm = this;
-
         // Calling this again while active does nothing, so Idle is never started twice.
         if (portalActivated) return;
 
@@ -196,20 +189,18 @@ public class Portal : MonoBehaviour
         portalActivated = true;
         _audio.Play();
 
-        StartCoroutine(cm.Idle());
+        StartCoroutine(Idle());
     }
 
     public virtual void DisablePortal()
     {
-        var cm = this;
-
         if (!portalActivated) return;
 
         _audio.Stop();
         portalActivated = false;
         auraObject.SetActive(false);
         // Ships still moving are finished here, so none is left shrunken with its engine off.
-        cm.EmptyShipQueue();
+        EmptyShipQueue();
     }
 
     /// <summary>
@@ -218,10 +209,9 @@ public class Portal : MonoBehaviour
     /// </summary>
     public virtual void ShipIn(GameObject go)
     {
-        var cm = this;
         if (go == null) return;
 
-        var i = cm.PortalMovableGetIndex();
+        var i = PortalMovableGetIndex();
         // -1 means all slots are occupied, and the ship is dropped.
         if (i == -1) return;
         moveShips[i].moving = false;
@@ -341,8 +331,6 @@ public class Portal : MonoBehaviour
 
     public virtual bool TriggerEffect(Vector3 _forward)
     {
-        var aim = this;
-
         // For 4 s after a trigger, further calls return false and leave the tunnel where it is.
         if (busy) return false;
 
@@ -372,7 +360,7 @@ public class Portal : MonoBehaviour
 
         isPlayer = false;
         startTime = Time.time;
-        StartCoroutine(aim.WaitForJump());
+        StartCoroutine(WaitForJump());
 
         return true;
     }
@@ -492,8 +480,7 @@ public class Portal : MonoBehaviour
 
     public virtual void OnDestroy()
     {
-        var cm = this;
-        cm.EmptyShipQueue();
+        EmptyShipQueue();
     }
 
     /// <summary>
@@ -501,13 +488,11 @@ public class Portal : MonoBehaviour
     /// </summary>
     private void EmptyShipQueue()
     {
-        var cm = this;
-
         for (var idx = 0; idx < moveShips.Length; idx++)
         {
             if (!moveShips[idx].ship) continue;
             if (!moveShips[idx].moving) continue;
-            cm.ShipJumpEnd(idx);
+            ShipJumpEnd(idx);
         }
     }
 }
