@@ -61,7 +61,7 @@ public class Radar : MonoBehaviour
 		instance.RemoveNow( go.transform );
 	}
 	
-	public void AddNow( Transform go, int type, eParty party )
+	public void AddNow( Transform contact, int type, eParty party )
 	{
 		// Clamped to 0..17 so the icon stays inside the 5-wide atlas grid (type 17 is row 3,
 		// column 2).
@@ -71,7 +71,7 @@ public class Radar : MonoBehaviour
 		// it.
 		for( int i = 0; i < count; i++)
 		if ( symbols[i] != null )
-		if ( symbols[i].contact == go )
+		if ( symbols[i].contact == contact )
 		{
 			symbols[i].party = party;
 			return;
@@ -87,7 +87,7 @@ public class Radar : MonoBehaviour
 			{
 				// Grows count when the free slot lies past the live range.
 				if(i+1 > count)count=i+1;
-				symbols[i].contact = go;
+				symbols[i].contact = contact;
 				symbols[i].type = (RadarType)type;
 				symbols[i].party = party;
 				break;
@@ -95,11 +95,11 @@ public class Radar : MonoBehaviour
 		}
 	}
 	
-	public void RemoveNow( Transform go )
+	public void RemoveNow( Transform contact )
 	{
 		for( int i = 0; i < count; i++)
 		if ( symbols[i] != null )
-		if ( symbols[i].contact == go )
+		if ( symbols[i].contact == contact )
 		{
 			// Swaps the last live slot into the hole so slots 0..count-1 stay packed with
 			// contacts.
