@@ -8,7 +8,7 @@ public static class Rnd
 {
 	// [0, 1): a whole number of 2^-24 steps, so 1 itself never comes.
 	static float Unit () {
-		return UnityEngine.Random.Range(0, 16777216) / 16777216f;
+		return Random.Range(0, 16777216) / 16777216f;
 	}
 
 	public static float R (float max) {
@@ -24,7 +24,7 @@ public static class Rnd
 	}
 
 	public static int R (int min, int max) {
-		return max > min ? UnityEngine.Random.Range(min, max) : min;
+		return max > min ? Random.Range(min, max) : min;
 	}
 
 	/// <summary>
