@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -33,17 +32,16 @@ public class SaveTransformBetweenScenes : MonoBehaviour {
 	string GetFullName () {
 		var result = gameObject.name;
         for (var probe = transform; probe.parent; probe = probe.parent) {
-            result = RuntimeServices.op_Addition(RuntimeServices.op_Addition((probe.parent.gameObject).name, "/"), result);
+            result = probe.parent.gameObject.name + "/" + result;
         }
         return result;
 	}
 	
 	public virtual void Start () {
-		SaveTransformBetweenScenes _self = this ;
-		SavedPos dat = null ;
-		if( savedPositions.TryGetValue( _self.GetFullName(), out dat ) ) {
-			transform.localPosition = dat.pos;
-			transform.localRotation = dat.rot;
+		SavedPos saved = null ;
+		if( savedPositions.TryGetValue( GetFullName(), out saved ) ) {
+			transform.localPosition = saved.pos;
+			transform.localRotation = saved.rot;
 		}
 	}
 	
@@ -52,8 +50,7 @@ public class SaveTransformBetweenScenes : MonoBehaviour {
 	/// the same path appears in the next scene.
 	/// </summary>
 	public virtual void OnDestroy () {
-		SaveTransformBetweenScenes _self = this ;
-		savedPositions[ _self.GetFullName() ] = new SavedPos( transform.localPosition, transform.localRotation );
+		savedPositions[ GetFullName() ] = new SavedPos( transform.localPosition, transform.localRotation );
 	}
 	
 	public virtual void Update () {
