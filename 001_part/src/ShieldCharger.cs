@@ -30,7 +30,7 @@ public class ShieldCharger : MonoBehaviour
 	        // becomes 3 shield per tick.
 	        chargeValue = Mathf.Max((chargeValue / 10f ), (1f));
 	        // The renderer only marks the zone in the editor and is hidden at runtime.
-	        if ( ((bool)(GetComponent ( typeof(Renderer)))) )
+	        if ( GetComponent ( typeof(Renderer)) )
 	        {
 	                ((Renderer)GetComponent ( typeof(Renderer))).enabled = false;
 	        }
@@ -42,8 +42,7 @@ public class ShieldCharger : MonoBehaviour
 	
 	public virtual void OnEnable ()
 	{
-	     ShieldCharger self_ = this;
-	        StartCoroutine ( self_.Init ( ) );
+	        StartCoroutine ( Init ( ) );
 	}
 	
 	private IEnumerator Init ()

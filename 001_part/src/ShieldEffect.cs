@@ -31,14 +31,14 @@ public class ShieldEffect : MonoBehaviour
 	        {
 	                animate = false;
 	                // Setting the size to zero hides the ripple once it has finished.
-	                shieldRenderer.material.SetFloat ( "_EffectSize", ((float)0) );
+	                shieldRenderer.material.SetFloat ( "_EffectSize", 0f );
 	        }
 	}
 	
-	public virtual void Hit (DamageInfo obj)
+	public virtual void Hit (DamageInfo damage)
 	{
 	        // The hit point is stored in the shield's local space for the shader.
-	        shieldRenderer.material.SetVector ( "_Position", transform.InverseTransformPoint ( obj.point ) );
+	        shieldRenderer.material.SetVector ( "_Position", transform.InverseTransformPoint ( damage.point ) );
 	        // A new hit restarts the ripple at that spot.
 	        effectSize = 0;
 	        animate = true;
