@@ -211,8 +211,8 @@ public class Mission_6 : MonoBehaviour
 		ai.engine.hold = true;
 		ai.hull.dontTarget = true;
 
-		Party p1 = (Party)sTransporter.ship.GetComponent(typeof(Party));
-		p1.party = eParty.enemy;
+		Party transporterParty = (Party)sTransporter.ship.GetComponent(typeof(Party));
+		transporterParty.party = eParty.enemy;
 
 		transporterCargo = (CargoHolder)sTransporter.ship.GetComponent(typeof(CargoHolder));
 		transporterCargo.AddCargo(1, 2);
@@ -248,8 +248,8 @@ public class Mission_6 : MonoBehaviour
 		gravitor.gameObject.SetActive(true);
 		yield return null;
 
-		ShipAI ai1 = (ShipAI)gravitor.ship.GetComponent(typeof(ShipAI));
-		ai1.engine.hold = true;
+		ShipAI gravitorAI = (ShipAI)gravitor.ship.GetComponent(typeof(ShipAI));
+		gravitorAI.engine.hold = true;
 		ShipConsole.Show("tM6_C9");
 		while (ShipConsole.IsVisible()) yield return new WaitForSeconds(0.3f);
 		squadron[1].hold = false;
@@ -305,14 +305,14 @@ public class Mission_6 : MonoBehaviour
 		// Drops are spawned only during the combat phase and only for destroyed objects that carry
 		// a ShipAI.
 		if (!requestObjectives) return;
-		ShipAI ai1 = (ShipAI)go.GetComponent(typeof(ShipAI));
-		if (!ai1) return;
+		ShipAI ai = (ShipAI)go.GetComponent(typeof(ShipAI));
+		if (!ai) return;
 		var pos = go.transform.position;
-		var p = Instantiate(dropPrefab, pos, go.transform.rotation) as GameObject;
+		var drop = Instantiate(dropPrefab, pos, go.transform.rotation) as GameObject;
 		// Parenting the drop under partsParent adds it to the count that the debris collection
 		// loop waits on.
-		p.transform.parent = partsParent;
-		p.transform.GetChild(0).gameObject.SetActive(false);
+		drop.transform.parent = partsParent;
+		drop.transform.GetChild(0).gameObject.SetActive(false);
 	}
 
 
