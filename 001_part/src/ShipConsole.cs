@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -100,16 +99,16 @@ public class ShipConsole : MonoBehaviour
 
 	public static bool IsVisible()
 	{
-		object result;
-		if ((bool)instance)
+		bool result;
+		if (instance)
 		{
-			result = (object)instance.gameObject.activeSelf;
+			result = instance.gameObject.activeSelf;
 		}
 		else
 		{
 			result = false;
 		}
-		return (bool)result;
+		return result;
 	}
 
 	public static void SetVOAuto(bool val)
@@ -119,14 +118,12 @@ public class ShipConsole : MonoBehaviour
 
 	private void SetTextInternal(string t)
 	{
-		ShipConsole shipConsole = this;
 		buttonClose.SetActive(false);
 		buttonYes.SetActive(false);
 		buttonNo.SetActive(false);
-		GameObject[] array = buttonNext;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < buttonNext.Length; i++)
 		{
-			array[i].SetActive(false);
+			buttonNext[i].SetActive(false);
 		}
 		clipNum = 0;
 		char[] trimChars = new char[2] { ' ', '\r' };
@@ -146,7 +143,7 @@ public class ShipConsole : MonoBehaviour
 		t = text.text;
 		lines = t.Split('\n');
 		lineToShow = 0;
-		shipConsole.ShowLines();
+		ShowLines();
 		if (!Player.VR && Player.lookBehind)
 		{
 			Player.gameObj.SendMessage("LookForward");
@@ -158,10 +155,10 @@ public class ShipConsole : MonoBehaviour
 		char[] trimChars = new char[2] { ' ', '\r' };
 		// '#' becomes 't' so the speaker line maps to a name key and a portrait under Heads/, with
 		// DEFAULT when none exists.
-		string text = t.Replace('#', 't');
-		text = text.TrimEnd(trimChars);
-		textName.text = Trl.Get(text);
-		Texture texture = Resources.Load("Heads/" + text) as Texture;
+		string speakerKey = t.Replace('#', 't');
+		speakerKey = speakerKey.TrimEnd(trimChars);
+		textName.text = Trl.Get(speakerKey);
+		Texture texture = Resources.Load("Heads/" + speakerKey) as Texture;
 		if (texture == null)
 		{
 			texture = Resources.Load("Heads/DEFAULT") as Texture;
@@ -171,14 +168,13 @@ public class ShipConsole : MonoBehaviour
 
 	private void ShowLines()
 	{
-		ShipConsole shipConsole = this;
 		playingVO = false;
 		string shown = string.Empty;
 		// A line starting with '#' names the speaker; it sets name and portrait, may start a voice
 		// clip, and is never shown as text.
 		if (lines[lineToShow].Length > 0 && lines[lineToShow][0] == '#')
 		{
-			shipConsole.ShowName(lines[lineToShow]);
+			ShowName(lines[lineToShow]);
 			char[] trimChars = new char[2] { ' ', '\r' };
 			lines[lineToShow] = lines[lineToShow].TrimEnd(trimChars);
 			// At source volume 0.05 or below no clip is loaded, so clipNum stays put and
@@ -187,8 +183,8 @@ public class ShipConsole : MonoBehaviour
 			{
 				// Clip index is zero-padded to two digits: clip 3 of dialog "X" for speaker line
 				// "#A" loads "_VO/X_03_#A".
-				string text2 = ((clipNum >= 10) ? (string.Empty + clipNum) : ("0" + clipNum));
-				string path = "_VO/" + dialogID + "_" + text2 + "_" + lines[lineToShow];
+				string clipIndex = ((clipNum >= 10) ? clipNum.ToString() : ("0" + clipNum));
+				string path = "_VO/" + dialogID + "_" + clipIndex + "_" + lines[lineToShow];
 				AudioClip audioClip = Resources.Load(path) as AudioClip;
 				if (audioClip != null)
 				{
@@ -200,26 +196,26 @@ public class ShipConsole : MonoBehaviour
 			}
 			lineToShow++;
 		}
-		bool flag = true;
-		int num = lineToShow;
-		while (num < lines.Length && flag && num < lineToShow + maxLines)
+		bool beforeSpeakerLine = true;
+		int lineIndex = lineToShow;
+		while (lineIndex < lines.Length && beforeSpeakerLine && lineIndex < lineToShow + maxLines)
 		{
-			if (lines[num].Length > 0 && lines[num][0] == '#')
+			if (lines[lineIndex].Length > 0 && lines[lineIndex][0] == '#')
 			{
-				flag = false;
+				beforeSpeakerLine = false;
 				// A '#' line cuts the page: moving lineToShow back by maxLines cancels the later
 				// += so the next page starts at that speaker line.
-				lineToShow = num - maxLines;
+				lineToShow = lineIndex - maxLines;
 			}
 			else
 			{
-				if (num != lineToShow)
+				if (lineIndex != lineToShow)
 				{
 					shown += "\n";
 				}
-				shown += lines[num];
+				shown += lines[lineIndex];
 			}
-			num++;
+			lineIndex++;
 		}
 		lineToShow += maxLines;
 		text.text = shown;
@@ -229,18 +225,18 @@ public class ShipConsole : MonoBehaviour
 		Quaternion rotation = text.transform.rotation;
 		text.transform.parent = null;
 		text.transform.rotation = Quaternion.identity;
-		float y = ((Renderer)(object)text.GetComponent(typeof(Renderer))).bounds.size.y;
+		float y = ((Renderer)text.GetComponent(typeof(Renderer))).bounds.size.y;
 		text.transform.rotation = rotation;
 		text.transform.parent = parent;
-		float num2 = 0.45f;
-		float y2 = y + num2;
-		bkg.transform.localScale = new Vector3(bkg.transform.localScale.x, y2, bkg.transform.localScale.z);
+		float margin = 0.45f;
+		float bkgHeight = y + margin;
+		bkg.transform.localScale = new Vector3(bkg.transform.localScale.x, bkgHeight, bkg.transform.localScale.z);
 		Vector3 localPosition = bkg.transform.localPosition;
-		localPosition.y = text.transform.localPosition.y - y / 2f - num2 / 5f;
+		localPosition.y = text.transform.localPosition.y - y / 2f - margin / 5f;
 		bkg.transform.localPosition = localPosition;
-		Vector3 localPosition2 = buttonsPivot.localPosition;
-		localPosition2.y = text.transform.localPosition.y - y - num2 / 2.2f;
-		buttonsPivot.localPosition = localPosition2;
+		Vector3 pivotPosition = buttonsPivot.localPosition;
+		pivotPosition.y = text.transform.localPosition.y - y - margin / 2.2f;
+		buttonsPivot.localPosition = pivotPosition;
 		bkg.SendMessage("Calculate");
 		// Next buttons are used in rotation, so the button just pressed is hidden and a different
 		// one shown for the following page.
@@ -294,10 +290,9 @@ public class ShipConsole : MonoBehaviour
 
 	public virtual void Next()
 	{
-		ShipConsole shipConsole = this;
 		if (lineToShow < lines.Length)
 		{
-			shipConsole.ShowLines();
+			ShowLines();
 		}
 		else
 		{
