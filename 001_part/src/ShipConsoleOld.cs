@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -71,28 +70,26 @@ public class ShipConsoleOld : MonoBehaviour
 
 	public static bool IsVisible()
 	{
-		object result;
-		if ((bool)instance)
+		bool result;
+		if (instance)
 		{
-			result = (object)instance.gameObject.activeSelf;
+			result = instance.gameObject.activeSelf;
 		}
 		else
 		{
 			result = false;
 		}
-		return (bool)result;
+		return result;
 	}
 
 	private void SetTextInternal(string t)
 	{
-		ShipConsoleOld shipConsoleOld = this;
 		buttonClose.SetActive(false);
 		buttonYes.SetActive(false);
 		buttonNo.SetActive(false);
-		GameObject[] array = buttonNext;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < buttonNext.Length; i++)
 		{
-			array[i].SetActive(false);
+			buttonNext[i].SetActive(false);
 		}
 		t = Trl.Get(t);
 		text.text = t;
@@ -108,7 +105,7 @@ public class ShipConsoleOld : MonoBehaviour
 		t = text.text;
 		lines = t.Split('\n');
 		lineToShow = 0;
-		shipConsoleOld.ShowLines();
+		ShowLines();
 	}
 
 	private void ShowLines()
@@ -160,11 +157,10 @@ public class ShipConsoleOld : MonoBehaviour
 
 	public virtual void Next()
 	{
-		ShipConsoleOld shipConsoleOld = this;
 		// Past the last page, Next closes the console instead.
 		if (lineToShow < lines.Length - 1)
 		{
-			shipConsoleOld.ShowLines();
+			ShowLines();
 		}
 		else
 		{
