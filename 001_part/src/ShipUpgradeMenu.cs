@@ -21,34 +21,31 @@ public class ShipUpgradeMenu : MonoBehaviour
 	
 	public void Awake()
 	{
-		var t = this;
-		t.Init();
+		Init();
 	}
 	
 	public void Start()
 	{
-		var t = this;
-		t.RefreshPoints();
+		RefreshPoints();
 		// The menu starts hidden; OnEnable refreshes it each time it is shown.
 		this.gameObject.SetActive(false);
 	}
 	
 	public void OnEnable()
 	{
-		var t = this;
-		t.Init();
-		t.RefreshPoints();
+		Init();
+		RefreshPoints();
 	}
 	
 	private void Init()
 	{
 		for (var i=0; i<pointsParent.transform.childCount; ++i)
 		{
-			var obj = pointsParent.transform.GetChild(i);
+			var child = pointsParent.transform.GetChild(i);
 			// Child names carry the upgrade ID after a 7-character prefix; IDs are 1-based and
 			// arrays are indexed by ID minus 1.
-			var id = int.Parse(obj.name.Substring(7,obj.name.Length-7));
-			var upgrade = (ShipUpgradePart)obj.GetComponent(typeof(ShipUpgradePart));
+			var id = int.Parse(child.name.Substring(7,child.name.Length-7));
+			var upgrade = (ShipUpgradePart)child.GetComponent(typeof(ShipUpgradePart));
 			upgrade.ToggleUpgrade();
 			upgrade.checkBoxObj.SendMessage("MUI_SetParam",id,SendMessageOptions.DontRequireReceiver);
 			
@@ -60,19 +57,16 @@ public class ShipUpgradeMenu : MonoBehaviour
 	
 	public void ResetUpgrades()
 	{
-		var t = this;
 		PlayerUpgrade.Clear();
 		Profile.Save();
 		
-		t.Init();
-		t.CheckVisualParts();
-		t.RefreshPoints();
+		Init();
+		CheckVisualParts();
+		RefreshPoints();
 	}
 	
 	public void DoUpgrade(int upgradeID)
 	{
-		var t = this;
-		
 		// The point check comes first; UpgradeShip is left to take the point, and RefreshPoints
 		// reads the new total.
 		if (points <= 0) return;
@@ -84,22 +78,22 @@ public class ShipUpgradeMenu : MonoBehaviour
 		upgrade += 1;
 		
 		PlayerUpgrade.UpgradeShip(upgradeID-1);
-		t.RefreshPoints();
+		RefreshPoints();
 		
 		for (var i=0; i<pointsParent.transform.childCount; ++i)
 		{
-			var obj = pointsParent.transform.GetChild(i);
-			var id = int.Parse(obj.name.Substring(7,obj.name.Length-7));
+			var child = pointsParent.transform.GetChild(i);
+			var id = int.Parse(child.name.Substring(7,child.name.Length-7));
 			if (id == upgradeID)
 			{
-				var upgrD = (ShipUpgradePart)obj.GetComponent(typeof(ShipUpgradePart));
+				var upgrD = (ShipUpgradePart)child.GetComponent(typeof(ShipUpgradePart));
 				upgrD.ToggleUpgrade();
 				((Renderer)upgrD.checkBoxObj.GetComponent(typeof(Renderer))).material = upgrade >= maxupgrade ? this.checkboxTick : this.checkboxPlus;
 				break;
 			}
 		}
 		
-		t.CheckVisualParts();
+		CheckVisualParts();
 		Profile.Save();
 		Voice.Play("u Ship upgraded");
 	}
