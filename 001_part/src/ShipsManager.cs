@@ -30,10 +30,10 @@ public class ShipsManager : MonoBehaviour  {
 	}
 
 	/// <summary>
-	/// Returns the first match in slot order, not the nearest or best aimed one. val is the cosine
+	/// Returns the first match in slot order, not the nearest or best aimed one. minDot is the cosine
 	/// threshold against canonDir, and range is a plain distance.
 	/// </summary>
-	public static GameObject GetShip( Vector3 canonPos, Vector3 canonDir, float val, eParty party, bool player_only, float range ) {
+	public static GameObject GetShip( Vector3 canonPos, Vector3 canonDir, float minDot, eParty party, bool player_only, float range ) {
 		if( ship == null )
 			return null;
 		
@@ -59,7 +59,7 @@ public class ShipsManager : MonoBehaviour  {
 					
 					if( pos.sqrMagnitude < range ) {
 						pos = Vector3.Normalize( pos );
-						if( Vector3.Dot( canonDir, pos ) > val )
+						if( Vector3.Dot( canonDir, pos ) > minDot )
 							return i.gameObject;
 					}
 				}
@@ -87,10 +87,10 @@ public class ShipsManager : MonoBehaviour  {
 					if( i.immune )
 						continue;
 					
-					float pos2 = (i.gameObject.transform.position-pos).sqrMagnitude;
+					float sqrDistance = (i.gameObject.transform.position-pos).sqrMagnitude;
 
-					if( pos2 < range ) {
-						range = pos2;
+					if( sqrDistance < range ) {
+						range = sqrDistance;
 						cur = i.gameObject;
 					}
 				}
@@ -100,10 +100,10 @@ public class ShipsManager : MonoBehaviour  {
 	}
 
 	/// <summary>
-	/// val rises to each better dot product, so the hull closest to the aim direction within 1000
+	/// bestDot rises to each better dot product, so the hull closest to the aim direction within 1000
 	/// units (1000000 squared) wins.
 	/// </summary>
-	public static Hull GetBestHullForInfoCursor( Vector3 canonPos, Vector3 canonDir, float val, eParty party ) {
+	public static Hull GetBestHullForInfoCursor( Vector3 canonPos, Vector3 canonDir, float bestDot, eParty party ) {
 		if( ship == null )
 			return null;
 
@@ -118,8 +118,8 @@ public class ShipsManager : MonoBehaviour  {
 					if( pos.sqrMagnitude < 1000000 ) {
 						pos = Vector3.Normalize( pos );
 						float v = Vector3.Dot( canonDir, pos );
-						if( v > val ) {
-							val = v;
+						if( v > bestDot ) {
+							bestDot = v;
 							bestHull = i;
 						}
 					}
