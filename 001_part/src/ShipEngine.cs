@@ -112,8 +112,6 @@ public class ShipEngine : MonoBehaviour {
 	
 	public void Update()
 	{
-		ShipEngine t = this;
-		
 		if (_hold != hold)
 		{
 			if (hold) EngineOff();
@@ -228,7 +226,7 @@ public class ShipEngine : MonoBehaviour {
 				
 				if (!collisionTarget)
 				{
-					t.PreviousState();
+					PreviousState();
 				} else {
 					if (this.hull.type == hullType.Corvette)
 					{
@@ -253,12 +251,12 @@ public class ShipEngine : MonoBehaviour {
 					// 400 units away.
 					if (distance > 160000)
 					{
-						t.PreviousState(); 
+						PreviousState(); 
 					}
 				}
 				else if (this.orderTime != 0 && (Time.time - this.orderTime > 0))
 				{
-					t.PreviousState();
+					PreviousState();
 				}
 				// Overwrites the target direction set above, so a turn keeps the heading chosen by
 				// RandomTurn.
@@ -267,7 +265,7 @@ public class ShipEngine : MonoBehaviour {
 			case ShipFlyState.free:
 				if (Time.time - this.orderTime > 0)
 				{
-					t.RandomTurn();
+					RandomTurn();
 					direction = this.lastDir;
 					this.headingDir = direction;
 					return;
@@ -281,7 +279,7 @@ public class ShipEngine : MonoBehaviour {
 				this.vSpeed = this.transform.forward*this.speed;
 				if (this.orderTime != 0 && (Time.time - this.orderTime > 0))
 				{
-					t.PreviousState();
+					PreviousState();
 				}
 				break;
 			case ShipFlyState.backward:
@@ -298,9 +296,8 @@ public class ShipEngine : MonoBehaviour {
 	
 	public void FixedUpdate() 
 	{
-		ShipEngine t = this;
 		// Forward and backward move without steering, so their fixed vSpeed is not turned.
-		if (state != ShipFlyState.backward && state != ShipFlyState.forward) t.TurnTo(this.headingDir);
+		if (state != ShipFlyState.backward && state != ShipFlyState.forward) TurnTo(this.headingDir);
 		lastDir = headingDir;
 		// The acceleration factor scales velocity here, so zero acceleration stops the ship even
 		// while vSpeed stays set.
@@ -315,7 +312,6 @@ public class ShipEngine : MonoBehaviour {
 	
 	private void TurnTo(Vector3 dir)
 	{
-		ShipEngine t = this;
 		if (hold && currentAcceleration == 0) return;
 				
 		float directionY = 0.0f;
@@ -344,12 +340,12 @@ public class ShipEngine : MonoBehaviour {
 			// The pivot is halfway between the ship's origin and its front point.
 			this._lastRotatePoint = this.transform.position + vectorProj.normalized*vectorProj.magnitude/2;
 			
-			int dir2 = directionZ <= 0 ? -1 : 1;
+			int turnSign = directionZ <= 0 ? -1 : 1;
 			
 			if (dir.magnitude != 0) {
 				// rSpeed eases toward 1, or toward -1 when the target is behind, and its size
 				// scales the turn rate.
-				rSpeed = Mathf.Lerp(rSpeed,dir2,Time.deltaTime*(turnSpeed/10));
+				rSpeed = Mathf.Lerp(rSpeed,turnSign,Time.deltaTime*(turnSpeed/10));
 				this.transform.Rotate(stick * Time.deltaTime * turnSpeed * Mathf.Abs(rSpeed));
 			} else {
 				if (this.lastDir.magnitude > 0) this.rEasing = this.lastDir;
@@ -363,7 +359,7 @@ public class ShipEngine : MonoBehaviour {
 			
 			// Moving the position around the midpoint pivot makes the ship swing about that point
 			// instead of its origin.
-			if (rSpeed != 0) this.transform.position = Vector3.Lerp(this.transform.position, t.RotatePointAroundPivot(this.transform.position, this._lastRotatePoint, this.stick), Time.deltaTime * turnSpeed * Mathf.Abs(rSpeed));
+			if (rSpeed != 0) this.transform.position = Vector3.Lerp(this.transform.position, RotatePointAroundPivot(this.transform.position, this._lastRotatePoint, this.stick), Time.deltaTime * turnSpeed * Mathf.Abs(rSpeed));
 		}
 	}
 	
@@ -395,7 +391,6 @@ public class ShipEngine : MonoBehaviour {
 	
 	private void PreviousState()
 	{
-		var t = this;
 		// Once the obstacle is gone, going back means resuming the point if one is set, otherwise
 		// free flight.
 		if (this.lastState == ShipFlyState.avoidCollision && !this.collisionTarget)
@@ -403,12 +398,11 @@ public class ShipEngine : MonoBehaviour {
 			if (this.targetPoint.magnitude > 0 || this.targetAltPoint.magnitude > 0) this.lastState = ShipFlyState.toPoint;
 			else this.lastState = ShipFlyState.free;
 		}
-		t.ChangeState(this.lastState);
+		ChangeState(this.lastState);
 	}
 	
 	private void RandomTurn()
 	{
-		var t = this;
 		float r = Rnd.R(-0.3f,0.2f)+0.1f;
 		// About a third of turns go right, a third left and a third only pitch; r lies in
 		// -0.2..0.3.
@@ -416,7 +410,7 @@ public class ShipEngine : MonoBehaviour {
 		else if (Rnd.R(0,2)==0) this.lastDir = -this.transform.right*0.8f - this.transform.up*r;
 		else this.lastDir = this.transform.up*r;
 		
-		t.ChangeState(ShipFlyState.turn);
+		ChangeState(ShipFlyState.turn);
 		
 		// Turns begun from free flight end after 2 to 3 seconds; other turns have no timer and end
 		// only through range or state changes.
@@ -424,7 +418,7 @@ public class ShipEngine : MonoBehaviour {
 		else this.orderTime = 0;
 	}
 	
-	public IEnumerator Hit (DamageInfo obj)
+	public IEnumerator Hit (DamageInfo info)
 	{
 		if (this.shipAI == null) yield break;
 		if (!this.shipAI.hitVurnelable) yield break;
@@ -464,40 +458,38 @@ public class ShipEngine : MonoBehaviour {
 		if (this.engineSFX) this.engineSFX.Stop();
 	}
 	
-	public void SetAcceleration(float val)
+	public void SetAcceleration(float accel)
 	{
-		this.currentAcceleration = val;
+		this.currentAcceleration = accel;
 	}
 	
-	public void Boost(float val)
+	public void Boost(float boost)
 	{
 		// Boost is limited to between 1x and 2x speed.
-		this.speedBoost = Mathf.Clamp(val,1f,2f);
+		this.speedBoost = Mathf.Clamp(boost,1f,2f);
 	}
 	
 	public void AvoidCollision(GameObject go)
 	{
-		var t = this;
 		// Repeating the same obstacle does nothing, so the previous state is not overwritten with
 		// avoidCollision.
 		if (this.collisionTarget == go) return;
 		this.collisionTarget = go;
-		if (go == null) t.PreviousState();
-		else t.ChangeState(ShipFlyState.avoidCollision);
+		if (go == null) PreviousState();
+		else ChangeState(ShipFlyState.avoidCollision);
 	}
 	
 	public void TowardShip(GameObject go)
 	{
-		var t = this;
 		if (go == null) 
 		{
 			this.targetObject = null;
 			this.slowNearPoint = false;
-			t.ChangeState(ShipFlyState.free);
+			ChangeState(ShipFlyState.free);
 		} else {
 			this.targetPoint = go.transform.position;
 			this.targetObject = go;
-			t.ChangeState(ShipFlyState.toPoint);
+			ChangeState(ShipFlyState.toPoint);
 			// slowNearPoint is cleared after ChangeState; the two-argument overload sets it after
 			// this call.
 			this.slowNearPoint = false;
@@ -512,26 +504,24 @@ public class ShipEngine : MonoBehaviour {
 	
 	public void TowardPosition(Vector3 point)
 	{
-		var t = this;
 		this.targetPoint = point;
 		this.targetAltPoint = Vector3.zero;
 		this.targetObject = null;
 		this.slowNearPoint = false;
 		// A zero vector counts as "no point" and starts free flight, so the world origin cannot be
 		// a target.
-		if (point.magnitude == 0) t.ChangeState(ShipFlyState.free);
-		else t.ChangeState(ShipFlyState.toPoint);
+		if (point.magnitude == 0) ChangeState(ShipFlyState.free);
+		else ChangeState(ShipFlyState.toPoint);
 	}
 	
 	public void TowardPosition(Vector3 point, Vector3 additionalPoint)
 	{
-		var t = this;
 		this.targetPoint = point;
 		this.targetAltPoint = additionalPoint;
 		this.targetObject = null;
 		this.slowNearPoint = false;
-		if (point.magnitude == 0) t.ChangeState(ShipFlyState.free);
-		else t.ChangeState(ShipFlyState.toPoint);
+		if (point.magnitude == 0) ChangeState(ShipFlyState.free);
+		else ChangeState(ShipFlyState.toPoint);
 	}
 	
 	public void TowardPosition(Vector3 point, bool slowNear)
@@ -548,7 +538,6 @@ public class ShipEngine : MonoBehaviour {
 	
 	public void TowardPortal(GameObject go)
 	{
-		var t = this;
 		var towardVector = (go.transform.position - this.frontCollidePoint.position).normalized;
 		var dotpT = Vector3.Dot(towardVector, go.transform.up);
 		// The approach waypoint lies 250 units along the portal's up axis on the side away from
@@ -561,26 +550,23 @@ public class ShipEngine : MonoBehaviour {
 		this.targetObject = null;
 		this.slowNearPoint = false;
 
-		t.ChangeState(ShipFlyState.toPoint);
+		ChangeState(ShipFlyState.toPoint);
 	}
 	
 	public void TurnBack(bool back)
 	{
-		var t = this;
-		if (back) t.ChangeState(ShipFlyState.back);
-		else t.PreviousState();
+		if (back) ChangeState(ShipFlyState.back);
+		else PreviousState();
 	}
 	
 	public void Backward()
 	{
-		var t = this;
-		t.ChangeState(ShipFlyState.backward);
+		ChangeState(ShipFlyState.backward);
 	}
 	
 	public void Forward()
 	{
-		var t = this;
-		t.ChangeState(ShipFlyState.forward);
+		ChangeState(ShipFlyState.forward);
 	}
 	
 	public void SetShipAI(ShipAI sAI)
