@@ -16,7 +16,7 @@ public class ShipControl : MonoBehaviour
     public Rigidbody shipRb;
 
     bool rotateShip = true;
-    bool locked2 = false;
+    bool locked = false;
 
 
     private AudioSource audios;
@@ -280,12 +280,12 @@ public class ShipControl : MonoBehaviour
             {
                 dot = Vector3.Lerp(dot, Vector3.zero, Time.deltaTime * 10);
 
-                if (!locked2)
+                if (!locked)
                 {
                     if (pCursor)
                         pCursor.SetActive(true);
 
-                    locked2 = true;
+                    locked = true;
                     TrustersOff();
 
 
@@ -296,7 +296,7 @@ public class ShipControl : MonoBehaviour
                     }
                 }
             }
-            else if (locked2)
+            else if (locked)
             {
                 if (pCursor)
                     pCursor.SetActive(true);
@@ -307,7 +307,7 @@ public class ShipControl : MonoBehaviour
                 // dot above 0.998, or right away when a gamepad is in use.
                 if (Vector3.Dot(pHead.forward, pShipPivot.forward) > 0.998f || Player.useJoystick)
                 {
-                    locked2 = false;
+                    locked = false;
                     TrustersOn();
                 }
             }
@@ -345,7 +345,7 @@ public class ShipControl : MonoBehaviour
                 Player.VirtualHead().rotation = pHead.rotation;
 
 
-            if (!locked2)
+            if (!locked)
             {
                 // With the head turned more than about 135 degrees away, only a negative pitch
                 // from the head tilt is used, capped at 0.5.
@@ -458,7 +458,7 @@ public class ShipControl : MonoBehaviour
 
     public virtual bool IsLocked()
     {
-        return locked2;
+        return locked;
     }
 
 

@@ -398,7 +398,7 @@ public class SceneHelperTests : EngineTest
 	{
 		// The ship's control, its steering locked as its Update locks it when the pilot may not turn.
 		var control = Obj("Player", null, false).AddComponent<ShipControl>();
-		FieldInfo locked = typeof(ShipControl).GetField("locked2", BindingFlags.NonPublic | BindingFlags.Instance);
+		FieldInfo locked = typeof(ShipControl).GetField("locked", BindingFlags.NonPublic | BindingFlags.Instance);
 		locked.SetValue(control, true);
 		GameObject go = Obj("ControlMessage", null, false);
 		var message = go.AddComponent<ShipControlMessage>();
