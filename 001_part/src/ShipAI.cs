@@ -64,9 +64,9 @@ public class ShipAI : MonoBehaviour {
 		
 		startPathReverse = pathReverse;
 		
-		var cl = GetComponent(typeof(MeshCollider)) as MeshCollider;
-		if(cl)
-			meshSize = cl.bounds.size;
+		var meshCollider = GetComponent(typeof(MeshCollider)) as MeshCollider;
+		if(meshCollider)
+			meshSize = meshCollider.bounds.size;
 		
 		if(crewMemberID > 0)
 			crewBehaviour = GetComponent(typeof(CrewMemberBehaviour)) as CrewMemberBehaviour;
@@ -158,8 +158,8 @@ public class ShipAI : MonoBehaviour {
 			
 			// The searched party is 3 minus the ship's own party value, so party 1 searches party
 			// 2 and party 2 searches party 1.
-			GameObject _target = ShipsManager.GetShipInRange(engine.frontCollidePoint.position, 4000, gameObject, (eParty)(3-(int)hull.party) );
-			ForceTarget(_target);
+			GameObject nearest = ShipsManager.GetShipInRange(engine.frontCollidePoint.position, 4000, gameObject, (eParty)(3-(int)hull.party) );
+			ForceTarget(nearest);
 		}
 	}
 	
@@ -304,8 +304,8 @@ public class ShipAI : MonoBehaviour {
 		StopCoroutine("CargoCo");
 	}
 	
-	public virtual void SetCargoAttachCount (int num) {
-		cargoAttachCount = num;
+	public virtual void SetCargoAttachCount (int count) {
+		cargoAttachCount = count;
 	}
 	
 	IEnumerator CargoCo () {
