@@ -59,8 +59,8 @@ public class SpaceBattle : MonoBehaviour {
 	}
 	
 	void Start () {
-		System.Array values = System.Enum.GetValues( typeof(eSpaceBattleType) );
-		string[] names = System.Enum.GetNames( typeof(eSpaceBattleType) );
+		Array values = Enum.GetValues( typeof(eSpaceBattleType) );
+		string[] names = Enum.GetNames( typeof(eSpaceBattleType) );
 		int rnd = Rnd.R( 0, names.Length );
 		battleType = (eSpaceBattleType)values.GetValue( rnd );
 		
@@ -163,12 +163,12 @@ public class SpaceBattle : MonoBehaviour {
 				int wrongCargo = boxesToCollect/cargosWithNotOnly;
 				
 				// Holds the four cargo types that are not the wanted one, used as decoys.
-				int[] tmp = {0,0,0,0,0};
-				int tmpId = 0;
+				int[] decoyTypes = {0,0,0,0,0};
+				int decoyCount = 0;
 				for( int k=1; k<6; k++ )
 					if( k != cargoTypeToCollect ) {
-					tmp[tmpId] = k;
-					tmpId++;
+					decoyTypes[decoyCount] = k;
+					decoyCount++;
 					}
 
 				// Gives each cargo wrongCargo or wrongCargo+1 boxes until the total is used up.
@@ -211,7 +211,7 @@ public class SpaceBattle : MonoBehaviour {
 						CargoHolder cargoHolder = cargo.AddComponent (typeof(CargoHolder)) as CargoHolder;
 						// Only cargos with boxes carry the wanted type; empty ones get a random
 						// decoy type.
-						int cargoType = boxesInCargos[sId] != 0 ? cargoTypeToCollect : tmp[Rnd.R( 0, 4 )];
+						int cargoType = boxesInCargos[sId] != 0 ? cargoTypeToCollect : decoyTypes[Rnd.R( 0, 4 )];
 
 						cargoHolder.AddCargo( cargoType, 1 );
 
@@ -346,7 +346,7 @@ public class SpaceBattle : MonoBehaviour {
 	
 	public IEnumerator TheEnd() {
 		FadeInOut.Out(1);
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene( LoadingLevel.levelBackFromMission );
 	}
 
