@@ -74,14 +74,14 @@ IEnumerator BattleLoop ()
 {
 	while ( true ) {
 		if ( spawnEnemies ) SpawnEnemies();
-		int i = 0;
+		int alive = 0;
 		int j = 0;
 		// Destroyed ships stay in enemies but compare equal to null, so only living ones are
 		// counted.
-		for ( j = 0; j < enemies.length; j++) if ( ( enemies[j] as GameObject ) != null ) ++i;
+		for ( j = 0; j < enemies.length; j++) if ( ( enemies[j] as GameObject ) != null ) ++alive;
 
-		if ( i > 0 ) {
-			Message.Show ( "tDestroyEnemies", i );
+		if ( alive > 0 ) {
+			Message.Show ( "tDestroyEnemies", alive );
 		} else {
 			Message.Show ( "tWavesComplete", wave );
 			++wave;
