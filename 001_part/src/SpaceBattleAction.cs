@@ -51,13 +51,13 @@ public class SpaceBattleAction : MonoBehaviour
 				SpaceBattleLogic.ExecFunction(param);
 				break;
 			case eSpaceBattleAction.spawnSquadron:
-				Squadron sq1 = paramGO[0].GetComponent<Squadron>();
+				Squadron squadron = paramGO[0].GetComponent<Squadron>();
 				// A squadron whose prefab array is empty is not registered or released. The
 				// squadronSize action is what gives it slots.
-				if (sq1.prefab.Length > 0) {
-					SpaceBattleLogic.RegisterSquadron(sq1, param);
-					sq1.gameObject.SetActive(true);
-					sq1.hold = false;
+				if (squadron.prefab.Length > 0) {
+					SpaceBattleLogic.RegisterSquadron(squadron, param);
+					squadron.gameObject.SetActive(true);
+					squadron.hold = false;
 				}
 				break;
 			case eSpaceBattleAction.createObject: break;
@@ -71,11 +71,11 @@ public class SpaceBattleAction : MonoBehaviour
 				ShipConsole.Show(param);
 				break;
 			case eSpaceBattleAction.squadronSize:
-				Squadron sq2 = paramGO[0].GetComponent<Squadron>();
+				Squadron resized = paramGO[0].GetComponent<Squadron>();
 				int size = (int) parsedParam;
 				// Zero or negative sizes leave the current prefab array untouched. The new array
 				// has the requested length with every slot null.
-				if (size > 0) sq2.prefab = new GameObject[size];
+				if (size > 0) resized.prefab = new GameObject[size];
 				break;
 			case eSpaceBattleAction.assignRndCargoHolder:
 				CargoHolder[] cargos = FindObjectsOfType(typeof(CargoHolder)) as CargoHolder[];
@@ -86,9 +86,9 @@ public class SpaceBattleAction : MonoBehaviour
 				act.paramGO[(int) parsedParam] = cargos[i].gameObject;
 				break;
 			case eSpaceBattleAction.cargoJob:
-				Spawner s2 = paramGO[2].GetComponent<Spawner>();
-				ShipAI ai2 = (ShipAI) s2.ship.GetComponent(typeof(ShipAI));
-				ai2.CargoJob(paramGO[0].GetComponent<CargoHolder>(), paramGO[1].GetComponent<CargoHolder>());
+				Spawner spawner = paramGO[2].GetComponent<Spawner>();
+				ShipAI ai = (ShipAI) spawner.ship.GetComponent(typeof(ShipAI));
+				ai.CargoJob(paramGO[0].GetComponent<CargoHolder>(), paramGO[1].GetComponent<CargoHolder>());
 				break;
 			case eSpaceBattleAction.setObjectActive:
 				// Only a param of exactly 1 activates the object. Any other value deactivates it.
