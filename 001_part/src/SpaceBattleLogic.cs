@@ -53,17 +53,17 @@ public class SpaceBattleLogic : MonoBehaviour
 		SpaceBattleCondition[] temp = new SpaceBattleCondition[conds.childCount];
 		int count = 0;
 		for (int i = 0; i < conds.childCount; i++) {
-			bool def = true;
+			bool deactivate = true;
 			SpaceBattleCondition cond = (SpaceBattleCondition) conds.GetChild(i).gameObject.GetComponent(typeof(SpaceBattleCondition));
 			if (cond != null) {
 				temp[count] = cond;
 				count++;
 				// Only scriptStart conditions stay active when the container is re-enabled. All
 				// others wait for another object to enable them.
-				if (cond.type == eSpaceBattleCondition.scriptStart) def = false;
+				if (cond.type == eSpaceBattleCondition.scriptStart) deactivate = false;
 			}
 			// non script conditions has to be deactivated
-			if (def) conds.GetChild(i).gameObject.SetActive(false);
+			if (deactivate) conds.GetChild(i).gameObject.SetActive(false);
 		}
 		conditionsArray = new SpaceBattleCondition[count];
 		for (int i = 0; i < count; i++) conditionsArray[i] = temp[i];
@@ -185,12 +185,12 @@ public class SpaceBattleLogic : MonoBehaviour
 	{
 		GameObject[] objs = instance.spaceBattle.GetObjectives();
 		// filter null results
-		GameObject[] obfix = new GameObject[objs.Length];
+		GameObject[] packed = new GameObject[objs.Length];
 		int c = 0;
-		for (int i = 0; i < objs.Length; i++) if (objs[i] != null) obfix[c++] = objs[i];
-		GameObject[] obnull = new GameObject[c];
-		for (int i = 0; i < c; i++) obnull[i] = obfix[i];
-		return obnull;
+		for (int i = 0; i < objs.Length; i++) if (objs[i] != null) packed[c++] = objs[i];
+		GameObject[] result = new GameObject[c];
+		for (int i = 0; i < c; i++) result[i] = packed[i];
+		return result;
 	}
 
 	public static void SetAtEnemyPosition(GameObject go)
