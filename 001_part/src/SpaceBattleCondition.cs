@@ -106,10 +106,10 @@ public class SpaceBattleCondition : MonoBehaviour
 					}
 					break;
 				case eSpaceBattleCondition.objectiveCount:
-					int c1 = 0;
+					int objectivesLeft = 0;
 					GameObject[] objs = SpaceBattleLogic.GetObjectives();
-					for (int x = 0; x < objs.Length; x++) if (objs[x] != null) c1++;
-					conditionValue = c1;
+					for (int x = 0; x < objs.Length; x++) if (objs[x] != null) objectivesLeft++;
+					conditionValue = objectivesLeft;
 					if (SpaceBattleLogic.Operation(sign, conditionValue, parsedParam)) End(callAfter);
 					break;
 				case eSpaceBattleCondition.consoleVisible:
