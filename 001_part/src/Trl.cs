@@ -105,7 +105,7 @@ public partial class Trl : MonoBehaviour {
         // Loads English as the reference key set, then clears state so the second load fills a
         // fresh table instead of returning early for the current language.
         Trl.SetLanguage("EN",true,false);
-        Hashtable dictionary = data;
+        Hashtable english = data;
         data = null;
         initialized = false;
         current = string.Empty;
@@ -116,7 +116,7 @@ public partial class Trl : MonoBehaviour {
         string missing = string.Empty;
         // First pass lists keys present in the tested language but absent from English.
         foreach(DictionaryEntry de in data) {
-            if(!(dictionary.ContainsKey(de.Key))) {
+            if(!(english.ContainsKey(de.Key))) {
                 missing += de.Key+"\n";
                 problems++;
             }
@@ -129,7 +129,7 @@ public partial class Trl : MonoBehaviour {
         problems = 0;
         // Second pass lists English keys the tested language lacks, with their English text so
         // they can be copied; newlines in values are indented to keep the dump readable.
-        foreach(DictionaryEntry de in dictionary) {
+        foreach(DictionaryEntry de in english) {
             if(!(data.ContainsKey(de.Key))) {
                 missing += de.Key+"\n";
                 complete += de.Key+"="+(de.Value as string).Replace("\n","\n ")+"\n";
@@ -235,9 +235,9 @@ public partial class Trl : MonoBehaviour {
         Trl.SetLanguage(lan,false,true);
 
         //all scene UI localization elements
-        Subtitle[] objs = (Subtitle[])Resources.FindObjectsOfTypeAll(typeof(Subtitle));
-        foreach(Subtitle obj in objs)
-            obj.Translate();
+        Subtitle[] subtitles = (Subtitle[])Resources.FindObjectsOfTypeAll(typeof(Subtitle));
+        foreach(Subtitle subtitle in subtitles)
+            subtitle.Translate();
     }
 
     // --------------------------------------------------------------------------
