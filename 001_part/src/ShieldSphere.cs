@@ -18,7 +18,7 @@ public class ShieldSphere : MonoBehaviour
 	public virtual void Start ()
 	{
 	        shield.SetActive ( false );
-	        ((GameObject)shieldPivot.gameObject).SetActive ( false );
+	        shieldPivot.gameObject.SetActive ( false );
 	}
 	
 	public virtual void Update ()
@@ -36,15 +36,15 @@ public class ShieldSphere : MonoBehaviour
 	public virtual IEnumerator EnableShield ()
 	{
 	        shield.SetActive ( true );
-	        ((GameObject)shieldPivot.gameObject).SetActive ( true );
+	        shieldPivot.gameObject.SetActive ( true );
 	        Vector3 dir = (source.transform.position - shieldPivot.position);
 	        shieldPivot.rotation = Quaternion.LookRotation ( dir );
 	        beam.SetActive ( true );
-	        beam.SendMessage ( "SetTarget", ((object)source), (SendMessageOptions.RequireReceiver) );
+	        beam.SendMessage ( "SetTarget", source, (SendMessageOptions.RequireReceiver) );
 	        while ( true )
 	        {
 	                // The source counts as gone once the Unity object is destroyed.
-	                if ( !((bool)(source)) )
+	                if ( !source )
 	                {
 	                        break;
 	                }
@@ -56,7 +56,7 @@ public class ShieldSphere : MonoBehaviour
 	
 	public virtual void DisableShield ()
 	{
-	        ((GameObject)shieldPivot.gameObject).SetActive ( false );
+	        shieldPivot.gameObject.SetActive ( false );
 	        shield.SetActive ( false );
 	}
 }
