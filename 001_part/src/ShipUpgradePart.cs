@@ -21,11 +21,10 @@ public class ShipUpgradePart : MonoBehaviour {
 	
 	public void Start () 
 	{
-		ShipUpgradePart t = this;
 		this.lineRenderer = (LineRenderer)this.GetComponent(typeof(LineRenderer));
 		// The checkbox is disabled here for any level above zero; RefreshDesc, called below, sets
 		// it again from the maximum level.
-		if (t.HaveUpgrade(this.upgradeID-1))
+		if (HaveUpgrade(this.upgradeID-1))
 		{
 			((Collider)checkBoxObj.GetComponent(typeof(Collider))).enabled = false;
 		}
@@ -40,8 +39,8 @@ public class ShipUpgradePart : MonoBehaviour {
 		// toward its start position.
 		this.endPosition = Camera.main.transform.position + camerapos*this.moveDistance;
 		
-		t.AdjustLineRenderer();
-		t.AdjustRotation();
+		AdjustLineRenderer();
+		AdjustRotation();
 		
 		this.title.text = Trl.Get("tShipUpgrade"+this.upgradeID);
 		
@@ -52,32 +51,31 @@ public class ShipUpgradePart : MonoBehaviour {
 	{
 		var currUpgrade = PlayerUpgrade.GetUpgrade(upgradeID-1);
 		var maxUpgrade = PlayerUpgrade.upgradeMaxLevel[upgradeID-1];
-		var tVal = 0;
+		var previewValue = 0;
 		// Below the maximum the text previews the next level's value; at the maximum it shows the
 		// current one and the checkbox stops taking clicks.
 		if (currUpgrade < maxUpgrade)
 		{
-			tVal = (int)PlayerUpgrade.GetUpgradePreviewValue(upgradeID-1,currUpgrade+1);
+			previewValue = (int)PlayerUpgrade.GetUpgradePreviewValue(upgradeID-1,currUpgrade+1);
 			((Collider)checkBoxObj.GetComponent(typeof(Collider))).enabled = true;
 		}
 		else
 		{
-			tVal = (int)PlayerUpgrade.GetUpgradePreviewValue(upgradeID-1,currUpgrade);
+			previewValue = (int)PlayerUpgrade.GetUpgradePreviewValue(upgradeID-1,currUpgrade);
 			((Collider)checkBoxObj.GetComponent(typeof(Collider))).enabled = false;
 		}
 		
 		var curLvl = Trl.GetFormat("tShipUpgradeCurrentLevel",currUpgrade+"/"+maxUpgrade);
 		
-		this.desc.text = curLvl+"\n"+Trl.GetFormat("tShipUpgradeDesc"+this.upgradeID,""+tVal);
+		this.desc.text = curLvl+"\n"+Trl.GetFormat("tShipUpgradeDesc"+this.upgradeID,""+previewValue);
 	}
 	
 	public void Update()
 	{
-		ShipUpgradePart t = this;
 		if (this.lastPos != this.lineEnd.transform.localPosition)
 		{
-			t.AdjustLineRenderer();
-			t.AdjustRotation();
+			AdjustLineRenderer();
+			AdjustRotation();
 			
 			this.lastPos = this.lineEnd.transform.localPosition;
 		}
