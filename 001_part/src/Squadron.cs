@@ -70,14 +70,14 @@ public virtual bool  IsDeployed (){
 
 public virtual GameObject  GetRandomShip (){
 	if ( ship == null ) return null;
-	var newArray = new int[ship.Length];
+	var aliveIndex = new int[ship.Length];
 	var j = 0;
 	for ( var i = 0; i < ship.Length; i++ ) if ( ship[i] != null ) {
-		newArray[j] = i;
+		aliveIndex[j] = i;
 		j++;
 	}
 	// Only the first j indices hold alive ships, so the pick stays within them.
-	return ship[newArray[Rnd.R(0, j)]];
+	return ship[aliveIndex[Rnd.R(0, j)]];
 }
 
 public virtual IEnumerator  Idle (){
