@@ -62,9 +62,9 @@ void  ShowLines (){
 	box.transform.localScale = s;
 	box.SendMessage ( "Calculate" );
 	// Keeps the box's bottom edge at y -5 whatever its height.
-	var height = -5 + box.transform.localScale.y / 2;
+	var centreY = -5 + box.transform.localScale.y / 2;
 	var p = this.transform.position;
-	p.y = height;
+	p.y = centreY;
 	this.transform.position = p;
 }
 
