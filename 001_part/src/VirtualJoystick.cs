@@ -61,11 +61,11 @@ public class VirtualJoystick : MonoBehaviour {
     // Move stick to current touch position 
     public static void UpdateJoystick(Vector2 position) {
         // stick position is finger position relative to activation origin, put in bounds of circle
-        Vector2 position2 = instance.GetScreenPointNormalized(position);
-        position2 = Vector2.Scale(position2 - instance.touchOrigin, instance.frustum);
+        Vector2 offset = instance.GetScreenPointNormalized(position);
+        offset = Vector2.Scale(offset - instance.touchOrigin, instance.frustum);
         // Keeps the stick inside a circle of radius 0.45 around the touch origin.
-        position2 = Vector3.ClampMagnitude(position2, instance.radius);
-        instance.stick.transform.localPosition = new Vector3(position2.x, position2.y, instance.stick.transform.localPosition.z);
+        offset = Vector3.ClampMagnitude(offset, instance.radius);
+        instance.stick.transform.localPosition = new Vector3(offset.x, offset.y, instance.stick.transform.localPosition.z);
     }
     // Public API
     public static Vector2 GetAxis() {
@@ -75,14 +75,13 @@ public class VirtualJoystick : MonoBehaviour {
     }
     // Helper method for calculating joystick topology
     public virtual Vector2 GetScreenPointNormalized(Vector2 point) {
-        Vector2 v;
-        Vector2 vv = v = default(Vector2);
+        Vector2 normalized = Vector2.zero;
         // Maps pixels to -1..1 with 0 at screen center; x=0 gives -1 and x=width gives 1.
-        vv.x = point.x / Screen.width;
-        vv.y = point.y / Screen.height;
-        vv -= new Vector2(0.5f, 0.5f);
-        vv *= 2;
-        return vv;
+        normalized.x = point.x / Screen.width;
+        normalized.y = point.y / Screen.height;
+        normalized -= new Vector2(0.5f, 0.5f);
+        normalized *= 2;
+        return normalized;
     }
     // Check how big part of screen is visible from distance of plane
     public virtual Vector2 GetFrustrumSizeAt(float dist) {
