@@ -6,35 +6,35 @@ public class Subtitle : MonoBehaviour
 	private string oryginalText = string.Empty;
 	private bool recalculate = false;
 	
-	private TextMesh tt;
+	private TextMesh textMesh;
 	
 	public virtual void Start () {
-		tt = GetComponent<TextMesh>();
+		textMesh = GetComponent<TextMesh>();
 		Translate();
 	}
 	
 	public virtual void Translate() {
-		if ( !tt ) return;
+		if ( !textMesh ) return;
 		// Keeps the first text as the translation key, so translating again does not translate the
 		// result.
-		if ( oryginalText == string.Empty ) oryginalText = tt.text;
-		tt.text = Trl.Get ( oryginalText );
-		if ( gameObject.activeInHierarchy ) tt.gameObject.SendMessage ( "TextChanged", SendMessageOptions.DontRequireReceiver );
+		if ( oryginalText == string.Empty ) oryginalText = textMesh.text;
+		textMesh.text = Trl.Get ( oryginalText );
+		if ( gameObject.activeInHierarchy ) textMesh.gameObject.SendMessage ( "TextChanged", SendMessageOptions.DontRequireReceiver );
 		else recalculate = true;
 	}
 	
 	public virtual void OnEnable() {
-		if ( !tt ) return;
+		if ( !textMesh ) return;
 		if ( recalculate ) {
-			tt.gameObject.SendMessage ( "TextChanged", SendMessageOptions.DontRequireReceiver );
+			textMesh.gameObject.SendMessage ( "TextChanged", SendMessageOptions.DontRequireReceiver );
 			recalculate = false;
 		}
 	}
 	
 	public virtual void TranslateFromStart () {
-		TextMesh tt = GetComponent<TextMesh>();
+		TextMesh textMesh = GetComponent<TextMesh>();
 		// Takes the current text as the new key before translating.
-		oryginalText = tt.text;
+		oryginalText = textMesh.text;
 		Translate();
 	}
 
