@@ -1,4 +1,4 @@
-// Stand-in for the Boo runtime of UnityScript (absent here): the operators that compiled UnityScript calls.
+// Stand-in for the Boo runtime of UnityScript (absent here): the truth of a value, as compiled UnityScript tests it.
 using System;
 using System.Globalization;
 
@@ -6,13 +6,6 @@ namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		// UnityScript's + with a string on either side joins the texts; a null side adds nothing.
-		// Values are written with the invariant culture, so 1.5f gives "1.5".
-
-		public static string op_Addition(string left, string right) => left + right;
-		public static string op_Addition(string left, object right) => left + Text(right);
-		public static string op_Addition(object left, string right) => Text(left) + right;
-
 		/// <summary>
 		/// UnityScript's truth of a value: null and destroyed Unity objects are false, a bool is itself,
 		/// a number is true when non-zero (NaN is false), a string when non-empty; anything else is true.
@@ -31,7 +24,5 @@ namespace Boo.Lang.Runtime
 				default: return true;
 			}
 		}
-
-		static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 }
