@@ -39,28 +39,28 @@ public class ShipsManager : MonoBehaviour  {
 		
 		// Squared once so it can be compared with sqrMagnitude without a square root.
 		range *= range;
-		foreach( Hull i in ship ) {
-			if( i == null )
+		foreach( Hull hull in ship ) {
+			if( hull == null )
 				continue;
 			// Hulls flagged dontTarget are still returned when they belong to the friend party.
-			if( i.gameObject != null )
-				if( !i.dontTarget || i.party == eParty.friend )
-					if( i.gameObject.activeInHierarchy && (i.party&party) > 0 ) {
-					if( !player_only && i.onlyForPlayer == true )
+			if( hull.gameObject != null )
+				if( !hull.dontTarget || hull.party == eParty.friend )
+					if( hull.gameObject.activeInHierarchy && (hull.party&party) > 0 ) {
+					if( !player_only && hull.onlyForPlayer == true )
 						continue;
-					if( i.immune )
+					if( hull.immune )
 						continue;
 					
-					Vector3 pos = i.gameObject.transform.position-canonPos;
+					Vector3 pos = hull.gameObject.transform.position-canonPos;
 					// For targetUpOnly hulls, a shooter on the side the hull's up axis points to
 					// is skipped.
-					if( i.targetUpOnly && Vector3.Dot( i.gameObject.transform.up, pos ) > 0 )
+					if( hull.targetUpOnly && Vector3.Dot( hull.gameObject.transform.up, pos ) > 0 )
 						continue;
 					
 					if( pos.sqrMagnitude < range ) {
 						pos = Vector3.Normalize( pos );
 						if( Vector3.Dot( canonDir, pos ) > minDot )
-							return i.gameObject;
+							return hull.gameObject;
 					}
 				}
 		}
@@ -78,20 +78,20 @@ public class ShipsManager : MonoBehaviour  {
 
 		GameObject cur = null;
 		range *= range;
-		foreach( Hull i in ship ) {
-			if( i != null )
-				if( !i.dontTarget || i.party == eParty.friend )
-					if( i.gameObject.activeInHierarchy && (i.party&party) > 0 && i.gameObject != myShip ) {
-					if( i.onlyForPlayer == true )
+		foreach( Hull hull in ship ) {
+			if( hull != null )
+				if( !hull.dontTarget || hull.party == eParty.friend )
+					if( hull.gameObject.activeInHierarchy && (hull.party&party) > 0 && hull.gameObject != myShip ) {
+					if( hull.onlyForPlayer == true )
 						continue;
-					if( i.immune )
+					if( hull.immune )
 						continue;
 					
-					float sqrDistance = (i.gameObject.transform.position-pos).sqrMagnitude;
+					float sqrDistance = (hull.gameObject.transform.position-pos).sqrMagnitude;
 
 					if( sqrDistance < range ) {
 						range = sqrDistance;
-						cur = i.gameObject;
+						cur = hull.gameObject;
 					}
 				}
 		}
@@ -108,11 +108,11 @@ public class ShipsManager : MonoBehaviour  {
 			return null;
 
 		Hull bestHull = null;
-		foreach( Hull i in ship ) {
-			if( i != null && i.addToInfoCursor )
-				if( i.gameObject.activeInHierarchy && (i.party&party) > 0 ) {
-					Vector3 pos = i.gameObject.transform.position-canonPos;
-					if( i.targetUpOnly && Vector3.Dot( i.gameObject.transform.up, pos ) > 0 )
+		foreach( Hull hull in ship ) {
+			if( hull != null && hull.addToInfoCursor )
+				if( hull.gameObject.activeInHierarchy && (hull.party&party) > 0 ) {
+					Vector3 pos = hull.gameObject.transform.position-canonPos;
+					if( hull.targetUpOnly && Vector3.Dot( hull.gameObject.transform.up, pos ) > 0 )
 						continue;
 					
 					if( pos.sqrMagnitude < 1000000 ) {
@@ -120,7 +120,7 @@ public class ShipsManager : MonoBehaviour  {
 						float v = Vector3.Dot( canonDir, pos );
 						if( v > bestDot ) {
 							bestDot = v;
-							bestHull = i;
+							bestHull = hull;
 						}
 					}
 				}
@@ -136,8 +136,8 @@ public class ShipsManager : MonoBehaviour  {
 		if( ship == null )
 			return false;
 		
-		foreach( Hull i in ship )
-			if( i != null && (i.party&party) > 0 )
+		foreach( Hull hull in ship )
+			if( hull != null && (hull.party&party) > 0 )
 				return true;
 		
 		return false;
@@ -149,8 +149,8 @@ public class ShipsManager : MonoBehaviour  {
 		if( ship == null )
 			return count;
 
-		foreach( Hull i in ship )
-			if( i != null && (i.party&party) > 0 )
+		foreach( Hull hull in ship )
+			if( hull != null && (hull.party&party) > 0 )
 				count++;
 
 		return count;
