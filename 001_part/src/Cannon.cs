@@ -194,24 +194,24 @@ public virtual void Start ()
 		
 		if(laserCannon)
 		{
-			if(PlayerUpgrade.GetUpgrade(5) != 0)	laserDamage = (int)PlayerUpgrade.GetUpgradeValue(5);
+			if(PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.backCannonDamage) != 0)	laserDamage = (int)PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.backCannonDamage);
 			
 			// Upgrade values are percentages that shorten the delay, so 25 turns 0.8 into 0.6;
 			// this multiplies the value already jittered above.
-			if(PlayerUpgrade.GetUpgrade(6) != 0)	shootDelay *= 1 - PlayerUpgrade.GetUpgradeValue(6)/100f;
+			if(PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.backCannonSpeed) != 0)	shootDelay *= 1 - PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.backCannonSpeed)/100f;
 		}
 		else
 		{
-			if(PlayerUpgrade.GetUpgrade(3) != 0)	plasmaDamage = (int)PlayerUpgrade.GetUpgradeValue(3);
+			if(PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.frontCannonDamage) != 0)	plasmaDamage = (int)PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.frontCannonDamage);
 			
-			if(PlayerUpgrade.GetUpgrade(4) != 0)	shootDelay *= 1 - PlayerUpgrade.GetUpgradeValue(4)/100f;
+			if(PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.frontCannonSpeed) != 0)	shootDelay *= 1 - PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.frontCannonSpeed)/100f;
 		}
 		
 		if(rocket)
 		{
-			if(PlayerUpgrade.GetUpgrade(9) != 0)	targetingTime *= 1 - PlayerUpgrade.GetUpgradeValue(9)/100f;
+			if(PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.rocketsFastAim) != 0)	targetingTime *= 1 - PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.rocketsFastAim)/100f;
 			
-			if(PlayerUpgrade.GetUpgrade(10) != 0)	addRocketDistance = PlayerUpgrade.GetUpgradeValue(10);
+			if(PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.rocketsDistance) != 0)	addRocketDistance = PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.rocketsDistance);
 		}
 	}
 	

@@ -78,9 +78,9 @@ public class FlyPlayer : MonoBehaviour {
 		maxSpeed = speed;
 
 		//Upgrade Motor
-		if (PlayerUpgrade.GetUpgrade(0) != 0) {
+		if (PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.flySpeed) != 0) {
 			// Upgrade value is a percentage; 20 turns maxSpeed 80 into 96.
-			maxSpeed = maxSpeed*( 1+PlayerUpgrade.GetUpgradeValue(0)/100f);
+			maxSpeed = maxSpeed*( 1+PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.flySpeed)/100f);
 		}
 	}
 

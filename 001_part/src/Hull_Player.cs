@@ -35,15 +35,15 @@ public class Hull_Player : MonoBehaviour {
 
 	public virtual void Start()
 	{
-		if (PlayerUpgrade.GetUpgrade(1) != 0)
+		if (PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.shieldCapacity) != 0)
 		{
 			// Upgrades scale by a percentage and truncate to int; shieldReg 1 with a 50% upgrade
 			// becomes 1 again.
-			maxShield = (int)(maxShield * (1f + PlayerUpgrade.GetUpgradeValue(1) / 100f));
+			maxShield = (int)(maxShield * (1f + PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.shieldCapacity) / 100f));
 		}
-		if (PlayerUpgrade.GetUpgrade(2) != 0)
+		if (PlayerUpgrade.GetUpgrade((int)PlayerUpgrade.upgradeFlags.shieldReg) != 0)
 		{
-			shieldReg = (int)(shieldReg * (1f + PlayerUpgrade.GetUpgradeValue(2) / 100f));
+			shieldReg = (int)(shieldReg * (1f + PlayerUpgrade.GetUpgradeValue((int)PlayerUpgrade.upgradeFlags.shieldReg) / 100f));
 		}
 		HP = maxHP;
 		shield = maxShield;

@@ -73,10 +73,10 @@ public class Player : MonoBehaviour
 	{		
 		maxRockets = 8;
 		
-		if ((PlayerUpgrade.GetUpgrade (7) != 0))
+		if ((PlayerUpgrade.GetUpgrade ((int)PlayerUpgrade.upgradeFlags.backCannonDouble) != 0))
 			EnableWeapon (3);
-		if ((PlayerUpgrade.GetUpgrade (8) != 0))
-			maxRockets = (int)(maxRockets + PlayerUpgrade.GetUpgradeValue (8));
+		if ((PlayerUpgrade.GetUpgrade ((int)PlayerUpgrade.upgradeFlags.rocketsAmmo) != 0))
+			maxRockets = (int)(maxRockets + PlayerUpgrade.GetUpgradeValue ((int)PlayerUpgrade.upgradeFlags.rocketsAmmo));
 	}
 	
 	public static Transform VirtualHead ()
@@ -145,14 +145,14 @@ public class Player : MonoBehaviour
 	public static void  EnableWeapon (int i)
 	{
 		// Upgrade 7 turns on the second cannon in slot 3 together with slot 2.
-		if ((i == 2) && (PlayerUpgrade.GetUpgrade (7) != 0))
+		if ((i == 2) && (PlayerUpgrade.GetUpgrade ((int)PlayerUpgrade.upgradeFlags.backCannonDouble) != 0))
 			Player.instance.weapon[i + 1].SetActive (true);
 		Player.instance.weapon[i].SetActive (true);
 	}
 	
 	public static void  DisableWeapon (int i)
 	{
-		if ((i == 2) && (PlayerUpgrade.GetUpgrade (7) != 0))
+		if ((i == 2) && (PlayerUpgrade.GetUpgrade ((int)PlayerUpgrade.upgradeFlags.backCannonDouble) != 0))
 			Player.instance.weapon[i + 1].SetActive (false);
 		Player.instance.weapon[i].SetActive (false);
 	}
