@@ -12,14 +12,14 @@ public class CollisionSound : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		UnityEngine.Debug.Log("Collision sound");
+		Debug.Log("Collision sound");
 		// Plays only for impacts faster than 2 units per second, at the first contact point.
 		if (collision.relativeVelocity.magnitude > 2f)
 		{
-			UnityEngine.Debug.Log("vel>2");
+			Debug.Log("vel>2");
 			foreach (ContactPoint contactPoint in collision.contacts)
 			{
-				UnityEngine.Debug.Log("contact point");
+				Debug.Log("contact point");
 				soundObject.transform.position = contactPoint.point;
 				break;
 			}
